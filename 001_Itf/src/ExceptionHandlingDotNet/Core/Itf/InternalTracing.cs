@@ -1,0 +1,11 @@
+using System.Diagnostics;
+
+
+namespace ExceptionHandling
+{
+
+    internal class Tracing
+    {
+        internal static TraceSource AdeException = new TraceSource("Ade.Exception", SourceLevels.All);
+    }
+}

@@ -1,0 +1,4 @@
+namespace Ixbeza.IEC61131.Automation
+{
+    public delegate bool MultiprogProjectClosedEventHandler();
+}

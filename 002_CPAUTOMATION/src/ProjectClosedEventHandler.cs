@@ -1,0 +1,4 @@
+namespace Ixbeza.IEC61131.Automation
+{
+    internal delegate bool ProjectClosedEventHandler();
+}

@@ -1,0 +1,4 @@
+namespace Ixbeza.IEC61131.IdeMotion
+{
+    public delegate void SubscribeAxisEventHandler(string axisName);
+}

@@ -1,0 +1,9 @@
+namespace Ixbeza.IEC61131.NetworkModel {
+    public enum ControlType {
+        ComboBox,
+        Form,
+        Textbox,
+        IpAddressUserControl,
+        NotSpecified
+    };
+}

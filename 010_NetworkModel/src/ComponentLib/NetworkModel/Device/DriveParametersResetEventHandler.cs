@@ -1,0 +1,4 @@
+namespace Ixbeza.IEC61131.NetworkModel 
+{
+   public delegate void DriveParametersResetEventHandler(object sender);
+}

@@ -1,0 +1,7 @@
+namespace Ixbeza.IEC61131.NetworkModel
+{
+	public interface IPropertyFilterComponent
+	{
+		PropertyAvailability GetPropertyAvailbility(IDeviceInstanceParameter property);
+	}
+}

@@ -1,0 +1,8 @@
+namespace Ixbeza.IEC61131.NetworkModel
+{
+	public interface IRmiParameterValue
+	{
+		IRmiParameter Parameter { get; }
+		object Value { get; }
+	}
+}

@@ -1,0 +1,10 @@
+namespace Ixbeza.IEC61131.NetworkModel
+{
+	public enum IoType
+	{
+		DigitalInput,
+		DigitalOutput,
+		AnalogInput,
+		AnalogOutput
+	}
+}

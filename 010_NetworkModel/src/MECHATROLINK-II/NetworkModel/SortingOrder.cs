@@ -1,0 +1,8 @@
+namespace Ixbeza.IEC61131.NetworkModel
+{
+	public enum SortingOrder
+	{
+		Ascending,
+		Descending
+	}
+}

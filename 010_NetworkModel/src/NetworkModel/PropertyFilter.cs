@@ -1,0 +1,7 @@
+namespace Ixbeza.IEC61131.NetworkModel {
+    internal class PropertyFilter : IPropertyFilterComponent {
+        public PropertyAvailability GetPropertyAvailbility(IDeviceInstanceParameter property) {
+            return new PropertyAvailability(true, true, property);
+        }
+    }
+}
