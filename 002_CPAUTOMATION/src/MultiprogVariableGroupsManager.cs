@@ -237,7 +237,7 @@ namespace Ixbeza.IEC61131.Automation
         {
             if (varGroups_ != null)
             {
-                Marshal.ReleaseComObject(varGroups_);
+                if (Marshal.IsComObject(varGroups_)) Marshal.ReleaseComObject(varGroups_);
                 varGroups_ = null;
             }
             System.GC.Collect();

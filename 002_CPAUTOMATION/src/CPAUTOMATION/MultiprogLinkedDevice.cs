@@ -23,12 +23,12 @@ namespace Ixbeza.IEC61131.Automation
         {
             MultiprogIoTypeData data = new MultiprogIoTypeData();
             data.GroupAccessType = type;
-            if(type == AdeIoGroupAccessType.iogroup_read)
+            if(type == AdeIoGroupAccessType.adeIgatInput)
             {
                 data.ByteCountToCheck = sizes.Inputs;
                 data.AnalogByteCountToCheck = sizes.AnalogInputs;
             }
-            else if(type == AdeIoGroupAccessType.iogroup_write)
+            else if(type == AdeIoGroupAccessType.adeIgatOutput)
             {
                 data.ByteCountToCheck = sizes.Outputs;
                 data.AnalogByteCountToCheck = sizes.AnalogOutputs;

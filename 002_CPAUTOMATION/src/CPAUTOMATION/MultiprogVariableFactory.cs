@@ -27,7 +27,7 @@ namespace Ixbeza.IEC61131.Automation
 
             while (blockList.MoveNext())
             {
-                ioGroupType = blockList.Current.IsInput ? AdeIoGroupAccessType.iogroup_read : AdeIoGroupAccessType.iogroup_write;
+                ioGroupType = blockList.Current.IsInput ? AdeIoGroupAccessType.adeIgatInput : AdeIoGroupAccessType.adeIgatOutput;
                 if (ioGroupType != type || analog != blockList.Current.IoDescription.Analog)
                 {
                     continue;
@@ -38,12 +38,12 @@ namespace Ixbeza.IEC61131.Automation
                 
                 //Need bytes per block here for analog input device
                 int blockSize = 0;
-                if (ioGroupType == AdeIoGroupAccessType.iogroup_read)
+                if (ioGroupType == AdeIoGroupAccessType.adeIgatInput)
                 {
                     blockSize = deviceNode.NodePart.Io.InBlockSize / 8;
                 }
 
-                if (ioGroupType == AdeIoGroupAccessType.iogroup_write)
+                if (ioGroupType == AdeIoGroupAccessType.adeIgatOutput)
                 {
                     blockSize = deviceNode.NodePart.Io.OutBlockSize / 8;
                 }

@@ -86,7 +86,7 @@ namespace Ixbeza.IEC61131.Automation
         {
             if (variables_ != null)
             {
-                Marshal.ReleaseComObject(variables_);
+                if (Marshal.IsComObject(variables_)) Marshal.ReleaseComObject(variables_);
                 variables_ = null;
             }
             GC.Collect();

@@ -22,6 +22,41 @@ namespace IEC61131Application
 		public static bool okayToClose_ = false;
 		static AdeComponentFramework componentFramework;
 
+		/// <summary>
+		/// Starts the configuration tool: exception handling, the component framework, the main control
+		/// in its editor frame (a user's close of the frame exits the framework), the message loop.
+		/// </summary>
+		[STAThread]
+		static void Main()
+		{
+			UnexpectedExceptionHandling exceptionHandling = new UnexpectedExceptionHandling();
+			componentFramework = new AdeComponentFramework();
+			exceptionHandling.AnnounceComponentFramework(componentFramework);
+			componentFramework.Terminated += new EventHandler(componentFramework_Terminated);
+
+			mainControl_ = new ModuleConfigurationUserControl();
+			if (!mainControl_.IsAttached)
+			{
+				mainControl_.Close();
+				return;
+			}
+
+			EditorFrame editorFrame = new EditorFrame();
+			editorFrame.Text = "Hardware Configuration";
+			editorFrame.Size = new System.Drawing.Size(640, 480);
+			mainControl_.Dock = DockStyle.Fill;
+			editorFrame.Controls.Add(mainControl_);
+			editorFrame.Closing += new System.ComponentModel.CancelEventHandler(editorFrame_Closing);
+			editorFrame.Closing += delegate(object sender, System.ComponentModel.CancelEventArgs e)
+			{
+				if (((FormClosingEventArgs)e).CloseReason == CloseReason.UserClosing)
+				{
+					editorFrame.BeginInvoke(new MethodInvoker(componentFramework.Exit));
+				}
+			};
+			System.Windows.Forms.Application.Run(editorFrame);
+		}
+
 		static void editorFrame_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			if (okayToClose_)

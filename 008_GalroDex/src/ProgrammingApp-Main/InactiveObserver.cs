@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using DevStudio.TreeProject.NodeType;
 using System.Windows.Forms;
 using ADELib;
 using System.Net.Sockets;
-using DevStudio.Utilities;
-using DevStudio.Options.PersistedData;
 
 namespace GalroDex
 {

@@ -8,7 +8,6 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Remoting.Lifetime;
 using Ixbeza.IEC61131.RemoteProject;
-using DevStudio.Utilities;
  
 namespace GalroDex
 {

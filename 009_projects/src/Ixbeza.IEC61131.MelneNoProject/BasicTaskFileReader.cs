@@ -47,7 +47,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
                     task.PartNum = xmlDevice.SelectSingleNode( "partNum" ).InnerText;
                     task.PartName = xmlDevice.SelectSingleNode( "partName" ).InnerText;
                     task.Id = Convert.ToInt32( xmlDevice.SelectSingleNode( "id" ).InnerText );
-                    task.DeviceType = (DeviceTypeWithTaskAssignment)Enum.Parse( Type.GetType( "Ixbeza.IEC61131.RemoteProject.DeviceTypeWithTaskAssignment, RemoteProject" ),
+                    task.DeviceType = (DeviceTypeWithTaskAssignment)Enum.Parse( typeof( DeviceTypeWithTaskAssignment ),
                         xmlDevice.SelectSingleNode( "deviceType" ).InnerText );
 
                     ioGroups = xmlDevice.SelectNodes( "ioGroup" );

@@ -1,6 +1,5 @@
 using Ixbeza.IEC61131.IdeUtil;
 using Ixbeza.IEC61131.NetworkModel;
-using System.Windows;
 
 namespace Ixbeza.IEC61131.MelneNoProject
 {

@@ -1,5 +1,4 @@
 using System;
-using Ixbeza.IEC61131.NetworkModel.Data;
 
 namespace Ixbeza.IEC61131.MelneNoProject
 {

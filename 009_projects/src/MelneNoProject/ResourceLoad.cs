@@ -15,5 +15,6 @@ namespace Ixbeza.IEC61131.MelneNoProject
         Cancel,                 // User canceled
         Aborted,                // auto discover and auto download was aborted due to configuration files missing when a
                                 // connection was established.
+        RESTORE_ALL,            // Configuration files are restored from the defaults
     }
 }

@@ -27,6 +27,7 @@ namespace Ixbeza.IEC61131.NetworkModel {
         protected bool canModifyOnline_;
         private ParameterValueChangedEventHandler propertyUpdatedhandler_;
         private ControllerUtilities controllerUtilities_;
+        protected List<IAdditionalDeviceField> additionalFields_ = new List<IAdditionalDeviceField>();
 
 		public DeviceNode(DeviceIo.DeviceIoType deviceIoType, ControllerUtilities utilities) {
             propertyUpdatedhandler_ = new ParameterValueChangedEventHandler(OnParameterChanged);
@@ -261,6 +262,15 @@ namespace Ixbeza.IEC61131.NetworkModel {
 				}
 			}
 		}
+
+        /// <summary>
+        /// Finds the additional field of this device by its name.
+        /// </summary>
+        /// <param name="name">name of the field</param>
+        /// <returns>the field, or null when the device has none of that name</returns>
+        public IAdditionalDeviceField FindAdditionalField(string name) {
+            return additionalFields_.Find(delegate(IAdditionalDeviceField field) { return field.Name == name; });
+        }
 
         public DeviceIo Io {
             get {

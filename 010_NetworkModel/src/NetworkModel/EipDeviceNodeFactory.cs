@@ -1,6 +1,6 @@
 using System.Net;
 using System.Windows.Forms;
-using Ixbeza.IEC61131.ProjectRemote;
+using Ixbeza.IEC61131.RemoteProject;
 using Ixbeza.IEC61131.IdeUtil;
 
 namespace Ixbeza.IEC61131.NetworkModel
@@ -84,6 +84,7 @@ namespace Ixbeza.IEC61131.NetworkModel
                 networkIo.Comment = comment;
                 node.Io.NetworkIo = networkIo;
                 node.Io.EipIoGroup = ioGroup;
+                ((EipNodeType)node.NodeType).Id = id;
             }
             return node;
         }

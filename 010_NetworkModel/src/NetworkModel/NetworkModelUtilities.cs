@@ -1,6 +1,6 @@
 using System;
 using Ixbeza.IEC61131.IdeUtil;
-using Ixbeza.IEC61131.ProjectRemote;
+using Ixbeza.IEC61131.RemoteProject;
 using System.Data.SqlServerCe;
 
 namespace Ixbeza.IEC61131.NetworkModel

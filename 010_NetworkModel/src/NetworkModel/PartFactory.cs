@@ -237,7 +237,7 @@ namespace Ixbeza.IEC61131.NetworkModel
             getParts.CommandType = System.Data.CommandType.Text;
 
             getParts.Parameters.Add(new System.Data.SqlServerCe.SqlCeParameter("@languageCode", System.Data.SqlDbType.NVarChar, 50)).Value = languageCode_ ?? "";
-            getParts.Parameters.Add(new System.Data.SqlServerCe.SqlCeParameter("@partnum", System.Data.SqlDbType.NVarChar, 50));
+            getParts.Parameters.Add(new System.Data.SqlServerCe.SqlCeParameter("@partNum", System.Data.SqlDbType.NVarChar, 50));
             getParts.Prepare();
 
             return getParts;

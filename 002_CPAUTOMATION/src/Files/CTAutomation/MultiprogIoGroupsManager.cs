@@ -206,7 +206,7 @@ namespace Ixbeza.IEC61131.Automation
         {
             if (ioGroups_ != null)
             {
-                Marshal.ReleaseComObject(ioGroups_);
+                if (Marshal.IsComObject(ioGroups_)) Marshal.ReleaseComObject(ioGroups_);
                 ioGroups_ = null;
             }
             GC.Collect();

@@ -47,7 +47,7 @@ namespace Ixbeza.IEC61131.IdeUtil
         public static string BuildIoGroupName(string uniqueIdentifier, AdeIoGroupAccessType type)
         {
             StringBuilder sb = new StringBuilder();
-            if (type == AdeIoGroupAccessType.Input)
+            if (type == AdeIoGroupAccessType.adeIgatInput)
             {
                 sb.Append("I");
             }
@@ -82,7 +82,7 @@ namespace Ixbeza.IEC61131.IdeUtil
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("YEA ");
-            if (groupAccessType == AdeIoGroupAccessType.Input)
+            if (groupAccessType == AdeIoGroupAccessType.adeIgatInput)
             {
                 sb.Append("Input");
             }

@@ -130,7 +130,7 @@ namespace GalroDex
         {
             if (ioGroups_ != null)
             {
-                Marshal.ReleaseComObject(ioGroups_);
+                if (Marshal.IsComObject(ioGroups_)) Marshal.ReleaseComObject(ioGroups_);
                 ioGroups_ = null;
             }
 

@@ -48,7 +48,7 @@ namespace GalroDex
         /// <param name="application">The Application interface object passed by the Adviser system.</param>
         public TaskProjectStructureObserver(ADELib.Application application) : base(application)
         {
-            objectType_ = new object[] { AdeObjectType.AdeObjectTypeTask };
+            objectType_ = new object[] { AdeObjectType.adeObjectTypeTask };
             ioGroupsManager_ = new IoGroupsManager(application);
             tasksManager_ = new TasksManager(application);
         }

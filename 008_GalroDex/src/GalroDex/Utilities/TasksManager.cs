@@ -117,7 +117,7 @@ namespace GalroDex
         {
             if (tasks_ != null)
             {
-                Marshal.ReleaseComObject(tasks_);
+                if (Marshal.IsComObject(tasks_)) Marshal.ReleaseComObject(tasks_);
                 tasks_ = null;
             }
 

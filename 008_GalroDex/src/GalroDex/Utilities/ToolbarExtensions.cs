@@ -188,7 +188,7 @@ namespace GalroDex
             if (application_ != null)
             {
                 // Release all interface pointers to properly free allocated memory
-                Marshal.ReleaseComObject(application_);
+                if (Marshal.IsComObject(application_)) Marshal.ReleaseComObject(application_);
                 application_ = null;
             }
 

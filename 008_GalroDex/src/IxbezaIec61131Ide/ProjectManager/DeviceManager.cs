@@ -128,7 +128,7 @@ namespace GalroDex
             }
             catch (InvalidProjectException ipe)
             {
-                if (ipe.File == ConfigFile.Task)
+                if (ipe.File == ConfigFile.TaskData)
                 {
                     //Create new configuration file
                     ConfigurationLoadUtilities.GenerateTaskFile( application_, configPath );

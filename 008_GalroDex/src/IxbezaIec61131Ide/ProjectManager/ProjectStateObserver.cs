@@ -133,7 +133,7 @@ namespace GalroDex
 			// release the COM application object
 			if( null != application_ )
 			{					
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(application_);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(application_)) System.Runtime.InteropServices.Marshal.ReleaseComObject(application_);
 				application_ = null;
 			}
 

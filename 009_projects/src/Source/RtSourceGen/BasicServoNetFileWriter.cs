@@ -55,8 +55,12 @@ namespace Ixbeza.IEC61131.MelneNoProject
       {
         XmlNode networkNode = xmlDocument_.SelectSingleNode("servoNet");
         XmlNode mlinkCommNode = networkNode.SelectSingleNode("descendant::mlinkComm");
+        if (mlinkCommNode == null)
+        {
+          mlinkCommNode = networkNode.AppendChild(xmlDocument_.CreateNode(XmlNodeType.Element, "mlinkComm", ""));
+        }
         mlinkCommCycleNode = xmlDocument_.CreateNode(XmlNodeType.Element, "cycleTime", "");
-        networkNode.AppendChild(mlinkCommCycleNode);
+        mlinkCommNode.AppendChild(mlinkCommCycleNode);
       }
 
 			if ("0.5".Equals(updateRate))

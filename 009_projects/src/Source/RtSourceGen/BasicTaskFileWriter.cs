@@ -261,7 +261,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
             IEnumerator<DeviceIoBlock> blockEnumerator = node.Io.GetIOBlocks();
             if (node.Io.HasIo() && blockEnumerator.MoveNext())
             {
-              uint lastId = blockEnumerator.Current.Id;
+              ulong lastId = blockEnumerator.Current.Id;
               do
               {
                 string ioGroup;

@@ -176,7 +176,7 @@ namespace Ixbeza.IEC61131.Automation
                 if (null != application_)
                 {
                     //release reference to motion works application
-                    Marshal.ReleaseComObject(application_);
+                    if (Marshal.IsComObject(application_)) Marshal.ReleaseComObject(application_);
                     application_ = null;
                 }
 
@@ -209,12 +209,12 @@ namespace Ixbeza.IEC61131.Automation
             RegistryKey regKey = Registry.LocalMachine;           
             regKey = regKey.OpenSubKey(@"SOFTWARE\Ixbeza\Installation\MULTIPROG");
 
-            Object valueOfRegKey = regKey.GetValue("Project_Path");
+            Object valueOfRegKey = regKey == null ? null : regKey.GetValue("Project_Path");
 
             //setup up a dialog box for opening files
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.InitialDirectory = valueOfRegKey.ToString();
-            regKey.Close();
+            openFileDialog.InitialDirectory = Convert.ToString(valueOfRegKey);
+            if (regKey != null) regKey.Close();
 
             //ensure that MELNENO 2.0 is not visible before user selects path.
             //The Visible property below also brings focus to the app, allow app to 

@@ -185,19 +185,19 @@ namespace Ixbeza.IEC61131.IdeUtil
                         xml.SelectNodes("descendant::analogInput[slotNo = " + id.ToString() + "]").Count > 0)
                     {
 
-                        list.Add(IoGroupNameBuilder.BuildIoGroupName(uniqueIdentifier, ADELib.AdeIoGroupAccessType.Input));
+                        list.Add(IoGroupNameBuilder.BuildIoGroupName(uniqueIdentifier, ADELib.AdeIoGroupAccessType.adeIgatInput));
                     }
                     if (xml.SelectNodes("descendant::logicalOutput[slotNo = " + id.ToString() + "]").Count > 0 ||
                         xml.SelectNodes("descendant::analogOutput[slotNo = " + id.ToString() + "]").Count > 0)
                     {
-                        list.Add(IoGroupNameBuilder.BuildIoGroupName(uniqueIdentifier, ADELib.AdeIoGroupAccessType.Output));
+                        list.Add(IoGroupNameBuilder.BuildIoGroupName(uniqueIdentifier, ADELib.AdeIoGroupAccessType.adeIgatOutput));
                     }
                     break;
 
                 case DeviceTypeWithTaskAssignment.ServoNode:
                     uniqueIdentifier = IoGroupNameBuilder.BuildUniqueIdentifier("MechatrolinkServo", id);
-                    list.Add(IoGroupNameBuilder.BuildIoGroupName(uniqueIdentifier, ADELib.AdeIoGroupAccessType.Input));
-                    list.Add(IoGroupNameBuilder.BuildIoGroupName(uniqueIdentifier, ADELib.AdeIoGroupAccessType.Output));
+                    list.Add(IoGroupNameBuilder.BuildIoGroupName(uniqueIdentifier, ADELib.AdeIoGroupAccessType.adeIgatInput));
+                    list.Add(IoGroupNameBuilder.BuildIoGroupName(uniqueIdentifier, ADELib.AdeIoGroupAccessType.adeIgatOutput));
                     break;
             }
 

@@ -200,6 +200,9 @@ namespace Ixbeza.IEC61131.MelneNoProject
 
                 axisN = axis.AppendChild(xmlDocument_.CreateNode(XmlNodeType.Element, "loadType", ""));
                 axisN.InnerText = localNode.GetInstanceParameter(localNode.NodePart[ParameterNumbers.LoadType]).ProjectValue.GetValue().ToString();
+
+                axisN = axis.AppendChild(xmlDocument_.CreateNode(XmlNodeType.Element, "positionScale", ""));
+                axisN.InnerText = fbNode.PositionScale.ToString();
             }
         }
 

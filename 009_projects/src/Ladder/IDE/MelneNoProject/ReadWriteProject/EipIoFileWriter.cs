@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using Ixbeza.IEC61131.NetworkModel;
-using Ixbeza.IEC61131.NetworkModel.Utilities;
 
 using Ixbeza.IEC61131.IdeUtil;
 
@@ -138,7 +137,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
             inputNode.AppendChild(xmlDocument_.CreateElement("instance")).InnerText = "1";
             inputNode.AppendChild(xmlDocument_.CreateElement("dataSz")).InnerText = "0";
             inputNode.AppendChild(xmlDocument_.CreateElement("rpi")).InnerText = "10000";
-            inputNode.AppendChild(xmlDocument_.CreateElement("ownership")).InnerText = "listenOnly";
+            inputNode.AppendChild(xmlDocument_.CreateElement("ownership")).InnerText = "exclusive";
             return;
         }
         private void AppendIoAssemblyInstance(XmlNode remoteServer, EipAssemblyInstance instance)

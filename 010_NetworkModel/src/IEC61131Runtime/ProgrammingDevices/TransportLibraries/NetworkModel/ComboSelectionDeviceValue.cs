@@ -24,7 +24,7 @@ namespace Ixbeza.IEC61131.NetworkModel {
 
 		private void SetValue(object val, bool fromAxis) {
 			if (!required_) {
-				if (val is int) {
+				if (val is int || val is string) {
 					index_ = Convert.ToInt32(val);
 				} else {
 					throw new ArgumentException();
@@ -37,7 +37,7 @@ namespace Ixbeza.IEC61131.NetworkModel {
 
 		public int CompareTo(object obj) {
 			if (obj is int) {
-				return index_.CompareTo(Convert.ToDouble(obj));
+				return index_.CompareTo(Convert.ToInt32(obj));
 			} else if (obj is ComboSelectionDeviceValue) {
 				return index_.CompareTo((Int32)((ComboSelectionDeviceValue)obj).GetValue());
 			}

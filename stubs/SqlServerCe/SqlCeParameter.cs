@@ -1,0 +1,216 @@
+// Stand-in for SQL Server Compact (System.Data.SqlServerCe), which is not served here.
+// It hands on to SQLite through Mono.Data.Sqlite; only the members the code calls exist.
+using System;
+using System.Globalization;
+
+namespace System.Data.SqlServerCe
+{
+    /// <summary>
+    /// A named parameter of a <see cref="SqlCeCommand"/>. Its value is converted to the CLR type of
+    /// its <see cref="SqlDbType"/> when the command runs.
+    /// </summary>
+    public sealed class SqlCeParameter
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Creates a parameter of the given name and type.
+        /// </summary>
+        /// <param name="name">The name as the SQL text spells it, e.g. "@partNum".</param>
+        /// <param name="dataType">The SQL Server type of the value.</param>
+        public SqlCeParameter(string name, SqlDbType dataType)
+            : this(name, dataType, 0)
+        {
+        }
+
+        /// <summary>
+        /// Creates a parameter of the given name, type and size.
+        /// </summary>
+        /// <param name="name">The name as the SQL text spells it, e.g. "@partNum".</param>
+        /// <param name="dataType">The SQL Server type of the value.</param>
+        /// <param name="size">The maximum size of the value (characters for text types).</param>
+        public SqlCeParameter(string name, SqlDbType dataType, int size)
+        {
+            parameterName_ = name ?? "";
+            sqlDbType_ = dataType;
+            size_ = size;
+            value_ = null;
+        }
+
+        #endregion
+
+        #region Public Properties
+
+        /// <summary>
+        /// Gets or sets the parameter name.
+        /// </summary>
+        public string ParameterName
+        {
+            get { return parameterName_; }
+            set { parameterName_ = value ?? ""; }
+        }
+
+        /// <summary>
+        /// Gets or sets the SQL Server type of the value.
+        /// </summary>
+        public SqlDbType SqlDbType
+        {
+            get { return sqlDbType_; }
+            set { sqlDbType_ = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the maximum size of the value.
+        /// </summary>
+        public int Size
+        {
+            get { return size_; }
+            set
+            {
+                if (value < 0)
+                {
+                    throw new ArgumentException("Invalid parameter Size value '" + value + "'. The value must be greater than or equal to 0.");
+                }
+                size_ = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the value; null and DBNull.Value both bind SQL NULL.
+        /// </summary>
+        public object Value
+        {
+            get { return value_; }
+            set { value_ = value; }
+        }
+
+        #endregion
+
+        #region Internal Methods
+
+        /// <summary>
+        /// Gets the name without its leading '@', ':' or '$'.
+        /// </summary>
+        internal string BareName
+        {
+            get { return StripPrefix(parameterName_); }
+        }
+
+        /// <summary>
+        /// Removes the leading '@', ':' or '$' of a parameter name.
+        /// </summary>
+        /// <param name="name">A parameter name.</param>
+        /// <returns>The name without prefix.</returns>
+        internal static string StripPrefix(string name)
+        {
+            if (!String.IsNullOrEmpty(name) && (name[0] == '@' || name[0] == ':' || name[0] == '$'))
+            {
+                return name.Substring(1);
+            }
+            return name ?? "";
+        }
+
+        /// <summary>
+        /// Gets the ADO.NET type SQLite binds the value as.
+        /// </summary>
+        internal DbType GetDbType()
+        {
+            switch (sqlDbType_)
+            {
+                case SqlDbType.BigInt:
+                    return DbType.Int64;
+                case SqlDbType.Int:
+                    return DbType.Int32;
+                case SqlDbType.SmallInt:
+                    return DbType.Int16;
+                case SqlDbType.TinyInt:
+                    return DbType.Byte;
+                case SqlDbType.Bit:
+                    return DbType.Boolean;
+                case SqlDbType.Float:
+                    return DbType.Double;
+                case SqlDbType.Real:
+                    return DbType.Single;
+                case SqlDbType.Decimal:
+                case SqlDbType.Money:
+                case SqlDbType.SmallMoney:
+                    return DbType.Decimal;
+                case SqlDbType.DateTime:
+                case SqlDbType.SmallDateTime:
+                    return DbType.DateTime;
+                case SqlDbType.UniqueIdentifier:
+                    return DbType.Guid;
+                case SqlDbType.Binary:
+                case SqlDbType.VarBinary:
+                case SqlDbType.Image:
+                case SqlDbType.Timestamp:
+                    return DbType.Binary;
+                default:
+                    return DbType.String;
+            }
+        }
+
+        /// <summary>
+        /// Gets the value converted to the CLR type of the parameter's SqlDbType, or DBNull.Value.
+        /// </summary>
+        /// <returns>The value to bind.</returns>
+        internal object GetBindValue()
+        {
+            if (value_ == null || value_ is DBNull)
+            {
+                return DBNull.Value;
+            }
+            CultureInfo invariant = CultureInfo.InvariantCulture;
+            try
+            {
+                switch (GetDbType())
+                {
+                    case DbType.Int64:
+                        return Convert.ToInt64(value_, invariant);
+                    case DbType.Int32:
+                        return Convert.ToInt32(value_, invariant);
+                    case DbType.Int16:
+                        return Convert.ToInt16(value_, invariant);
+                    case DbType.Byte:
+                        return Convert.ToByte(value_, invariant);
+                    case DbType.Boolean:
+                        return Convert.ToBoolean(value_, invariant);
+                    case DbType.Double:
+                        return Convert.ToDouble(value_, invariant);
+                    case DbType.Single:
+                        return Convert.ToSingle(value_, invariant);
+                    case DbType.Decimal:
+                        return Convert.ToDecimal(value_, invariant);
+                    case DbType.DateTime:
+                        return Convert.ToDateTime(value_, invariant);
+                    case DbType.Guid:
+                        return (value_ is Guid) ? value_ : new Guid(Convert.ToString(value_, invariant));
+                    case DbType.Binary:
+                        return (byte[])value_;
+                    default:
+                        return Convert.ToString(value_, invariant);
+                }
+            }
+            catch (Exception e)
+            {
+                if (e is FormatException || e is InvalidCastException || e is OverflowException)
+                {
+                    throw new FormatException("Failed to convert parameter value of '" + parameterName_ + "' from a "
+                        + value_.GetType().Name + " to a " + sqlDbType_ + ".", e);
+                }
+                throw;
+            }
+        }
+
+        #endregion
+
+        #region Private Member Variables
+
+        private string parameterName_;
+        private SqlDbType sqlDbType_;
+        private int size_;
+        private object value_;
+
+        #endregion
+    }
+}
