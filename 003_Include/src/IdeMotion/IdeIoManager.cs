@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-using IdeMotion.Util;
 using Ixbeza.IEC61131.RMI;
 using Ixbeza.IEC61131.RMI.Modules;
 

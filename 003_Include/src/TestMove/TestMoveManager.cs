@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Threading;
 
 using Ixbeza.IEC61131.RMI;
-using Ixbeza.IEC61131.RMI.Extensions;
 using Ixbeza.IEC61131.RMI.Modules;
 using Ixbeza.IEC61131.RMI.Util;
-using Ixbeza.IEC61131.RMI.Extensions.PrimitiveTypes;
-using IdeMotion;
 
 namespace Ixbeza.IEC61131.IdeMotion.TestMove
 {

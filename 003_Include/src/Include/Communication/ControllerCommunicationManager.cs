@@ -5,8 +5,6 @@ using System.IO;
 
 using Ixbeza.IEC61131.IdeUtil;
 using Ixbeza.IEC61131.NetworkModel;
-using Ixbeza.IEC61131.RMI.DataType;
-using Ixbeza.IEC61131.RMI.Function;
 
 
 

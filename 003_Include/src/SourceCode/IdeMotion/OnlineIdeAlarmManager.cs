@@ -5,6 +5,7 @@ using Ixbeza.IEC61131.RMI.Util;
 using Ixbeza.IEC61131.RMI.Modules;
 using Ixbeza.IEC61131.NetworkModel;
 using Ixbeza.IEC61131.IdeUtil;
+using Alarm = Ixbeza.IEC61131.RMI.Modules.Alarm;
 
 namespace Ixbeza.IEC61131.IdeMotion
 {

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 
 using Ixbeza.IEC61131.NetworkModel;
 using Ixbeza.IEC61131.IdeUtil;
-using Ixbeza.IEC61131.RMI.DataType;
 using Ixbeza.IEC61131.RMI.Modules;
-using Ixbeza.IEC61131.RMI.Function;
-using Ixbeza.IEC61131.RMI.Message;
 
 namespace Ixbeza.IEC61131.IdeMotion
 {
