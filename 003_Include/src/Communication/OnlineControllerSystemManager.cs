@@ -88,7 +88,7 @@ namespace Ixbeza.IEC61131.IdeMotion.Communication
         {
             if (DiagnosticsChanged != null)
             {
-                DiagnosticsChanged(this, new DiagnosticEventArgs(memoryevent.bytesFree, memoryevent.maxBlockSize));
+                DiagnosticsChanged(this, new DiagnosticEventArgs(memoryevent.bytesFree, rmiManager_.Controller.Diagnostics.GetTotalMemorySize()));
             }
         }
                 

@@ -71,9 +71,13 @@ namespace Ixbeza.IEC61131.IdeMotion
             IODescriptor io = GetIoDescriptor(id, mask, type);
             return RemoveFromList(io, subscribedList_);
         }
+        private int IndexInList(IODescriptor io, List<IODescriptor> list)
+        {
+            return list.FindIndex(x => x.id == io.id && x.mask == io.mask && x.type == io.type);
+        }
         private bool AddToList(IODescriptor io, List<IODescriptor> list)
         {
-            if(!list.Contains(io))
+            if(IndexInList(io, list) < 0)
                 list.Add(io);
             else
                 return false;
@@ -81,8 +85,8 @@ namespace Ixbeza.IEC61131.IdeMotion
         }
         private bool RemoveFromList(IODescriptor io, List<IODescriptor> list)
         {
-            if (list.Contains(io))
-                list.Remove(io);
+            if (IndexInList(io, list) >= 0)
+                list.RemoveAt(IndexInList(io, list));
             else
                 return false;
             return true;

@@ -335,6 +335,11 @@ namespace Ixbeza.IEC61131.RMI.Util
 					{
 						Console.WriteLine( "Caught serialization exception" );
 					}
+					catch( Exception e ) when ( b_run_pump_ && tcpChannel_.IsConnected() )
+					{
+						// One bad message must not end the pump.
+						Console.WriteLine( "Dropped a message: " + e.Message );
+					}
 				}
 			}
 			catch( Exception e )

@@ -49,6 +49,9 @@ namespace Ixbeza.IEC61131.RMI.Util
 				Disconnect();
 			}
 
+			shuttingDown_ = false;
+			bytesRead = startOfMessage = 0;
+
 			IPHostEntry hostEntry = Dns.GetHostEntry( server );
 			foreach( IPAddress hostAddress in hostEntry.AddressList )
 			{
@@ -154,9 +157,10 @@ namespace Ixbeza.IEC61131.RMI.Util
 					{
 						throw new Exception("Bytes read < 0");
 					}
-					else if( n == 0 )
+					else if( n == 0 && !shuttingDown_ )
 					{
-						Thread.Sleep(50);
+						// The controller closed the connection.
+						throw new SocketException( (int)SocketError.ConnectionReset );
 					}
 					else
 					{

@@ -133,13 +133,12 @@ namespace Ixbeza.IEC61131.IdeMotion.Communication
         {
             if (parameter.DeviceParameter.IsPn)
             {
-                    ideManager_.GetPnManager().WriteParam(parameter, parameter.OwnerNode.GetInstanceParameterAsString(NetworkModel.ParameterNumbers.AxisName), permanent);
+                    return ideManager_.GetPnManager().WriteParam(parameter, parameter.OwnerNode.GetInstanceParameterAsString(NetworkModel.ParameterNumbers.AxisName), permanent);
             }
             else
             {
                 return true;
             }
-            return false;
         }
 
         /// <summary>

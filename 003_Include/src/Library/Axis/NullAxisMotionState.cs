@@ -1,7 +1,12 @@
 namespace Ixbeza.IEC61131.IdeMotion
 {
-    class NullAxisMotionState : IAxisMotionState
+    class NullAxisMotionState : IAxisMotionState, IAxisState
     {
+        public string AxisName { get { return ""; } }
+
+        public IAxisMotionState MotionState { get { return this; } }
+
+        public event StateChangeEventHandler StateChange { add { } remove { } }
 
         public void AddMoveRequest(MoveData move)
         {

@@ -261,7 +261,10 @@ namespace Ixbeza.IEC61131.IdeMotion
                         throw new Exception();
                     }
                     //異常の場合、上記メソッドが例外を投げるため、エラーメッセージを通知するイベントへ流す
-                    ErrorReceived(message);
+                    if (ErrorReceived != null)
+                    {
+                        ErrorReceived(message);
+                    }
                 }
             }
             catch
