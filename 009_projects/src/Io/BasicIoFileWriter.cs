@@ -70,7 +70,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
             foreach (DeviceNode deviceNode in nodes)
             {                                
                 if (deviceNode.Io.IoType == 
-                    DeviceIo.DeviceIoType.NotApplicable)
+                    DeviceIo.DeviceIoType.CPU)
                 {                    
                     AppendCpuIo(logicalInputs, deviceNode);
                 }
@@ -625,9 +625,9 @@ namespace Ixbeza.IEC61131.MelneNoProject
             {
                 switch (node.Io.IoType)
                 {                    
-                    case DeviceIo.DeviceIoType.NotApplicable:                        
+                    case DeviceIo.DeviceIoType.CPU:                        
                         return new CpuIoSourceWriter();
-                    case DeviceIo.DeviceIoType.RemoteIo:
+                    case DeviceIo.DeviceIoType.Module:
                         return new CardIoSourceWriter();                        
                     case DeviceIo.DeviceIoType.MLink:
                         return new MLinkIoSourceWriter();                        

@@ -115,6 +115,7 @@ namespace Ixbeza.IEC61131.IdeUtil
                 }
             }
             SaveDocument(doc, resource.ConfigFilesDirectory + "\\" + ConfigFilesConstants.TaskDataXml);
+            Directory.CreateDirectory(resource.TempFilesDirectory);
             SaveDocument(doc, resource.TempFilesDirectory + "\\" + ConfigFilesConstants.TaskDataXml);
         }
 

@@ -115,10 +115,10 @@ namespace GalroDex
                 bool isExpress = Environment.CommandLine.Contains(ProjectManagerText.SwitchExpress);
 
                 installPathKey_ = Registry.LocalMachine.OpenSubKey("SOFTWARE");
-                installPathKey_ = installPathKey_.OpenSubKey("Ixbeza");
+                installPathKey_ = installPathKey_?.OpenSubKey("Ixbeza");
 
                 string configVersion = isExpress ? "Express" : "Pro";
-                installPathKey_ = installPathKey_.OpenSubKey($"MotionWorks IEC {configVersion} Configuration");
+                installPathKey_ = installPathKey_?.OpenSubKey($"MotionWorks IEC {configVersion} Configuration");
 
                 if (installPathKey_ != null)
                 {

@@ -70,7 +70,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
     /// <param name="node">Node.</param>
     private bool HasOwnTask(DeviceNode node)
     {
-      return (node.HasIo() && node.Io.IoType != DeviceIo.DeviceIoType.NOIO && node.Io.IoType != DeviceIo.DeviceIoType.ModbusGlobal);
+      return (node.HasIo() && node.Io.IoType != DeviceIo.DeviceIoType.None && node.Io.IoType != DeviceIo.DeviceIoType.ModbusServer);
     }
 
     /// <summary>
@@ -242,7 +242,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
             }
               break;
            case "Controller":
-            if (node.Io.IoType == DeviceIo.DeviceIoType.EIPServer)
+            if (node.Io.IoType == DeviceIo.DeviceIoType.EipServer)
             {
               foreach (int id in node.Io.ServerAssemblyInstances)
               {

@@ -83,6 +83,10 @@ namespace Ixbeza.IEC61131.IdeUtil
 
             string reference = @"{0}\{1}\" + IdeConstants.File.Processor.LimitsRef;
             string referenceFile = String.Format(reference, ((ADELib._Application)resource.Application).Path, ProjectOptionTypes.Processor.GetProcessorFileDirectory(resource.ProcessorType));
+            if (!File.Exists(acutal) || !File.Exists(referenceFile))
+            {
+                return false;
+            }
 
             DataAreaSettings referenceRetain = HardwareUtilities.GetDataAreaSettings(referenceFile, false, true);
 

@@ -92,7 +92,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
             // only buildController has server IO, so only build remote servers.
             foreach (DeviceNode eipRemoteNode in nodeList)
             {
-                if (eipRemoteNode.Io.IoType == DeviceIo.DeviceIoType.EthernetIP)
+                if (eipRemoteNode.Io.IoType == DeviceIo.DeviceIoType.Eip)
                 { 
                     XmlNode remoteServerNode = (XmlNode)clientNode.AppendChild(xmlDocument_.CreateElement("remoteServer"));
                     remoteServerNode.AppendChild(xmlDocument_.CreateElement("id")).InnerText = eipRemoteNode.Io.NetworkIo.Id.ToString();

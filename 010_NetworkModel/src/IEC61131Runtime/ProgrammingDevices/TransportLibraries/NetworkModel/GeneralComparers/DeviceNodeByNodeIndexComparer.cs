@@ -14,7 +14,7 @@ namespace Ixbeza.IEC61131.NetworkModel {
 		#region IComparer<DeviceNode> Members
 
 		public int Compare(DeviceNode x, DeviceNode y) {
-			if (order_ == SortingOrder.ASCENDING) {
+			if (order_ == SortingOrder.Ascending) {
 				int xNodeIndex = x.NodeIndex;
 				return xNodeIndex.CompareTo(y.NodeIndex);
 			} else {

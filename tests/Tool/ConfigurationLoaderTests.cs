@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using System.IO;
+using Ixbeza.IEC61131.IdeUtil;
+using Ixbeza.IEC61131.MelneNoProject;
+using Ixbeza.IEC61131.ModuleConfiguration;
+using Ixbeza.IEC61131.NetworkModel;
+using Xunit;
+
+namespace Ixbeza.IEC61131.Tests.Tool
+{
+    /// <summary>
+    /// The tool's loader: config files to device tree and back (issue 5, jobs 1 to 3 without MULTIPROG).
+    /// </summary>
+    public class ConfigurationLoaderTests
+    {
+        private static readonly string[] files_ = { "hardware.xml", "axis.xml", "servonet.xml", "io.xml", "userdata.xml", "taskdata.xml" };
+
+        private static DeviceNode Load(string directory, out ConfigurationLoader loader)
+        {
+            loader = new ConfigurationLoader(ToolTestData.Connect().Connection);
+            return loader.Load(new TestResource(directory), "Demo", false, "Default");
+        }
+
+        private static DeviceNode Find(DeviceNode root, string name)
+        {
+            return root.ListNodes().Find(delegate(DeviceNode n) { return n.Name == name; });
+        }
+
+        [Fact]
+        public void LoadBuildsTheTreeWithThePartsNames()
+        {
+            ConfigurationLoader loader;
+            DeviceNode root = Load(ToolTestData.CopySet(), out loader);
+
+            Assert.Empty(loader.Messages);
+            Assert.IsType<ControllerNodeType>(Find(root, "MP2300Siec").NodeType);
+            Assert.IsType<AxisNodeType>(Find(root, "SGDV-1R6A11A").NodeType);
+            Assert.Equal(1, ((ModuleNodeType)Find(root, "LIO-01").NodeType).SlotNumber);
+            Assert.Equal("EIP65533", DeviceNodeUtilities.GetUniqueId(Find(root, "Eip1")));
+            Assert.Equal(1, Count(Find(root, "Mb1").Io.GetDataBlocks()));
+            Assert.Equal("Fast", Find(root, "LIO-01").Io.Task);
+            Assert.Equal("Default", Find(root, "SGDV-1R6A11A").Io.Task);
+        }
+
+        [Fact]
+        public void SavedFilesReadBackEqual()
+        {
+            string directory = ToolTestData.CopySet();
+            ConfigurationLoader loader;
+            DeviceNode root = Load(directory, out loader);
+            loader.Save(root);
+            Dictionary<string, string> first = ReadFiles(directory);
+            root = Load(directory, out loader);
+            loader.Save(root);
+
+            Assert.Equal(first, ReadFiles(directory));
+            ConfigFilesReader reader = SerializationManagerFactory.GetConfigFilesReader(directory, ResourceLoad.Offline, null, false, "", true);
+            Assert.Equal("2.0", reader.ServoNetFileReader.ReadMLinkCommCycle());
+            Assert.Equal(3, reader.ServoNetFileReader.ReadMaxRetries());
+            Assert.Equal(8388.608, reader.AxisFileReader.ReadServos()[0].PositionScale);
+            Assert.Equal(-1000, reader.AxisFileReader.ReadSoftLimits()["AXIS1"][0].Min);
+            Assert.Equal(8388.608, reader.UserDataFileReader.ReadUserUnitData()[1].PositionScale);
+            Assert.Equal(2, reader.UserDataFileReader.ReadUserUnitData()[1].OutputRatio);
+            Assert.Equal("192.168.1.20", reader.IoFileReader.ReadEipNodes()[0].IpAddress.ToString());
+            Assert.Equal(8, reader.IoFileReader.ReadModbusNodes()[System.Net.IPAddress.Parse("192.168.1.30")].BlockList[0].NumberOfItems);
+            Assert.Equal(2, reader.IoFileReader.ReadCardIo().FindAll(delegate(IoData d) { return d.SlotNumber == 1 && d.Input; }).Count);
+            Assert.Equal("Fast", reader.TaskFileReader.ReadTaskInfo()[0].Task);
+        }
+
+        [Fact]
+        public void UnknownPartIsReportedAndLeftOut()
+        {
+            ConfigurationLoader loader;
+            DeviceNode root = Load(ToolTestData.CopySet("UnknownPart"), out loader);
+
+            Assert.Contains("LIO-99", Assert.Single(loader.Messages));
+            Assert.Null(root.FindNodesByType("ModuleNodeType"));
+            Assert.NotNull(Find(root, "SGDV-1R6A11A"));
+        }
+
+        [Fact]
+        public void ServoNetCycleTimeIsWrittenWhereTheReaderLooks()
+        {
+            string directory = ToolTestData.CopySet();
+            File.WriteAllText(Path.Combine(directory, "servonet.xml"), "<servoNet><mlink/></servoNet>");
+            ConfigurationLoader loader;
+            DeviceNode root = Load(directory, out loader);
+            ((ServoNetNetworkNodeType)root.FindNodesByType("ServoNetNetworkNodeType")[0].NodeType).MlinkCommCycle = "2.5";
+            loader.Save(root);
+
+            DeviceNode servoNet = Load(directory, out loader).FindNodesByType("ServoNetNetworkNodeType")[0];
+            Assert.Equal("2.5", ((ServoNetNetworkNodeType)servoNet.NodeType).MlinkCommCycle);
+        }
+
+        [Fact]
+        public void EipDeviceWithoutInputReadsBackWithoutInput()
+        {
+            string directory = ToolTestData.CopySet();
+            ConfigurationLoader loader;
+            DeviceNode root = Load(directory, out loader);
+            Find(root, "Eip1").Io.RemoveAssembly("Input");
+            loader.Save(root);
+
+            Assert.Contains("<ownership>exclusive</ownership>", File.ReadAllText(Path.Combine(directory, "io.xml")));
+            Assert.Null(Find(Load(directory, out loader), "Eip1").Io.InputAssembly);
+        }
+
+        private static Dictionary<string, string> ReadFiles(string directory)
+        {
+            Dictionary<string, string> result = new Dictionary<string, string>();
+            foreach (string file in files_)
+            {
+                result.Add(file, File.ReadAllText(Path.Combine(directory, file)));
+            }
+            return result;
+        }
+
+        private static int Count<T>(IEnumerator<T> enumerator)
+        {
+            int count = 0;
+            while (enumerator.MoveNext())
+            {
+                count++;
+            }
+            return count;
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using Ixbeza.IEC61131.IdeUtil;
+using Ixbeza.IEC61131.RemoteProject;
+
+namespace Ixbeza.IEC61131.Tests.Tool
+{
+    /// <summary>
+    /// A controller resource on a folder of config files.
+    /// </summary>
+    internal class TestResource : IControllerResource
+    {
+        private string directory_;
+
+        public TestResource(string directory)
+        {
+            directory_ = directory;
+        }
+
+        public string ConfigurationName { get { return "Configuration"; } }
+        public string ResourceName { get { return "Resource"; } }
+        public int ConfigurationIndex { get { return 1; } }
+        public int ResourceIndex { get { return 1; } }
+        public string ConfigFilesDirectory { get { return directory_; } }
+        public string TempFilesDirectory { get { return directory_; } }
+        public string DiscoFilesDirectory { get { return directory_; } }
+        public string ResourceDirectory { get { return directory_; } }
+        public string StartupFilesDirectory { get { return directory_; } }
+    }
+
+    /// <summary>
+    /// The configuration tool's test data (tests/data/Tool) and the parts database of the build.
+    /// </summary>
+    internal static class ToolTestData
+    {
+        /// <summary>
+        /// The build's output folder (bin/), which holds IECGUIDB.sdf.
+        /// </summary>
+        internal static string BinDirectory
+        {
+            get { return Path.GetDirectoryName(typeof(ToolTestData).Assembly.Location); }
+        }
+
+        /// <summary>
+        /// Copies the config file set "Full" into a new scratch folder, with the files of the given
+        /// variant sets over it.
+        /// </summary>
+        internal static string CopySet(params string[] variants)
+        {
+            string data = Path.Combine(Path.Combine(Path.Combine(BinDirectory, ".."), "tests"), Path.Combine("data", "Tool"));
+            string target = Path.Combine(Path.GetTempPath(), "mwiecct-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(target);
+            CopyFiles(Path.Combine(data, "Full"), target);
+            foreach (string set in variants)
+            {
+                CopyFiles(Path.Combine(data, set), target);
+            }
+            return target;
+        }
+
+        private static void CopyFiles(string source, string target)
+        {
+            foreach (string file in Directory.GetFiles(source))
+            {
+                File.Copy(file, Path.Combine(target, Path.GetFileName(file)), true);
+            }
+        }
+
+        /// <summary>
+        /// Opens the parts database.
+        /// </summary>
+        internal static SqlCompactDBConnectionManager Connect()
+        {
+            SqlCompactDBConnectionManager manager = new SqlCompactDBConnectionManager(BinDirectory);
+            manager.Connect();
+            return manager;
+        }
+    }
+}
