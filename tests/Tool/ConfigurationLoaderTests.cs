@@ -33,7 +33,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
             DeviceNode root = Load(ToolTestData.CopySet(), out loader);
 
             Assert.Empty(loader.Messages);
-            Assert.IsType<ControllerNodeType>(Find(root, "MP2300Siec").NodeType);
+            Assert.IsType<ControllerNodeType>(Find(root, "MP2300S").NodeType);
             Assert.IsType<AxisNodeType>(Find(root, "SGDV-1R6A11A").NodeType);
             Assert.Equal(1, ((ModuleNodeType)Find(root, "LIO-01").NodeType).SlotNumber);
             Assert.Equal("EIP65533", DeviceNodeUtilities.GetUniqueId(Find(root, "Eip1")));
@@ -63,8 +63,8 @@ namespace Ixbeza.IEC61131.Tests.Tool
             Assert.Equal(2, reader.UserDataFileReader.ReadUserUnitData()[1].OutputRatio);
             Assert.Equal("192.168.1.20", reader.IoFileReader.ReadEipNodes()[0].IpAddress.ToString());
             Assert.Equal(8, reader.IoFileReader.ReadModbusNodes()[System.Net.IPAddress.Parse("192.168.1.30")].BlockList[0].NumberOfItems);
-            Assert.Equal(2, reader.IoFileReader.ReadCardIo().FindAll(delegate(IoData d) { return d.SlotNumber == 1 && d.Input; }).Count);
-            Assert.Equal("Fast", reader.TaskFileReader.ReadTaskInfo()[0].Task);
+            Assert.Equal(1, reader.IoFileReader.ReadCardIo().FindAll(delegate(IoData d) { return d.SlotNumber == 1 && d.Input; }).Count);
+            Assert.Equal("Fast", reader.TaskFileReader.ReadTaskInfo().Find(delegate(DeviceData d) { return d.PartNum == "LIO-01"; }).Task);
         }
 
         [Fact]

@@ -58,6 +58,23 @@ namespace Ixbeza.IEC61131.Tests.Tool
             return target;
         }
 
+        /// <summary>
+        /// Makes a stand-in MULTIPROG project "Demo" in a new scratch folder: one resource with the tasks
+        /// Default and Fast, its .set file, and the config file set "Full" in its ConfigFiles folder.
+        /// </summary>
+        internal static string CopyProject()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "mwiecct-" + Guid.NewGuid().ToString("N"));
+            string resource = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", "Resource"))));
+            Directory.CreateDirectory(resource);
+            Directory.Move(CopySet(), Path.Combine(resource, "ConfigFiles"));
+            File.WriteAllText(Path.Combine(resource, "Resource.set"), "[SETTINGS]\n\tCOMPORT: DLL plc\\socomm.dll 127.0.0.1\n");
+            File.WriteAllText(Path.Combine(folder, "Demo.mwt"), "<Project><Hardware><Configuration name=\"Configuration\" plcType=\"MP2000_Series\">" +
+                "<Resource name=\"Resource\" processorType=\"MP2310iec\"><Task name=\"Default\" type=\"CYCLIC\" />" +
+                "<Task name=\"Fast\" type=\"CYCLIC\" /></Resource></Configuration></Hardware></Project>");
+            return folder;
+        }
+
         private static void CopyFiles(string source, string target)
         {
             foreach (string file in Directory.GetFiles(source))

@@ -76,8 +76,9 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
             resource_ = resources.Current;
 
             loader_ = new ConfigurationLoader(connectionManager_.Connection);
-            projectLabel_.Text = string.Format("Project {0}, resource {1} ({2})", facade_.ProjectName,
+            Text = string.Format("Project {0}, resource {1} ({2})", facade_.ProjectName,
                 resource_.ResourceName, resource_.ConfigurationName);
+            projectLabel_.Text = Text;
             Reload();
         }
 

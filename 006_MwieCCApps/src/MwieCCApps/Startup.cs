@@ -42,7 +42,7 @@ namespace IEC61131Application
 			}
 
 			EditorFrame editorFrame = new EditorFrame();
-			editorFrame.Text = "Hardware Configuration";
+			editorFrame.Text = "Hardware Configuration - " + mainControl_.Text;
 			editorFrame.Size = new System.Drawing.Size(640, 480);
 			mainControl_.Dock = DockStyle.Fill;
 			editorFrame.Controls.Add(mainControl_);

@@ -88,7 +88,18 @@ namespace GalroDex
                 resource = application_.ActiveProject.Hardware.Configurations.Item(1).Resources.Item(1);
             }
 
-            if (HardwareUtilities.ControllerModelMismatch(application_, resource))
+            bool mismatch;
+            try
+            {
+                mismatch = HardwareUtilities.ControllerModelMismatch(application_, resource);
+            }
+            catch (Exception)
+            {
+                // a controller that does not tell its firmware model is taken as not matching
+                mismatch = true;
+            }
+
+            if (mismatch)
             {
                 MessageBox.Show(ProjectManagerText.ControllerModelMismatch, ProjectManagerText.DownloadFailed, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 cancel = true;

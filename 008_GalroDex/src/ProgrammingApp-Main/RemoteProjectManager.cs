@@ -125,6 +125,7 @@ namespace GalroDex
 
         public void DisconnectFromClient()
 	    {
+            deviceManager_.EmptyClientList();
 	    }
 
         

@@ -3,13 +3,14 @@
 // AddInInst, OnStartupComplete; at the end OnBeginShutdown, OnDisconnection), then plays the IDE through
 // ADELib's host methods, one typed command per line on stdin:
 //   new <folder> <processorType> [plcType]  make <folder>/<name>.mwt with one configuration and resource
-//                                           (and its .set file naming 127.0.0.1), and open it
+//                                           (and, if absent, its .set file naming 127.0.0.1), and open it
 //   open <project file> | close             open or close a project
 //   command <id>                            click a toolbar button (11: the configuration tool)
 //   addtask <name> <type> | deltask <name> | settask <name> <type>   add, delete, retype a task
 //   addgroup <name> <task|->                add an input IO group updated by a task (- for the background)
 //   download                                start a download of the resource
-//   show                                    list the resource's tasks and IO groups
+//   show                                    list the resource's types, tasks and IO groups
+//   wait <seconds>                          let time pass (the add-in inserts new tasks after a delay)
 //   forms                                   list the open windows (dialogs, message boxes) and their texts
 //   set <control> <text>                    in the top window: choose a list row or entry, or type a text
 //   click <button>                          in the top window: click a button, by name or text
@@ -47,6 +48,7 @@ namespace Multiprog.Host
                 return 2;
             }
 
+            System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.ConsoleTraceListener(true));
             application_ = new ADELib.Application();
             addIn_ = (IAdeAddIn)Activator.CreateInstance(Assembly.LoadFrom(arguments[0]).GetType(arguments[1], true));
             Array custom = new object[0];
@@ -65,30 +67,23 @@ namespace Multiprog.Host
         }
 
         /// <summary>
-        /// Hands each input line to the UI thread once the previous ones are done or a modal window waits.
+        /// Hands the input lines to the UI thread one at a time: the next when the last is done, or when it
+        /// has opened a modal window (then the next lines go to that window).
         /// </summary>
         private static void ReadCommands()
         {
-            List<IAsyncResult> pending = new List<IAsyncResult>();
             string line;
             while ((line = Console.In.ReadLine()) != null && line.Trim() != "quit")
             {
-                WaitIdle(pending);
-                pending.Add(marshal_.BeginInvoke(new Action<string>(Run), line));
+                int windows = WinForms.Application.OpenForms.Count;
+                IAsyncResult result = marshal_.BeginInvoke(new Action<string>(Run), line);
+                while (!result.IsCompleted && WinForms.Application.OpenForms.Count <= windows)
+                {
+                    Thread.Sleep(20);
+                }
             }
 
-            WaitIdle(pending);
             marshal_.BeginInvoke(new Action<string>(Run), "quit");
-        }
-
-        private static void WaitIdle(List<IAsyncResult> pending)
-        {
-            while (pending.Exists(delegate(IAsyncResult r) { return !r.IsCompleted; }) && WinForms.Application.OpenForms.Count == 0)
-            {
-                Thread.Sleep(20);
-            }
-
-            pending.RemoveAll(delegate(IAsyncResult r) { return r.IsCompleted; });
         }
 
         private static void Run(string line)
@@ -135,7 +130,12 @@ namespace Multiprog.Host
                     case "download":
                         Console.WriteLine(application_.StartDownload(null, null) ? "download went ahead" : "download cancelled");
                         break;
+                    case "wait":
+                        Thread.Sleep((int)(double.Parse(word[1], System.Globalization.CultureInfo.InvariantCulture) * 1000));
+                        break;
                     case "show":
+                        Console.WriteLine("resource " + Resource().Name + " processorType=" + Resource().ProcessorType
+                                          + " plcType=" + application_.ActiveProject.Hardware.Configurations.Item(1).PlcType);
                         foreach (ADELib.Task task in Resource().Tasks)
                         {
                             Console.WriteLine("task " + task.Name + " " + task.Type);
@@ -188,7 +188,11 @@ namespace Multiprog.Host
             folder = Path.GetFullPath(folder);
             string resourceFolder = Path.Combine(folder, "C", "Configuration", "R", "Resource");
             Directory.CreateDirectory(resourceFolder);
-            File.WriteAllText(Path.Combine(resourceFolder, "Resource.set"), "[SETTINGS]\n\tCOMPORT: DLL plc\\socomm.dll 127.0.0.1\n");
+            if (!File.Exists(Path.Combine(resourceFolder, "Resource.set")))
+            {
+                File.WriteAllText(Path.Combine(resourceFolder, "Resource.set"), "[SETTINGS]\n\tCOMPORT: DLL plc\\socomm.dll 127.0.0.1\n");
+            }
+
             string file = Path.Combine(folder, Path.GetFileName(folder) + ".mwt");
             File.WriteAllText(file, "<Project><Libraries /><Hardware><Configuration name=\"Configuration\" plcType=\"" + plcType
                               + "\"><Resource name=\"Resource\" processorType=\"" + processorType + "\" /></Configuration></Hardware></Project>\n");

@@ -88,7 +88,7 @@ namespace GalroDex
         }
 
         /// <summary>
-        /// Returns the dialog name of a MULTIPROG task type, or the type itself if it has none.
+        /// Returns the dialog name of a MULTIPROG task type, or null if it is none of them.
         /// </summary>
         /// <param name="type">The MULTIPROG type.</param>
         /// <returns>The dialog name.</returns>
@@ -114,7 +114,7 @@ namespace GalroDex
                 return ProjectOptionTypes.Task.Dialog.System;
             }
 
-            return type;
+            return null;
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace Ixbeza.IEC61131.IdeUtil
         public static void SetResourceIP(string fullFilePath, string address)
         {
             string newFile = "";
-            newFile = fullFilePath.ToLower().Replace(".set", ".tmp");
+            newFile = Path.ChangeExtension(fullFilePath, ".tmp");
             if (File.Exists(fullFilePath))
             {
                 try
