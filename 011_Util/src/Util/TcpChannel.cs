@@ -89,8 +89,7 @@ namespace Ixbeza.IEC61131.RMI.Util
 		public void Disconnect()
 		{
 			if( socket_ != null ) {
-				socket_.Shutdown(SocketShutdown.Both);
-				socket_.Disconnect(true);
+				socket_.Close();
 
 				if( socket_.Connected )
 				{
@@ -108,6 +107,9 @@ namespace Ixbeza.IEC61131.RMI.Util
 		public void setShuttingDown()
 		{
 			shuttingDown_ = true;
+			if( socket_ != null ) {
+				socket_.Shutdown( SocketShutdown.Receive );	// wakes the blocked Receive
+			}
 		}	
 
 		public void WriteMessage( string s )

@@ -184,7 +184,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
         /// </summary>
         protected string ExtractFileName(string filePath)
         {
-            int pos = filePath.LastIndexOf('\\');
+            int pos = filePath.LastIndexOfAny(new[] { '\\', '/' });
             string fileName = filePath.Substring(pos + 1);
             return fileName;
         }
