@@ -32,8 +32,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
                 {
                     Assert.Equal("Hardware Configuration - Project Demo, resource Resource (Configuration)",
                         X11Windows.Close("Hardware Configuration", 60000));
-                    Assert.True(tool.WaitForExit(60000), tool.StandardError.ReadToEnd());
-                    Assert.Equal(0, tool.ExitCode);
+                    AssertEnds(tool);
                 }
                 Assert.Null(notifier_.GetValue(deviceManager));
             }
@@ -60,8 +59,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
             using (Process tool = StartTool())
             {
                 Assert.Equal("CP-Automation Tool", X11Windows.Close("CP-Automation Tool", 60000));
-                Assert.True(tool.WaitForExit(60000), tool.StandardError.ReadToEnd());
-                Assert.Equal(0, tool.ExitCode);
+                AssertEnds(tool);
             }
         }
 
@@ -69,27 +67,28 @@ namespace Ixbeza.IEC61131.Tests.Tool
         public void ExceptionOnTheUiThreadIsTracedAndShown()
         {
             string folder = ToolTestData.CopyProject();
-            string hardware = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", Path.Combine("Resource", Path.Combine("ConfigFiles", "hardware.xml"))))));
+            string configFiles = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", Path.Combine("Resource", "ConfigFiles")))));
             ADELib.Application host = new ADELib.Application();
             host.OpenProject(Path.Combine(folder, "Demo.mwt"), AdeConfirmRule.adeConfirmOpenProjectIfOk);
             try
             {
                 GalroDex.RemoteServer.LoadDeviceManager(host, false);
-                GalroDex.DeviceManager deviceManager = (GalroDex.DeviceManager)GalroDex.RemoteServer.ProjectManager.DeviceManager;
                 using (Process tool = StartTool())
                 {
-                    Assert.NotNull(X11Windows.WaitFor("Hardware Configuration", 60000));
-                    string good = File.ReadAllText(hardware);
-                    File.WriteAllText(hardware, "<hardware");
-                    typeof(GalroDex.DeviceManager).GetMethod("SetModifiedConfig", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(deviceManager, null);
-
-                    Assert.Equal("Internal Error", X11Windows.Close("Internal Error", 60000));
-                    File.WriteAllText(hardware, good);
-                    X11Windows.Close("Hardware Configuration", 60000);
-                    Assert.True(tool.WaitForExit(60000));
+                    try
+                    {
+                        Assert.NotNull(X11Windows.WaitFor("Hardware Configuration", 60000));
+                        Directory.Delete(configFiles, true);
+                        X11Windows.Close("Hardware Configuration", 60000);
+                        Assert.Equal("Internal Error", X11Windows.WaitFor("Internal Error", 60000));
+                    }
+                    finally
+                    {
+                        tool.Kill();
+                    }
                     string trace = tool.StandardError.ReadToEnd();
                     Assert.Contains("Unexpected Exception:", trace);
-                    Assert.Contains("XmlException", trace);
+                    Assert.Contains("ModuleConfigurationUserControl.Close", trace);
                 }
             }
             finally
@@ -99,13 +98,23 @@ namespace Ixbeza.IEC61131.Tests.Tool
             }
         }
 
+        private static void AssertEnds(Process tool)
+        {
+            if (!tool.WaitForExit(60000))
+            {
+                tool.Kill();
+                Assert.Fail("The tool did not end: " + tool.StandardError.ReadToEnd());
+            }
+            Assert.Equal(0, tool.ExitCode);
+        }
+
         private static Process StartTool()
         {
             ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(ToolTestData.BinDirectory, "mwiecct.exe") + "\"");
             info.UseShellExecute = false;
             info.RedirectStandardError = true;
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            info.EnvironmentVariables["MONO_TRACE_LISTENER"] = "Console.Error";
+            
             return Process.Start(info);
         }
     }

@@ -91,33 +91,9 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
         }
 
         /// <summary>
-        /// The root of the device tree.
-        /// </summary>
-        public DeviceNode RootNode
-        {
-            get { return rootNode_; }
-        }
-
-        /// <summary>
-        /// The tree view of the devices.
-        /// </summary>
-        public TreeView TreeView
-        {
-            get { return treeView_; }
-        }
-
-        /// <summary>
-        /// What the tool had to say (unknown parts, invalid tasks, failures).
-        /// </summary>
-        public ListBox.ObjectCollection Messages
-        {
-            get { return messagesList_.Items; }
-        }
-
-        /// <summary>
         /// Reads the config files again into the tree.
         /// </summary>
-        public void Reload()
+        private void Reload()
         {
             string defaultTask = remoteManager_.DeviceManager.GetDefaultTask(resource_.ConfigurationIndex, resource_.ResourceIndex);
             rootNode_ = loader_.Load(resource_, facade_.ProjectName, remoteManager_.IsExpress(), defaultTask);

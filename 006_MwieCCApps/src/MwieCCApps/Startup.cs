@@ -51,7 +51,7 @@ namespace IEC61131Application
 			{
 				if (((FormClosingEventArgs)e).CloseReason == CloseReason.UserClosing)
 				{
-					editorFrame.BeginInvoke(new MethodInvoker(componentFramework.Exit));
+					componentFramework.Exit();
 				}
 			};
 			System.Windows.Forms.Application.Run(editorFrame);

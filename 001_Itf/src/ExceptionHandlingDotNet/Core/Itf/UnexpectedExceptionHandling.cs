@@ -135,12 +135,12 @@ namespace ExceptionHandling
 
         private void TraceException(object exception)
         {
-            Tracing.AdeException.TraceInformation("Unexpected Exception:");
-            Tracing.AdeException.TraceInformation(exception.ToString());
-            Tracing.AdeException.TraceInformation("Loaded Assemblies:");
+            Tracing.AdeException.TraceEvent(TraceEventType.Information, 0, "Unexpected Exception:");
+            Tracing.AdeException.TraceEvent(TraceEventType.Information, 0, exception.ToString());
+            Tracing.AdeException.TraceEvent(TraceEventType.Information, 0, "Loaded Assemblies:");
             foreach (ProcessModule assembly in Process.GetCurrentProcess().Modules)
             {
-                Tracing.AdeException.TraceInformation(assembly.FileName);
+                Tracing.AdeException.TraceEvent(TraceEventType.Information, 0, assembly.FileName);
             }
         }
 

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using ADELib;
+using Ixbeza.IEC61131.Automation;
+using Ixbeza.IEC61131.IdeUtil;
+using Ixbeza.IEC61131.ModuleConfiguration;
+using Ixbeza.IEC61131.NetworkModel;
+using Xunit;
+
+namespace Ixbeza.IEC61131.Tests.Tool
+{
+    /// <summary>
+    /// The IO groups and variables that 002's facade makes in the stand-in MULTIPROG for the tool's device tree.
+    /// </summary>
+    public class FacadeTests
+    {
+        [Fact]
+        public void IoGroupsTakeAdjoiningRangesAndVariablesLieInThem()
+        {
+            string folder = ToolTestData.CopyProject();
+            string configFiles = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", Path.Combine("Resource", "ConfigFiles")))));
+            ADELib.Application host = new ADELib.Application();
+            host.OpenProject(Path.Combine(folder, "Demo.mwt"), AdeConfirmRule.adeConfirmOpenProjectIfOk);
+            try
+            {
+                SqlCompactDBConnectionManager database = ToolTestData.Connect();
+                MultiprogCommunicationFacade facade = new MultiprogCommunicationFacade(database);
+                DeviceNode root = new ConfigurationLoader(database.Connection).Load(new TestResource(configFiles), "Demo", false, "Default");
+                facade.CreateAllMultiprogVariables(root.FindNodesByType("ControllerNodeType")[0], new List<string>());
+                facade.Dispose(true);
+                AssertRanges(host.ActiveProject.Hardware.Configurations.Item(1).Resources.Item(1));
+            }
+            finally
+            {
+                host.CloseProject();
+            }
+        }
+
+        private static void AssertRanges(Resource resource)
+        {
+            List<IoGroup> inputs = new List<IoGroup>();
+            List<IoGroup> outputs = new List<IoGroup>();
+            foreach (IoGroup group in resource.IoGroups)
+            {
+                (char.ToLower(group.Name[0]) == 'i' ? inputs : outputs).Add(group);
+            }
+            AssertAdjoining(inputs);
+            AssertAdjoining(outputs);
+            int variables = 0;
+            foreach (Variable variable in resource.Variables)
+            {
+                int address = Convert.ToInt32(variable.IecAddress.Substring(3).Split('.')[0]);
+                List<IoGroup> groups = variable.IecAddress.StartsWith("%I") ? inputs : outputs;
+                Assert.True(groups.Exists(delegate(IoGroup g) { return g.StartAddress <= address && address < g.StartAddress + g.Length; }), variable.IecAddress);
+                variables++;
+            }
+            Assert.True(variables > 30);
+        }
+
+        private static void AssertAdjoining(List<IoGroup> groups)
+        {
+            groups.Sort(delegate(IoGroup a, IoGroup b) { return a.StartAddress.CompareTo(b.StartAddress); });
+            Assert.Equal(0, groups[0].StartAddress);
+            for (int i = 1; i < groups.Count; i++)
+            {
+                Assert.Equal(groups[i - 1].StartAddress + groups[i - 1].Length, groups[i].StartAddress);
+            }
+        }
+    }
+}
