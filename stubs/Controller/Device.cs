@@ -168,7 +168,9 @@ namespace Ixbeza.IEC61131.Stubs.Controller
                 case "SystemManager.getVersion": return "<getVersionReply>" + E("version", Version) + "</getVersionReply>";
                 case "SystemManager.ping": return "<pingReply>" + E("pong", "I am alive.") + "</pingReply>";
                 case "SystemManager.reboot":
+                    // The settings for "after reboot" take effect, and every connection drops.
                     foreach (var kv in Ip[1]) Ip[0][kv.Key] = kv.Value;
+                    after.Add(() => { lock (Sessions) foreach (Session s in Sessions.ToArray()) s.Close(); });
                     return null;
                 case "Diagnostics.getTotalMemorySize": return "<getTotalMemorySizeReply>" + E("totalMemory", TotalMemory) + "</getTotalMemorySizeReply>";
                 case "Diagnostics.getBytesFree": return "<getBytesFreeReply>" + E("bytesFree", BytesFree) + "</getBytesFreeReply>";

@@ -34,6 +34,8 @@ namespace Ixbeza.IEC61131.Stubs.Controller
                 stream_.Write(bytes, 0, bytes.Length);
         }
 
+        public void Close() { client_.Close(); }
+
         /// <summary>Serves the connection until the client closes it.</summary>
         public void Run()
         {

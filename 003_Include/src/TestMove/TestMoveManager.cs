@@ -95,6 +95,7 @@ namespace Ixbeza.IEC61131.IdeMotion.TestMove
             {
                 if (e.AxisState.MotionState is ExecutingTestMoveAxisState)
                 {
+                    rmiManager_.Controller.AxisGroup.RemoveSegmentEventHandler(OnSegment, e.AxisName); // once per axis, not once per batch of moves
                     rmiManager_.Controller.AxisGroup.AddSegmentEventHandler(OnSegment, e.AxisName);
 
                     // Start the loop that causes move requests in the motion queue get executed
