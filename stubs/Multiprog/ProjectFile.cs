@@ -9,7 +9,7 @@
 //     </Libraries>
 //     <Hardware>
 //       <Configuration name="Configuration" plcType="MP2300Siec">
-//         <Resource name="Resource" processorType="MP2310iec">
+//         <Resource name="Resource" processorType="MP2300Siec">
 //           <Task name="Task1" type="CYCLIC" />
 //           <IoGroup name="iMO1" accessType="adeIgatInput" length="4" driver="..." task="Task1" startAddress="0"
 //                    comment="..." dataType="iotype_BYTE" parameter1="0" parameter2="0" parameter3="0" parameter4="0" />

@@ -25,10 +25,10 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             string folder = HostSession.NewFolder();
             string file = Path.Combine(folder, "Demo.mwt");
             File.WriteAllText(file, "<Project><Hardware><Configuration name=\"Configuration\" plcType=\"MP2000_Series\">"
-                + "<Resource name=\"Resource\" processorType=\"MP2310iec\"><Task name=\"Main\" type=\"CYCLIC\" /></Resource></Configuration></Hardware></Project>");
+                + "<Resource name=\"Resource\" processorType=\"MP2300Siec\"><Task name=\"Main\" type=\"CYCLIC\" /></Resource></Configuration></Hardware></Project>");
             string configFiles = HostSession.ConfigFiles(folder);
             Directory.CreateDirectory(configFiles);
-            foreach (string defaultFile in Directory.GetFiles(Path.Combine(HostSession.Bin, "DefaultConfigSets", "MP2310iec", "ConfigFiles")))
+            foreach (string defaultFile in Directory.GetFiles(Path.Combine(HostSession.Bin, "DefaultConfigSets", "MP2300Siec", "ConfigFiles")))
             {
                 File.Copy(defaultFile, Path.Combine(configFiles, Path.GetFileName(defaultFile)));
             }
@@ -71,7 +71,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             string folder = HostSession.NewFolder();
             using (HostSession host = new HostSession())
             {
-                host.Run("new " + folder + " MP2310iec", "opened");
+                host.Run("new " + folder + " MP2300Siec", "opened");
                 foreach (string file in new[] { "axis.xml", "hardware.xml", "io.xml", "servonet.xml", "userdata.xml", "taskdata.xml" })
                 {
                     Assert.True(File.Exists(Path.Combine(HostSession.ConfigFiles(folder), file)), file);
@@ -100,7 +100,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             {
                 using (HostSession host = new HostSession(express: true))
                 {
-                    host.Run("new " + HostSession.NewFolder() + " MP2310iec", "opened");
+                    host.Run("new " + HostSession.NewFolder() + " MP2300Siec", "opened");
                     host.Run("command 11", "command executed");
                     for (int i = 0; i < 100 && !File.Exists(started); i++)
                     {
@@ -119,16 +119,15 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             }
             finally
             {
+                key.Close();
                 if (installPath == null)
                 {
-                    key.DeleteValue("InstallPath");
+                    Registry.LocalMachine.DeleteSubKeyTree(keyName);
                 }
                 else
                 {
-                    key.SetValue("InstallPath", installPath);
+                    Registry.LocalMachine.OpenSubKey(keyName, true).SetValue("InstallPath", installPath);
                 }
-
-                key.Close();
             }
         }
 
@@ -140,7 +139,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             File.WriteAllText(Path.Combine(HostSession.ConfigFiles(folder), "taskdata.xml"), CardOnFast);
             using (HostSession host = new HostSession(express: true))
             {
-                host.Run("new " + folder + " MP2310iec", "opened");
+                host.Run("new " + folder + " MP2300Siec", "opened");
                 host.Run("addtask Fast CYCLIC", "task added");
                 host.Run("addtask Slow CYCLIC", "task added");
                 host.Run("addgroup iMO1 Fast", "IO group added");
@@ -176,7 +175,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             File.WriteAllText(Path.Combine(HostSession.ConfigFiles(folder), "taskdata.xml"), CardOnFast);
             using (HostSession host = new HostSession())
             {
-                host.Run("new " + folder + " MP2310iec", "opened");
+                host.Run("new " + folder + " MP2300Siec", "opened");
                 host.Run("addtask Fast CYCLIC", "task added");
                 host.Run("addgroup iMO1 Fast", "IO group added");
                 host.Run("deltask Fast", "> deltask");
@@ -195,7 +194,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
         [Fact]
         public void Job6_ADownloadToAControllerOfAnotherModelIsCancelled()
         {
-            string model = "MP2300Siec";
+            string model = "MP2310iec";
             HttpListener controller = new HttpListener();
             controller.Prefixes.Add("http://127.0.0.2:80/configfiles/disco/");
             controller.Start();
@@ -206,7 +205,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
                     try
                     {
                         HttpListenerContext context = controller.GetContext();
-                        byte[] body = System.Text.Encoding.UTF8.GetBytes("<hardware><controller><model>CTRL-1</model><firmware><model>"
+                        byte[] body = System.Text.Encoding.UTF8.GetBytes("<hardware><controller><model>MP2300S</model><firmware><model>"
                             + model + "</model><version>1.1.3.4</version></firmware></controller></hardware>");
                         context.Response.OutputStream.Write(body, 0, body.Length);
                         context.Response.Close();
@@ -227,12 +226,12 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             {
                 using (HostSession host = new HostSession())
                 {
-                    host.Run("new " + folder + " MP2310iec", "opened");
+                    host.Run("new " + folder + " MP2300Siec", "opened");
                     host.Run("download", "> download");
                     Assert.Contains("The controller model does not match", host.Run("forms", "Button"));
                     host.Run("click OK", "download cancelled");
 
-                    model = "MP2310iec";
+                    model = "MP2300Siec";
                     host.Run("download", "download went ahead");
                 }
             }
@@ -248,7 +247,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             string folder = HostSession.NewFolder();
             using (HostSession host = new HostSession())
             {
-                host.Run("new " + folder + " MP2310iec Undefined", "opened");
+                host.Run("new " + folder + " MP2300Siec Undefined", "opened");
                 host.Run("addtask Main CYCLIC", "task added");
                 IRemoteProjectManager manager = HostSession.Connect();
 
@@ -262,7 +261,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
                 Assert.Equal(new List<string> { "Main", "Background" }, manager.DeviceManager.GetTaskList(1, 1));
 
                 string hardware = Path.Combine(HostSession.ConfigFiles(folder), "hardware.xml");
-                File.WriteAllText(hardware, File.ReadAllText(hardware).Replace("<model>MP2310iec</model>", "<model>MP2300Siec</model>"));
+                File.WriteAllText(hardware, File.ReadAllText(hardware).Replace("<model>MP2300Siec</model>", "<model>MP2300Siec</model>"));
                 manager.ConfigurationUpdated();
                 Assert.Contains("processorType=MP2300Siec plcType=MP2000_Series", host.Run("show", "resource"));
             }

@@ -21,7 +21,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             string folder = HostSession.NewFolder();
             string file = Path.Combine(folder, "Demo.mwt");
             File.WriteAllText(file, "<Project><Hardware><Configuration name=\"Configuration\" plcType=\"MP2000_Series\">"
-                + "<Resource name=\"Resource\" processorType=\"MP2310iec\"><Task name=\"Main\" type=\"CYCLIC\" /></Resource></Configuration></Hardware></Project>");
+                + "<Resource name=\"Resource\" processorType=\"MP2300Siec\"><Task name=\"Main\" type=\"CYCLIC\" /></Resource></Configuration></Hardware></Project>");
             ADELib.Application application = new ADELib.Application();
             TaskProjectStructureObserver observer = new TaskProjectStructureObserver(application);
             observer.Register();

@@ -14,6 +14,7 @@
 //   forms                                   list the open windows (dialogs, message boxes) and their texts
 //   set <control> <text>                    in the top window: choose a list row or entry, or type a text
 //   click <button>                          in the top window: click a button, by name or text
+//   help                                    list these commands
 //   quit                                    close the project and shut down (also at the end of input)
 // Commands are run on the UI thread; while a modal window is open, the next commands go to it.
 // Usage: mono multiprog.exe [/express] <add-in assembly> <add-in type>
@@ -169,8 +170,13 @@ namespace Multiprog.Host
                         Console.WriteLine("shut down; toolbar commands left: " + application_.GetCommandIds().Length);
                         Environment.Exit(0);
                         break;
+                    case "help":
+                        Console.WriteLine("new <folder> <processorType> [plcType] | open <file> | close | command <id> | addtask <name> <type>"
+                                          + " | deltask <name> | settask <name> <type> | addgroup <name> <task|-> | download | show"
+                                          + " | wait <seconds> | forms | set <control> <text> | click <button> | quit");
+                        break;
                     default:
-                        Console.WriteLine("unknown command");
+                        Console.WriteLine("unknown command (help lists them)");
                         break;
                 }
             }
