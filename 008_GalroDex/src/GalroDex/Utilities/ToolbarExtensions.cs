@@ -124,7 +124,7 @@ namespace GalroDex
                 {
                     ctProcess_ = new Process();
                     installPath_ = installPathKey_.GetValue("InstallPath").ToString();
-                    ctProcess_.StartInfo.FileName = installPath_ + "\\mwiecct.exe";
+                    ctProcess_.StartInfo.FileName = Path.Combine(installPath_, "mwiecct.exe");
                     if (isExpress)
                     {
                         ctProcess_.StartInfo.Arguments = ProjectManagerText.SwitchExpress;
