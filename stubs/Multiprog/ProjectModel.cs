@@ -269,37 +269,12 @@ namespace ADELib
     /// <summary>
     /// The configurations of a project.
     /// </summary>
-    public class Configurations : _Configurations, IEnumerable<Configuration>
+    public class Configurations : NamedCollection<Configuration>, _Configurations
     {
         internal Configurations(Project project)
+            : base(project)
         {
             project_ = project;
-            items_ = new ItemList<Configuration>(project);
-        }
-
-        /// <summary>The number of configurations.</summary>
-        public int Count
-        {
-            get
-            {
-                return items_.Count;
-            }
-        }
-
-        /// <summary>The configuration at a 1-based position.</summary>
-        /// <param name="index">The position.</param>
-        /// <returns>The configuration.</returns>
-        public Configuration Item(int index)
-        {
-            return items_.At(index);
-        }
-
-        /// <summary>The configuration with a name.</summary>
-        /// <param name="name">The name.</param>
-        /// <returns>The configuration.</returns>
-        public Configuration Item(string name)
-        {
-            return items_.Named(name);
         }
 
         /// <summary>The configuration with a name (property-getter form of <see cref="Item(string)"/>).</summary>
@@ -307,19 +282,7 @@ namespace ADELib
         /// <returns>The configuration.</returns>
         public Configuration get_Item(string name)
         {
-            return items_.Named(name);
-        }
-
-        /// <summary>Enumerates the configurations.</summary>
-        /// <returns>An enumerator over a snapshot.</returns>
-        public IEnumerator<Configuration> GetEnumerator()
-        {
-            return items_.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
+            return Items.Named(name);
         }
 
         internal Project Project
@@ -330,16 +293,7 @@ namespace ADELib
             }
         }
 
-        internal ItemList<Configuration> Items
-        {
-            get
-            {
-                return items_;
-            }
-        }
-
         private Project project_;
-        private ItemList<Configuration> items_;
     }
 
     /// <summary>
@@ -418,12 +372,12 @@ namespace ADELib
     /// <summary>
     /// The resources of a configuration.
     /// </summary>
-    public class Resources : _Resources, IEnumerable<Resource>
+    public class Resources : NamedCollection<Resource>, _Resources
     {
         internal Resources(Configuration parent)
+            : base(parent.Project)
         {
             parent_ = parent;
-            items_ = new ItemList<Resource>(parent.Project);
         }
 
         /// <summary>The owning configuration.</summary>
@@ -435,61 +389,15 @@ namespace ADELib
             }
         }
 
-        /// <summary>The number of resources.</summary>
-        public int Count
-        {
-            get
-            {
-                return items_.Count;
-            }
-        }
-
-        /// <summary>The resource at a 1-based position.</summary>
-        /// <param name="index">The position.</param>
-        /// <returns>The resource.</returns>
-        public Resource Item(int index)
-        {
-            return items_.At(index);
-        }
-
-        /// <summary>The resource with a name.</summary>
-        /// <param name="name">The name.</param>
-        /// <returns>The resource.</returns>
-        public Resource Item(string name)
-        {
-            return items_.Named(name);
-        }
-
         /// <summary>The resource with a name (property-getter form of <see cref="Item(string)"/>).</summary>
         /// <param name="name">The name.</param>
         /// <returns>The resource.</returns>
         public Resource get_Item(string name)
         {
-            return items_.Named(name);
-        }
-
-        /// <summary>Enumerates the resources.</summary>
-        /// <returns>An enumerator over a snapshot.</returns>
-        public IEnumerator<Resource> GetEnumerator()
-        {
-            return items_.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
-
-        internal ItemList<Resource> Items
-        {
-            get
-            {
-                return items_;
-            }
+            return Items.Named(name);
         }
 
         private Configuration parent_;
-        private ItemList<Resource> items_;
     }
 
     /// <summary>
@@ -635,12 +543,12 @@ namespace ADELib
     /// <summary>
     /// The tasks of a resource.
     /// </summary>
-    public class Tasks : _Tasks, IEnumerable<Task>
+    public class Tasks : IndexedCollection<Task>, _Tasks
     {
         internal Tasks(Resource parent)
+            : base(parent.Project)
         {
             parent_ = parent;
-            items_ = new ItemList<Task>(parent.Project);
         }
 
         /// <summary>The owning resource.</summary>
@@ -650,23 +558,6 @@ namespace ADELib
             {
                 return parent_;
             }
-        }
-
-        /// <summary>The number of tasks.</summary>
-        public int Count
-        {
-            get
-            {
-                return items_.Count;
-            }
-        }
-
-        /// <summary>The task at a 1-based position.</summary>
-        /// <param name="index">The position.</param>
-        /// <returns>The task.</returns>
-        public Task Item(int index)
-        {
-            return items_.At(index);
         }
 
         /// <summary>
@@ -686,26 +577,6 @@ namespace ADELib
             return task;
         }
 
-        /// <summary>Enumerates the tasks.</summary>
-        /// <returns>An enumerator over a snapshot.</returns>
-        public IEnumerator<Task> GetEnumerator()
-        {
-            return items_.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
-
-        internal ItemList<Task> Items
-        {
-            get
-            {
-                return items_;
-            }
-        }
-
         /// <summary>
         /// Inserts a task, or returns null when an observer cancels.
         /// </summary>
@@ -713,11 +584,10 @@ namespace ADELib
         {
             Task task = new Task(this);
             task.Set(name, type);
-            return items_.Insert(task, AdeObjectType.adeObjectTypeTask) ? task : null;
+            return Items.Insert(task, AdeObjectType.adeObjectTypeTask) ? task : null;
         }
 
         private Resource parent_;
-        private ItemList<Task> items_;
     }
 
     /// <summary>
@@ -788,29 +658,12 @@ namespace ADELib
     /// <summary>
     /// The IO groups of a resource.
     /// </summary>
-    public class IoGroups : IEnumerable<IoGroup>
+    public class IoGroups : IndexedCollection<IoGroup>
     {
         internal IoGroups(Resource parent)
+            : base(parent.Project)
         {
             parent_ = parent;
-            items_ = new ItemList<IoGroup>(parent.Project);
-        }
-
-        /// <summary>The number of IO groups.</summary>
-        public int Count
-        {
-            get
-            {
-                return items_.Count;
-            }
-        }
-
-        /// <summary>The IO group at a 1-based position.</summary>
-        /// <param name="index">The position.</param>
-        /// <returns>The IO group.</returns>
-        public IoGroup Item(int index)
-        {
-            return items_.At(index);
         }
 
         /// <summary>The IO group at a 1-based position (property-getter form of <see cref="Item(int)"/>).</summary>
@@ -818,7 +671,7 @@ namespace ADELib
         /// <returns>The IO group.</returns>
         public IoGroup get_Item(int index)
         {
-            return items_.At(index);
+            return Items.At(index);
         }
 
         /// <summary>
@@ -846,7 +699,7 @@ namespace ADELib
             if (startAddress < 0)
             {
                 startAddress = 0;
-                foreach (IoGroup group in items_.Items)
+                foreach (IoGroup group in Items.Items)
                 {
                     if (group.AccessType == accessType)
                     {
@@ -858,24 +711,12 @@ namespace ADELib
             IoGroup ioGroup = new IoGroup(this);
             ioGroup.Set(name, accessType, length, driverName, taskName, startAddress, comment, dataType,
                         new int[] { parameter1, parameter2, parameter3, parameter4 });
-            if (!items_.Insert(ioGroup, ioGroup.ObjectType))
+            if (!Items.Insert(ioGroup, ioGroup.ObjectType))
             {
                 throw new COMException("Creating IO group '" + name + "' was cancelled.");
             }
 
             return ioGroup;
-        }
-
-        /// <summary>Enumerates the IO groups.</summary>
-        /// <returns>An enumerator over a snapshot.</returns>
-        public IEnumerator<IoGroup> GetEnumerator()
-        {
-            return items_.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
 
         internal Project Project
@@ -886,16 +727,7 @@ namespace ADELib
             }
         }
 
-        internal ItemList<IoGroup> Items
-        {
-            get
-            {
-                return items_;
-            }
-        }
-
         private Resource parent_;
-        private ItemList<IoGroup> items_;
     }
 
     /// <summary>
@@ -1058,37 +890,12 @@ namespace ADELib
     /// <summary>
     /// The variable groups of a resource.
     /// </summary>
-    public class VariableGroups : IEnumerable<VariableGroup>
+    public class VariableGroups : NamedCollection<VariableGroup>
     {
         internal VariableGroups(Resource parent)
+            : base(parent.Project)
         {
             parent_ = parent;
-            items_ = new ItemList<VariableGroup>(parent.Project);
-        }
-
-        /// <summary>The number of variable groups.</summary>
-        public int Count
-        {
-            get
-            {
-                return items_.Count;
-            }
-        }
-
-        /// <summary>The variable group at a 1-based position.</summary>
-        /// <param name="index">The position.</param>
-        /// <returns>The group.</returns>
-        public VariableGroup Item(int index)
-        {
-            return items_.At(index);
-        }
-
-        /// <summary>The variable group with a name.</summary>
-        /// <param name="name">The name.</param>
-        /// <returns>The group.</returns>
-        public VariableGroup Item(string name)
-        {
-            return items_.Named(name);
         }
 
         /// <summary>
@@ -1101,24 +908,12 @@ namespace ADELib
             parent_.Project.Refresh();
             VariableGroup group = new VariableGroup(this);
             group.SetName(name);
-            if (!items_.Insert(group, AdeObjectType.adeObjectTypeVariableGroup))
+            if (!Items.Insert(group, AdeObjectType.adeObjectTypeVariableGroup))
             {
                 throw new COMException("Creating variable group '" + name + "' was cancelled.");
             }
 
             return group;
-        }
-
-        /// <summary>Enumerates the variable groups.</summary>
-        /// <returns>An enumerator over a snapshot.</returns>
-        public IEnumerator<VariableGroup> GetEnumerator()
-        {
-            return items_.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
 
         internal Resource Parent
@@ -1129,16 +924,7 @@ namespace ADELib
             }
         }
 
-        internal ItemList<VariableGroup> Items
-        {
-            get
-            {
-                return items_;
-            }
-        }
-
         private Resource parent_;
-        private ItemList<VariableGroup> items_;
     }
 
     /// <summary>
@@ -1451,43 +1237,12 @@ namespace ADELib
     /// <summary>
     /// The libraries that a project uses.
     /// </summary>
-    public class Libraries : IEnumerable<Library>
+    public class Libraries : ItemCollection<Library>
     {
         internal Libraries(Project project)
+            : base(project)
         {
-            items_ = new ItemList<Library>(project);
         }
-
-        /// <summary>The number of libraries.</summary>
-        public int Count
-        {
-            get
-            {
-                return items_.Count;
-            }
-        }
-
-        /// <summary>Enumerates the libraries.</summary>
-        /// <returns>An enumerator over a snapshot.</returns>
-        public IEnumerator<Library> GetEnumerator()
-        {
-            return items_.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
-
-        internal ItemList<Library> Items
-        {
-            get
-            {
-                return items_;
-            }
-        }
-
-        private ItemList<Library> items_;
     }
 
     /// <summary>
@@ -1549,9 +1304,94 @@ namespace ADELib
     #region Helpers
 
     /// <summary>
-    /// An object that the project file stores, known by its name.
+    /// What every collection of the project model shows: the number of its items and an enumeration over
+    /// a snapshot. The items are an <see cref="ItemList{T}"/>, which takes in the project file first.
     /// </summary>
-    internal interface IStoredItem
+    /// <typeparam name="T">The item type.</typeparam>
+    public abstract class ItemCollection<T> : IEnumerable<T> where T : class, IStoredItem
+    {
+        internal ItemCollection(Project project)
+        {
+            items_ = new ItemList<T>(project);
+        }
+
+        /// <summary>The number of items.</summary>
+        public int Count
+        {
+            get
+            {
+                return items_.Count;
+            }
+        }
+
+        /// <summary>Enumerates the items.</summary>
+        /// <returns>An enumerator over a snapshot.</returns>
+        public IEnumerator<T> GetEnumerator()
+        {
+            return items_.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        internal ItemList<T> Items
+        {
+            get
+            {
+                return items_;
+            }
+        }
+
+        private ItemList<T> items_;
+    }
+
+    /// <summary>
+    /// A collection whose items are also found by their 1-based position.
+    /// </summary>
+    /// <typeparam name="T">The item type.</typeparam>
+    public abstract class IndexedCollection<T> : ItemCollection<T> where T : class, IStoredItem
+    {
+        internal IndexedCollection(Project project)
+            : base(project)
+        {
+        }
+
+        /// <summary>The item at a 1-based position.</summary>
+        /// <param name="index">The position.</param>
+        /// <returns>The item.</returns>
+        public T Item(int index)
+        {
+            return Items.At(index);
+        }
+    }
+
+    /// <summary>
+    /// A collection whose items are also found by their 1-based position or by name.
+    /// </summary>
+    /// <typeparam name="T">The item type.</typeparam>
+    public abstract class NamedCollection<T> : IndexedCollection<T> where T : class, IStoredItem
+    {
+        internal NamedCollection(Project project)
+            : base(project)
+        {
+        }
+
+        /// <summary>The item with a name.</summary>
+        /// <param name="name">The name.</param>
+        /// <returns>The item.</returns>
+        public T Item(string name)
+        {
+            return Items.Named(name);
+        }
+    }
+
+    /// <summary>
+    /// An object that the project file stores, known by its name (public only because the collections'
+    /// base classes name it as a constraint; its members are implemented explicitly or are the items' own).
+    /// </summary>
+    public interface IStoredItem
     {
         /// <summary>The key by which a reload finds the object again.</summary>
         string Name { get; }
