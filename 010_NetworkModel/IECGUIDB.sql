@@ -24,7 +24,7 @@
 --     Ixbeza.IEC61131.NetworkModel.
 --   * SupportedDeviceTypes.NodeId is the id of the tree node that takes parts of that device type as children
 --     (PartFactory.GetPartsBySupportingNode); controllers are asked for with node id -1 and need no row:
---       1 = MECHATROLINK network, 2 = option slot, 3 = TCP/IP settings (009 BasicUserDataFileWriter; no children),
+--       1 = MECHATROLINK network (servos, IO nodes, virtual axes), 2 = option slot (modules, counters), 3 = TCP/IP settings (009 BasicUserDataFileWriter; no children),
 --       4 = EtherNet/IP network, 5 = Modbus TCP network.
 --
 -- Parts shipped:
@@ -33,6 +33,8 @@
 --   LIO-01         Module              16 in / 16 out IO module in an option slot
 --   EIP-GENERIC    EIPDevice           generic EtherNet/IP adapter
 --   MBTCP-GENERIC  ModBusTCP           generic Modbus TCP server
+--   VIRTUAL-AXIS   VirtualAxis         axis without a drive (axis.xml axis[virtualAxis])
+--   COUNTER        Counter             external encoder on a module's slot (axis.xml axis[lioExtEncoder])
 
 PRAGMA foreign_keys = ON;
 BEGIN TRANSACTION;
@@ -123,24 +125,28 @@ CREATE TABLE PartIOPosition (PartNum NVARCHAR(50) COLLATE NOCASE REFERENCES Part
 -- ---------------------------------------------------------------- device types and parts
 
 INSERT INTO DeviceTypes (DeviceType) VALUES
-  ('Controller'), ('Module'), ('MechatrolinkServo'), ('MechatrolinkIO'), ('EIPDevice'), ('ModBusTCP');
+  ('Controller'), ('Module'), ('MechatrolinkServo'), ('MechatrolinkIO'), ('EIPDevice'), ('ModBusTCP'), ('VirtualAxis'), ('Counter');
 
 INSERT INTO SupportedDeviceTypes (NodeId, DeviceType) VALUES
-  (1, 'MechatrolinkServo'), (1, 'MechatrolinkIO'), (2, 'Module'), (4, 'EIPDevice'), (5, 'ModBusTCP');
+  (1, 'MechatrolinkServo'), (1, 'MechatrolinkIO'), (2, 'Module'), (4, 'EIPDevice'), (5, 'ModBusTCP'), (1, 'VirtualAxis'), (2, 'Counter');
 
 INSERT INTO Parts (PartNum, DeviceType, Manufacturer, MinFirmwareVersion, ReleasedProduct) VALUES
   ('MP2300S',       'Controller',        'Ixbeza',  '1.0.4.5', 1),
   ('SGDV-1R6A11A',  'MechatrolinkServo', 'Ixbeza',  '',        1),
   ('LIO-01',        'Module',            'Ixbeza',  '',        1),
   ('EIP-GENERIC',   'EIPDevice',         'Generic', '',        1),
-  ('MBTCP-GENERIC', 'ModBusTCP',         'Generic', '',        1);
+  ('MBTCP-GENERIC', 'ModBusTCP',         'Generic', '',        1),
+  ('VIRTUAL-AXIS',  'VirtualAxis',       'Ixbeza',  '',        1),
+  ('COUNTER',       'Counter',           'Ixbeza',  '',        1);
 
 INSERT INTO PartLang (PartNum, LanguageCode, PartName, PartDesc) VALUES
   ('MP2300S',       'en', 'MP2300S',               'Machine controller, IEC 61131-3 runtime, built-in MECHATROLINK-II and Ethernet'),
   ('SGDV-1R6A11A',  'en', 'SGDV-1R6A11A',          'Servo amplifier 200 W, MECHATROLINK-II'),
   ('LIO-01',        'en', 'LIO-01',                'IO module, 16 digital inputs, 16 digital outputs'),
   ('EIP-GENERIC',   'en', 'Generic EtherNet/IP',   'EtherNet/IP adapter with user-defined assemblies'),
-  ('MBTCP-GENERIC', 'en', 'Generic Modbus TCP',    'Modbus TCP server with user-defined data blocks');
+  ('MBTCP-GENERIC', 'en', 'Generic Modbus TCP',    'Modbus TCP server with user-defined data blocks'),
+  ('VIRTUAL-AXIS',  'en', 'Virtual axis',          'Axis without a drive, computed by the controller'),
+  ('COUNTER',       'en', 'Counter',               'External encoder input of an option module');
 
 -- ---------------------------------------------------------------- properties
 
@@ -303,6 +309,29 @@ INSERT INTO PartProperties VALUES
   ('SGDV-1R6A11A', '1311', '0',            0, 0, 0, 0),
   ('SGDV-1R6A11A', '000',  '0000',         0, 0, 0, 0),
   ('SGDV-1R6A11A', '100',  '400',          0, 0, 0, 6),
+  -- virtual axis: what the axis and user data writers read (no drive, no node)
+  ('VIRTUAL-AXIS', '1007', '0',        0, 0, 0, 0),
+  ('VIRTUAL-AXIS', '1008', '360',      1, 0, 0, 0),
+  ('VIRTUAL-AXIS', '1009', 'VAXIS',    0, 0, 0, 0),
+  ('VIRTUAL-AXIS', '1013', '1',        0, 0, 0, 0),
+  ('VIRTUAL-AXIS', '1015', '1',        0, 0, 0, 0),
+  ('VIRTUAL-AXIS', '1031', '26',       0, 0, 0, 3),
+  ('VIRTUAL-AXIS', '1033', '360',      1, 0, 0, 0),
+  ('VIRTUAL-AXIS', '1034', '1',        0, 0, 0, 0),
+  ('VIRTUAL-AXIS', '1200', '-1000000', 1, 0, 0, 4),
+  ('VIRTUAL-AXIS', '1201', '1000000',  1, 0, 0, 4),
+  ('VIRTUAL-AXIS', '1300', '0',        0, 0, 0, 0),
+  ('VIRTUAL-AXIS', '1301', '0',        0, 0, 0, 5),
+  -- counter: what the axis and user data writers read
+  ('COUNTER', '1007', '0',    0, 0, 0, 0),
+  ('COUNTER', '1008', '360',  1, 0, 0, 0),
+  ('COUNTER', '1009', 'ENC',  0, 0, 0, 0),
+  ('COUNTER', '1013', '1',    0, 0, 0, 0),
+  ('COUNTER', '1015', '1',    0, 0, 0, 0),
+  ('COUNTER', '1031', '21',   0, 0, 0, 3),
+  ('COUNTER', '1033', '360',  1, 0, 0, 0),
+  ('COUNTER', '1034', '1',    0, 0, 0, 0),
+  ('COUNTER', '1047', '8192', 0, 0, 0, 0),
   -- IO module
   ('LIO-01', '3000', '1', 0, 0, 0, 0),
   -- network devices: the address is kept with the device's network IO, this is its default
@@ -385,7 +414,9 @@ INSERT INTO PartLED VALUES
   ('SGDV-1R6A11A', 'COM', 0, 1, 1, 1), ('SGDV-1R6A11A', 'ALM', 1, 1, 2, 2),
   ('LIO-01', 'RUN', 0, 1, 1, 1), ('LIO-01', 'ERR', 1, 1, 2, 2),
   ('EIP-GENERIC', 'MS', 0, 1, 1, 1), ('EIP-GENERIC', 'NS', 0, 1, 2, 2),
-  ('MBTCP-GENERIC', 'LNK', 0, 1, 1, 1), ('MBTCP-GENERIC', 'ERR', 1, 1, 2, 2);
+  ('MBTCP-GENERIC', 'LNK', 0, 1, 1, 1), ('MBTCP-GENERIC', 'ERR', 1, 1, 2, 2),
+  ('VIRTUAL-AXIS', 'RUN', 0, 1, 1, 1),
+  ('COUNTER', 'RUN', 0, 1, 1, 1);
 
 INSERT INTO PartLEDLang (PartNum, LEDName, LanguageCode, LEDDesc) VALUES
   ('MP2300S', 'RDY', 'en', 'Ready'), ('MP2300S', 'RUN', 'en', 'Running'),
@@ -394,7 +425,9 @@ INSERT INTO PartLEDLang (PartNum, LEDName, LanguageCode, LEDDesc) VALUES
   ('SGDV-1R6A11A', 'COM', 'en', 'MECHATROLINK communication'), ('SGDV-1R6A11A', 'ALM', 'en', 'Servo alarm'),
   ('LIO-01', 'RUN', 'en', 'Module running'), ('LIO-01', 'ERR', 'en', 'Module error'),
   ('EIP-GENERIC', 'MS', 'en', 'Module status'), ('EIP-GENERIC', 'NS', 'en', 'Network status'),
-  ('MBTCP-GENERIC', 'LNK', 'en', 'Link'), ('MBTCP-GENERIC', 'ERR', 'en', 'Communication error');
+  ('MBTCP-GENERIC', 'LNK', 'en', 'Link'), ('MBTCP-GENERIC', 'ERR', 'en', 'Communication error'),
+  ('VIRTUAL-AXIS', 'RUN', 'en', 'Axis running'),
+  ('COUNTER', 'RUN', 'en', 'Counter running');
 
 -- ---------------------------------------------------------------- IO
 
@@ -405,7 +438,9 @@ INSERT INTO PartIO VALUES
   ('SGDV-1R6A11A',  6,  0,  0, 0, 16, 16, 1, 0, 0, 2, 0),
   ('LIO-01',        16, 16, 0, 0, 16, 16, 1, 1, 0, 2, 2),
   ('EIP-GENERIC',   0,  0,  0, 0, 16, 16, 0, 0, 0, 0, 0),
-  ('MBTCP-GENERIC', 0,  0,  0, 0, 16, 16, 0, 0, 0, 0, 0);
+  ('MBTCP-GENERIC', 0,  0,  0, 0, 16, 16, 0, 0, 0, 0, 0),
+  ('VIRTUAL-AXIS',  0,  0,  0, 0, 16, 16, 0, 0, 0, 0, 0),
+  ('COUNTER',       0,  0,  0, 0, 16, 16, 0, 0, 0, 0, 0);
 
 -- The servo's input word, bit by bit (the other parts map their IO by count)
 INSERT INTO PartIOPosition (PartNum, Input, WordIndex, Position, VarName, VarDesc) VALUES

@@ -68,13 +68,38 @@ namespace Ixbeza.IEC61131.Tests.Tool
         }
 
         [Fact]
+        public void VirtualAxisCounterAndDrivePnsAreKept()
+        {
+            string directory = ToolTestData.CopySet();
+            ConfigurationLoader loader;
+            DeviceNode root = Load(directory, out loader);
+            Assert.IsType<VirtualAxisNodeType>(Find(root, "Virtual axis").NodeType);
+            Assert.Equal(1, ((CounterNodeType)Find(root, "Counter").NodeType).SlotNumber);
+            Find(root, "SGDV-1R6A11A").GetInstanceParameter("100").SetValue(50UL);
+            loader.Save(root);
+
+            AxisFileReader axes = SerializationManagerFactory.GetConfigFilesReader(directory, ResourceLoad.Offline, null, false, "", true).AxisFileReader;
+            FeedbackReceiverData virtualAxis = Assert.Single(axes.ReadVirtualAxes());
+            Assert.Equal("26", virtualAxis.AxisNumber);
+            Assert.Equal(1000, virtualAxis.PositionScale);
+            Assert.Equal(10, axes.ReadSoftLimits()["VAXIS26"][0].Max);
+            FeedbackReceiverData counter = axes.ReadCounters()[1];
+            Assert.Equal("ENC21", counter.AxisName);
+            Assert.Equal(2.5, counter.PositionScale);
+            Assert.Equal(4096u, counter.EncoderResolution);
+            List<AxisPnData> pns = axes.ReadPns()["AXIS1"];
+            Assert.Equal(1ul, pns.Find(delegate(AxisPnData p) { return p.Pn == 0; }).Val);
+            Assert.Equal(50ul, pns.Find(delegate(AxisPnData p) { return p.Pn == 0x100; }).Val);
+        }
+
+        [Fact]
         public void UnknownPartIsReportedAndLeftOut()
         {
             ConfigurationLoader loader;
             DeviceNode root = Load(ToolTestData.CopySet("UnknownPart"), out loader);
 
             Assert.Contains("LIO-99", Assert.Single(loader.Messages));
-            Assert.Null(root.FindNodesByType("ModuleNodeType"));
+            Assert.IsType<CounterNodeType>(Assert.Single(root.FindNodesByType("ModuleNodeType")).NodeType);
             Assert.NotNull(Find(root, "SGDV-1R6A11A"));
         }
 

@@ -37,6 +37,7 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
         private string directory_;
         private bool isExpress_;
         private ProductVersion firmware_;
+        private List<string> readAxisList_ = new List<string>();
 
         #endregion Fields
 
@@ -105,7 +106,7 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
             controller.Io.AddLeds(led.Key, led.Value, controllerPart.LedEnumerator);
 
             LoadServoNet(reader, axisIo, controllerPart, utilities, controller);
-            LoadCards(reader.HardwareFileReader, cardIo, utilities, controller);
+            LoadCards(reader, cardIo, utilities, controller);
 
             DeviceNode tcpIp = AddNode(tcpIpNodeId_, controllerPart, "TCP/IP", false, "TcpIp", utilities, controller);
             TcpIpSettings settings = reader.UserDataFileReader.ReadIpSettings();
@@ -120,7 +121,7 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
         }
 
         /// <summary>
-        /// The MECHATROLINK network with its axes (hardware, axis, user data files) and IO nodes.
+        /// The MECHATROLINK network with its axes (hardware, axis, user data and drive PN files), virtual axes and IO nodes.
         /// </summary>
         private void LoadServoNet(ConfigFilesReader reader, List<IoData> axisIo, IPart controllerPart,
             ControllerUtilities utilities, DeviceNode controller)
@@ -131,8 +132,8 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
             servoNetType.MaxRetries = reader.ServoNetFileReader.ReadMaxRetries();
 
             List<FeedbackReceiverData> servos = reader.AxisFileReader.ReadServos();
-            Dictionary<string, List<AxisSoftLimits>> limits = reader.AxisFileReader.ReadSoftLimits();
-            Dictionary<int, AxisUserUnitData> units = reader.UserDataFileReader.ReadUserUnitData();
+            Dictionary<string, List<AxisPnData>> pns = reader.AxisFileReader.ReadPns();
+            readAxisList_ = new List<string>(pns.Keys);
             foreach (HardwareServoData servo in reader.HardwareFileReader.ReadServoNodes())
             {
                 IPart part = GetPart(servo.PartNumber, servo.AxisName);
@@ -151,29 +152,15 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
                 FeedbackReceiverData data = servos.Find(delegate(FeedbackReceiverData d) { return d.NodeNumber == servo.NodeNumber; });
                 if (data != null)
                 {
-                    AxisNodeType axisType = (AxisNodeType)axis.NodeType;
-                    axisType.AxisName = data.AxisName;
-                    axisType.PositionScale = data.PositionScale;
-                    SetValue(axis, ParameterNumbers.AxisName, data.AxisName);
-                    SetValue(axis, ParameterNumbers.AxisNumber, data.AxisNumber);
-                    SetValue(axis, ParameterNumbers.MAVFilterEnable, data.MAVEnabled ? "1" : "0");
-                    SetValue(axis, ParameterNumbers.MAVFilterTimeConst, data.MAVTimeConst);
+                    SetAxisData(reader, axis, data);
                     SetValue(axis, ParameterNumbers.VFFEnabled, data.VffEnabled.ToString());
                     SetValue(axis, ParameterNumbers.ACCFILValue, data.AccfilValue.ToString());
-                    if (limits.ContainsKey(data.AxisName))
+                    if (pns.ContainsKey(data.AxisName))
                     {
-                        SetValue(axis, ParameterNumbers.ReversePositionLimit, limits[data.AxisName][0].Min);
-                        SetValue(axis, ParameterNumbers.ForwardPositionLimit, limits[data.AxisName][0].Max);
-                    }
-                    AxisUserUnitData unit;
-                    if (units.TryGetValue(Convert.ToInt32(data.AxisNumber), out unit))
-                    {
-                        SetValue(axis, ParameterNumbers.FeedConstant, unit.FeedConstant);
-                        SetValue(axis, ParameterNumbers.MachineCycle, unit.MachineCycle);
-                        SetValue(axis, ParameterNumbers.InputRatio, unit.InputRatio);
-                        SetValue(axis, ParameterNumbers.OutputRatio, unit.OutputRatio);
-                        SetValue(axis, ParameterNumbers.UserUnits, unit.UserUnits);
-                        SetValue(axis, ParameterNumbers.LoadType, unit.LoadType);
+                        foreach (AxisPnData pn in pns[data.AxisName])
+                        {
+                            SetValue(axis, pn.Pn.ToString("X3"), pn.Val);
+                        }
                     }
                 }
                 AddIo(axis, axisIo.FindAll(delegate(IoData d) { return d.NodeId.ToString() == servo.NodeNumber; }));
@@ -191,14 +178,26 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
                 SetValue(node, ParameterNumbers.NetworkNumber, ioNode.NetworkNumber);
                 AddIo(node, axisIo.FindAll(delegate(IoData d) { return d.NodeId.ToString() == ioNode.NodeNumber; }));
             }
+
+            List<FeedbackReceiverData> virtualAxes = reader.AxisFileReader.ReadVirtualAxes();
+            IPart virtualPart = virtualAxes.Count > 0 ? GetGenericPart("VirtualAxis") : null;
+            if (virtualPart == null)
+            {
+                return;
+            }
+            foreach (FeedbackReceiverData data in virtualAxes)
+            {
+                SetAxisData(reader, AddNode(servoNetNodeId_, virtualPart, virtualPart.Name, false, "VirtualAxis", utilities, servoNet), data);
+            }
         }
 
         /// <summary>
-        /// The modules in the controller's slots (hardware file) with their IO (io file).
+        /// The modules in the controller's slots (hardware file) with their IO (io file), and the counters
+        /// (external encoders of the axis file) on their slots.
         /// </summary>
-        private void LoadCards(HardwareFileReader hardware, List<IoData> cardIo, ControllerUtilities utilities, DeviceNode controller)
+        private void LoadCards(ConfigFilesReader reader, List<IoData> cardIo, ControllerUtilities utilities, DeviceNode controller)
         {
-            foreach (CardData card in hardware.ReadCards())
+            foreach (CardData card in reader.HardwareFileReader.ReadCards())
             {
                 IPart part = GetPart(card.PartNumber, "slot " + card.Slot);
                 if (part == null)
@@ -208,6 +207,53 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
                 DeviceNode node = AddNode(slotNodeId_, part, part.Name, false, "Card", utilities, controller);
                 ((ModuleNodeType)node.NodeType).SlotNumber = card.Slot;
                 AddIo(node, cardIo.FindAll(delegate(IoData d) { return d.SlotNumber == card.Slot; }));
+            }
+
+            Dictionary<int, FeedbackReceiverData> counters = reader.AxisFileReader.ReadCounters();
+            IPart counterPart = counters.Count > 0 ? GetGenericPart("Counter") : null;
+            if (counterPart == null)
+            {
+                return;
+            }
+            foreach (KeyValuePair<int, FeedbackReceiverData> counter in counters)
+            {
+                DeviceNode node = AddNode(slotNodeId_, counterPart, counterPart.Name, false, "Counter", utilities, controller);
+                ((ModuleNodeType)node.NodeType).SlotNumber = counter.Key;
+                SetValue(node, ParameterNumbers.EncoderResolution, counter.Value.EncoderResolution);
+                SetAxisData(reader, node, counter.Value);
+            }
+        }
+
+        /// <summary>
+        /// Gives an axis, a virtual axis or a counter what the axis file and the user data file hold for it.
+        /// </summary>
+        private static void SetAxisData(ConfigFilesReader reader, DeviceNode node, FeedbackReceiverData data)
+        {
+            AxisNodeType axisType = node.NodeType as AxisNodeType;
+            if (axisType != null)
+            {
+                axisType.AxisName = data.AxisName;
+            }
+            ((IFeedbackReceiver)node.NodeType).PositionScale = data.PositionScale;
+            SetValue(node, ParameterNumbers.AxisName, data.AxisName);
+            SetValue(node, ParameterNumbers.AxisNumber, data.AxisNumber);
+            SetValue(node, ParameterNumbers.MAVFilterEnable, data.MAVEnabled ? "1" : "0");
+            SetValue(node, ParameterNumbers.MAVFilterTimeConst, data.MAVTimeConst);
+            Dictionary<string, List<AxisSoftLimits>> limits = reader.AxisFileReader.ReadSoftLimits();
+            if (limits.ContainsKey(data.AxisName))
+            {
+                SetValue(node, ParameterNumbers.ReversePositionLimit, limits[data.AxisName][0].Min);
+                SetValue(node, ParameterNumbers.ForwardPositionLimit, limits[data.AxisName][0].Max);
+            }
+            AxisUserUnitData unit;
+            if (reader.UserDataFileReader.ReadUserUnitData().TryGetValue(Convert.ToInt32(data.AxisNumber), out unit))
+            {
+                SetValue(node, ParameterNumbers.FeedConstant, unit.FeedConstant);
+                SetValue(node, ParameterNumbers.MachineCycle, unit.MachineCycle);
+                SetValue(node, ParameterNumbers.InputRatio, unit.InputRatio);
+                SetValue(node, ParameterNumbers.OutputRatio, unit.OutputRatio);
+                SetValue(node, ParameterNumbers.UserUnits, unit.UserUnits);
+                SetValue(node, ParameterNumbers.LoadType, unit.LoadType);
             }
         }
 
@@ -391,12 +437,13 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
         #region Save
 
         /// <summary>
-        /// Writes the device tree into every config file of the loaded resource.
+        /// Writes the device tree into every config file of the loaded resource, and the drive PN files
+        /// of the axes whose PN files the load read.
         /// </summary>
         /// <param name="root">root of the device tree that Load built</param>
         public void Save(DeviceNode root)
         {
-            ConfigFilesWriter writer = SerializationManagerFactory.GetConfigFilesWriter(directory_, new List<string>(),
+            ConfigFilesWriter writer = SerializationManagerFactory.GetConfigFilesWriter(directory_, readAxisList_,
                 firmware_, null, null, isExpress_);
             Write(writer.HardwareFileWriter, root, ConfigFilesConstants.HardwareXml);
             Write(writer.AxisFileWriter, root, ConfigFilesConstants.AxisXml);
