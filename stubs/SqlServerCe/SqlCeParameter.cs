@@ -111,43 +111,11 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
-        /// Gets the ADO.NET type SQLite binds the value as.
+        /// Gets the ADO.NET type SQLite binds the value as: the code's parameters are Int or text.
         /// </summary>
         internal DbType GetDbType()
         {
-            switch (sqlDbType_)
-            {
-                case SqlDbType.BigInt:
-                    return DbType.Int64;
-                case SqlDbType.Int:
-                    return DbType.Int32;
-                case SqlDbType.SmallInt:
-                    return DbType.Int16;
-                case SqlDbType.TinyInt:
-                    return DbType.Byte;
-                case SqlDbType.Bit:
-                    return DbType.Boolean;
-                case SqlDbType.Float:
-                    return DbType.Double;
-                case SqlDbType.Real:
-                    return DbType.Single;
-                case SqlDbType.Decimal:
-                case SqlDbType.Money:
-                case SqlDbType.SmallMoney:
-                    return DbType.Decimal;
-                case SqlDbType.DateTime:
-                case SqlDbType.SmallDateTime:
-                    return DbType.DateTime;
-                case SqlDbType.UniqueIdentifier:
-                    return DbType.Guid;
-                case SqlDbType.Binary:
-                case SqlDbType.VarBinary:
-                case SqlDbType.Image:
-                case SqlDbType.Timestamp:
-                    return DbType.Binary;
-                default:
-                    return DbType.String;
-            }
+            return (sqlDbType_ == SqlDbType.Int) ? DbType.Int32 : DbType.String;
         }
 
         /// <summary>
@@ -160,36 +128,10 @@ namespace System.Data.SqlServerCe
             {
                 return DBNull.Value;
             }
-            CultureInfo invariant = CultureInfo.InvariantCulture;
             try
             {
-                switch (GetDbType())
-                {
-                    case DbType.Int64:
-                        return Convert.ToInt64(value_, invariant);
-                    case DbType.Int32:
-                        return Convert.ToInt32(value_, invariant);
-                    case DbType.Int16:
-                        return Convert.ToInt16(value_, invariant);
-                    case DbType.Byte:
-                        return Convert.ToByte(value_, invariant);
-                    case DbType.Boolean:
-                        return Convert.ToBoolean(value_, invariant);
-                    case DbType.Double:
-                        return Convert.ToDouble(value_, invariant);
-                    case DbType.Single:
-                        return Convert.ToSingle(value_, invariant);
-                    case DbType.Decimal:
-                        return Convert.ToDecimal(value_, invariant);
-                    case DbType.DateTime:
-                        return Convert.ToDateTime(value_, invariant);
-                    case DbType.Guid:
-                        return (value_ is Guid) ? value_ : new Guid(Convert.ToString(value_, invariant));
-                    case DbType.Binary:
-                        return (byte[])value_;
-                    default:
-                        return Convert.ToString(value_, invariant);
-                }
+                return (sqlDbType_ == SqlDbType.Int) ? (object)Convert.ToInt32(value_, CultureInfo.InvariantCulture)
+                    : Convert.ToString(value_, CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
