@@ -28,6 +28,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
                 + "<Resource name=\"Resource\" processorType=\"MP2300Siec\"><Task name=\"Main\" type=\"CYCLIC\" /></Resource></Configuration></Hardware></Project>");
             string configFiles = HostSession.ConfigFiles(folder);
             Directory.CreateDirectory(configFiles);
+            File.Copy(Path.Combine(HostSession.Bin, "PLC", "MP2000_Series", "MP2300Siec", "COPY", "DataArea.ini"), Path.Combine(configFiles, "..", "DataArea.ini"));
             foreach (string defaultFile in Directory.GetFiles(Path.Combine(HostSession.Bin, "DefaultConfigSets", "MP2300Siec", "ConfigFiles")))
             {
                 File.Copy(defaultFile, Path.Combine(configFiles, Path.GetFileName(defaultFile)));
@@ -100,7 +101,10 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             {
                 using (HostSession host = new HostSession(express: true))
                 {
-                    host.Run("new " + HostSession.NewFolder() + " MP2300Siec", "opened");
+                    string released = HostSession.NewFolder();
+                    Directory.CreateDirectory(HostSession.ConfigFiles(released));
+                    File.WriteAllText(Path.Combine(HostSession.ConfigFiles(released), "userdata.xml"), "<controllerConfig><versions><ide>1.1.0.11</ide></versions></controllerConfig>");
+                    host.Run("new " + released + " MP2300Siec", "opened");
                     host.Run("command 11", "command executed");
                     for (int i = 0; i < 100 && !File.Exists(started); i++)
                     {
@@ -109,11 +113,11 @@ namespace Ixbeza.IEC61131.Tests.AddIn
 
                     Assert.Equal("/express", File.ReadAllText(started).Trim());
 
-                    host.Run("new " + HostSession.NewFolder() + " XY9999", "opened");
+                    host.Run("new " + HostSession.NewFolder() + " MP2310iec", "opened");
                     host.Run("command 11", "> command 11");
                     string window = host.Run("forms", "Button");
                     Assert.Contains("does not know the processor type", window);
-                    Assert.Contains("XY9999", window);
+                    Assert.Contains("MP2310iec", window);
                     host.Run("click OK", "command executed");
                 }
             }
@@ -192,11 +196,12 @@ namespace Ixbeza.IEC61131.Tests.AddIn
         }
 
         [Fact]
-        public void Job6_ADownloadToAControllerOfAnotherModelIsCancelled()
+        public void Job6_ADownloadToAControllerOfAnotherModelOrLibraryIsCancelled()
         {
             string model = "MP2310iec";
+            string library = "3.0.0";
             HttpListener controller = new HttpListener();
-            controller.Prefixes.Add("http://127.0.0.2:80/configfiles/disco/");
+            controller.Prefixes.Add("http://127.0.0.2:80/");
             controller.Start();
             Thread server = new Thread(delegate()
             {
@@ -205,8 +210,9 @@ namespace Ixbeza.IEC61131.Tests.AddIn
                     try
                     {
                         HttpListenerContext context = controller.GetContext();
-                        byte[] body = System.Text.Encoding.UTF8.GetBytes("<hardware><controller><model>MP2300S</model><firmware><model>"
-                            + model + "</model><version>1.1.3.4</version></firmware></controller></hardware>");
+                        byte[] body = System.Text.Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/fbLib/PLCopenPlus.xml"
+                            ? "<library><version>" + library + "</version></library>"
+                            : "<hardware><controller><model>MP2300S</model><firmware><model>" + model + "</model><version>1.1.3.4</version></firmware></controller></hardware>");
                         context.Response.OutputStream.Write(body, 0, body.Length);
                         context.Response.Close();
                     }
@@ -232,6 +238,11 @@ namespace Ixbeza.IEC61131.Tests.AddIn
                     host.Run("click OK", "download cancelled");
 
                     model = "MP2300Siec";
+                    host.Run("download", "> download");
+                    Assert.Contains("The function block library of the project does not match", host.Run("forms", "Button"));
+                    host.Run("click OK", "download cancelled");
+
+                    library = "2.1.0";
                     host.Run("download", "download went ahead");
                 }
             }
@@ -264,6 +275,29 @@ namespace Ixbeza.IEC61131.Tests.AddIn
                 File.WriteAllText(hardware, File.ReadAllText(hardware).Replace("<model>MP2300Siec</model>", "<model>MP2300Siec</model>"));
                 manager.ConfigurationUpdated();
                 Assert.Contains("processorType=MP2300Siec plcType=MP2000_Series", host.Run("show", "resource"));
+            }
+        }
+
+        [Fact]
+        public void Job8_OpenUpgradesADataAreaPastTheProcessorsLimitsOnly()
+        {
+            string folder = HostSession.NewFolder();
+            string resource = Path.Combine(folder, "C", "Configuration", "R", "Resource");
+            string copy = Path.Combine(HostSession.Bin, "PLC", "MP2000_Series", "MP2300Siec", "COPY");
+            Directory.CreateDirectory(resource);
+            File.WriteAllText(Path.Combine(resource, "DataArea.ini"), "Retain 0 16384\nNonRetain 16384 2000000\n");
+            using (HostSession host = new HostSession())
+            {
+                host.Run("new " + folder + " MP2300Siec", "> new");
+                Assert.Contains("The data area of the resource was outside", host.Run("forms", "Button"));
+                host.Run("click OK", "opened");
+                Assert.Equal(File.ReadAllText(Path.Combine(copy, "DataArea.ini")), File.ReadAllText(Path.Combine(resource, "DataArea.ini")));
+                Assert.True(File.Exists(Path.Combine(resource, "@$@$@$@$.set")));
+
+                host.Run("close", "closed");
+                File.WriteAllText(Path.Combine(resource, "DataArea.ini"), "Retain 0 8192\nNonRetain 16384 4096\n");
+                host.Run("open " + Path.Combine(folder, "Demo.mwt"), "opened");
+                Assert.Equal("Retain 0 8192\nNonRetain 16384 4096\n", File.ReadAllText(Path.Combine(resource, "DataArea.ini")));
             }
         }
     }

@@ -73,7 +73,7 @@ namespace GalroDex
 
 
         //
-        // Cancels a download to a controller whose model or firmware does not fit the configuration.
+        // Cancels a download to a controller whose model, firmware or function library does not fit the project.
         //----------------------------------------------------------------------
         public void BeforeLoad(AdeLoadDirection direction, AdeUpDownloadType downloadType, object newObject, ref bool cancel)
         {
@@ -105,6 +105,10 @@ namespace GalroDex
                 cancel = true;
             }
             else if (!VersionUtilities.IsControllerFirmwareVersionValid(application_, resource))
+            {
+                cancel = true;
+            }
+            else if (VersionUtilities.CheckControllerLibraryVersion(application_, resource))
             {
                 cancel = true;
             }

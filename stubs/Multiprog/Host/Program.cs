@@ -3,7 +3,11 @@
 // AddInInst, OnStartupComplete; at the end OnBeginShutdown, OnDisconnection), then plays the IDE through
 // ADELib's host methods, one typed command per line on stdin:
 //   new <folder> <processorType> [plcType]  make <folder>/<name>.mwt with one configuration and resource
-//                                           (and, if absent, its .set file naming 127.0.0.1), and open it
+//                                           of an installed processor type (the plc type defaults to the
+//                                           one that the installation holds it under), using the newest
+//                                           PLCopenPlus library of the installation (bin/PLC/FW_LIB), and,
+//                                           if absent, the resource's .set file naming 127.0.0.1 and its
+//                                           DataArea.ini from the installation; then open it
 //   open <project file> | close             open or close a project
 //   command <id>                            click a toolbar button (11: the configuration tool)
 //   addtask <name> <type> | deltask <name> | settask <name> <type>   add, delete, retype a task
@@ -101,7 +105,7 @@ namespace Multiprog.Host
                 switch (word[0])
                 {
                     case "new":
-                        application_.OpenProject(NewProject(word[1], word[2], word.Length > 3 ? word[3] : "MP2000_Series"), AdeConfirmRule.adeConfirmNone);
+                        application_.OpenProject(NewProject(word[1], word[2], word.Length > 3 ? word[3] : null), AdeConfirmRule.adeConfirmNone);
                         Console.WriteLine(application_.IsProjectOpen() ? "opened " + application_.ActiveProject.FullName : "not opened");
                         break;
                     case "open":
@@ -187,10 +191,30 @@ namespace Multiprog.Host
         }
 
         /// <summary>
-        /// Writes a project file with one configuration and resource, and the resource's .set file.
+        /// Writes a project file with one configuration and resource of an installed processor type, which uses
+        /// the installation's newest PLCopenPlus library, and the resource's .set file and DataArea.ini (the
+        /// installation's PLC\&lt;plc type&gt;\&lt;processor&gt;\COPY\DataArea.ini).
         /// </summary>
         private static string NewProject(string folder, string processorType, string plcType)
         {
+            string plc = Path.Combine(application_.Path, "PLC");
+            string dataArea = null;
+            foreach (string plcFolder in Directory.GetDirectories(plc))
+            {
+                if (dataArea == null && File.Exists(Path.Combine(plcFolder, processorType, "COPY", "DataArea.ini")))
+                {
+                    dataArea = Path.Combine(plcFolder, processorType, "COPY", "DataArea.ini");
+                    plcType = plcType ?? Path.GetFileName(plcFolder);
+                }
+            }
+
+            if (dataArea == null)
+            {
+                throw new ArgumentException("The processor type " + processorType + " is not installed.");
+            }
+
+            string[] libraries = Directory.GetDirectories(Path.Combine(plc, "FW_LIB"));
+            Array.Sort(libraries);
             folder = Path.GetFullPath(folder);
             string resourceFolder = Path.Combine(folder, "C", "Configuration", "R", "Resource");
             Directory.CreateDirectory(resourceFolder);
@@ -199,8 +223,14 @@ namespace Multiprog.Host
                 File.WriteAllText(Path.Combine(resourceFolder, "Resource.set"), "[SETTINGS]\n\tCOMPORT: DLL plc\\socomm.dll 127.0.0.1\n");
             }
 
+            if (!File.Exists(Path.Combine(resourceFolder, "DataArea.ini")))
+            {
+                File.Copy(dataArea, Path.Combine(resourceFolder, "DataArea.ini"));
+            }
+
             string file = Path.Combine(folder, Path.GetFileName(folder) + ".mwt");
-            File.WriteAllText(file, "<Project><Libraries /><Hardware><Configuration name=\"Configuration\" plcType=\"" + plcType
+            File.WriteAllText(file, "<Project><Libraries><Library fullName=\"PLCopenPlus\" path=\"" + libraries[libraries.Length - 1]
+                              + "\" /></Libraries><Hardware><Configuration name=\"Configuration\" plcType=\"" + plcType
                               + "\"><Resource name=\"Resource\" processorType=\"" + processorType + "\" /></Configuration></Hardware></Project>\n");
             return file;
         }

@@ -77,20 +77,12 @@ namespace Ixbeza.IEC61131.IdeUtil
             
             string golden = @"{0}\" + IdeConstants.File.Processor.DataAreaIni;
             string acutal = String.Format(golden, resource.Path);
-            if (!File.Exists(acutal))
-            {
-                return false;
-            }
 
             DataAreaSettings actualRetain = HardwareUtilities.GetDataAreaSettings(acutal, true, true);
             DataAreaSettings actualNonRetain = HardwareUtilities.GetDataAreaSettings(acutal, true, false);
 
             string reference = @"{0}\{1}\" + IdeConstants.File.Processor.LimitsRef;
             string referenceFile = String.Format(reference, ((ADELib._Application)resource.Application).Path, ProjectOptionTypes.Processor.GetProcessorFileDirectory(resource.ProcessorType));
-            if (!File.Exists(referenceFile))
-            {
-                return false;
-            }
 
             DataAreaSettings referenceRetain = HardwareUtilities.GetDataAreaSettings(referenceFile, false, true);
 
