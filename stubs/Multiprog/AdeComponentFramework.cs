@@ -1,7 +1,8 @@
 // Stand-in for MULTIPROG's ADE component framework (Ade.Components), not MULTIPROG itself.
-// The framework that hosts a component (here: the configuration tool). It reports unexpected
-// exceptions to whoever listens (001 UnexpectedExceptionHandling.AnnounceComponentFramework) and
-// tells when it has terminated (006 Startup.componentFramework_Terminated).
+// The framework that hosts a component (here: the configuration tool). Its listeners for unexpected
+// exceptions (001 UnexpectedExceptionHandling.AnnounceComponentFramework) subscribe to an event that
+// nothing in the stand-in raises; it tells when it has terminated (006 Startup.componentFramework_Terminated),
+// which its editor frame (EditorFrame) asks for when the user closes the frame.
 using System;
 
 namespace Ade.Components
@@ -11,6 +12,14 @@ namespace Ade.Components
     /// </summary>
     public class AdeComponentFramework
     {
+        /// <summary>
+        /// Creates the framework of this process.
+        /// </summary>
+        public AdeComponentFramework()
+        {
+            Current = this;
+        }
+
         #region Nested Types
 
         /// <summary>
@@ -81,20 +90,6 @@ namespace Ade.Components
         #region Public Methods
 
         /// <summary>
-        /// Reports an unexpected exception: raises <see cref="UnexpectedException"/>.
-        /// </summary>
-        /// <param name="exception">The exception.</param>
-        /// <param name="message">An explanatory message, or null.</param>
-        public void ReportUnexpectedException(Exception exception, string message)
-        {
-            UnexpectedExceptionEventHandler handler = UnexpectedException;
-            if (handler != null)
-            {
-                handler(this, new UnexpectedExceptionEventArgs(exception, message));
-            }
-        }
-
-        /// <summary>
         /// Exits the framework: raises <see cref="Terminated"/> (once).
         /// </summary>
         public void Exit()
@@ -117,6 +112,11 @@ namespace Ade.Components
         #region Private Members
 
         private bool terminated_;
+
+        /// <summary>
+        /// The framework of this process, which its editor frames exit.
+        /// </summary>
+        internal static AdeComponentFramework Current;
 
         #endregion
     }

@@ -1,7 +1,7 @@
 // Stand-in for MULTIPROG's automation interop (ADELib), not MULTIPROG itself.
 // The Application coclass: the open project, the advised observers and framework extensions, and the
 // methods through which a host program (stubs/Multiprog/Host, multiprog.exe) plays the IDE: open and
-// close a project, add, delete and modify a task, save, start a download, execute a toolbar command.
+// close a project, add and delete a task, change a task's type, start a download, execute a toolbar command.
 // Each of them notifies the observers as MULTIPROG does: Before... with a cancel flag (the first
 // observer that cancels stops the action), then After.... An exception thrown by an observer is
 // written to System.Diagnostics.Trace and taken as "not cancelled", as a COM host would ignore a
@@ -17,6 +17,10 @@
 //   Application takes in the others' changes from the file before it reads (see ProjectModel.cs).
 // - Observers are called only in the process whose Application made the change; another process's
 //   Application sees the change in the model, but its observers are not called.
+// - An Application created where no running IDE has a project open is an embedded IDE: as MULTIPROG runs
+//   its add-ins there, it connects the add-in that a running host was started with (the host records it in
+//   "multiprog.addin" beside "multiprog.open": the add-in assembly's full path, the host's process id, the
+//   add-in's type name), so that a project opened there runs the add-in's observers.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -42,9 +46,13 @@ namespace ADELib
             structureObservers_ = new List<Advice>();
             loadObservers_ = new List<Advice>();
             extensions_ = new List<Advice>();
-            firstInstance_ = ReadRecord() == null;
+            firstInstance_ = ReadRecord(RecordFileName) == null;
             properties_ = new Properties(this);
             CheckAttach();
+            if (firstInstance_)
+            {
+                ConnectAddIn();
+            }
         }
 
         #endregion
@@ -187,19 +195,10 @@ namespace ADELib
         /// </summary>
         /// <param name="observer">The observer.</param>
         /// <param name="objectTypes">The <see cref="AdeObjectType"/> values to be told about.</param>
-        /// <returns>The cookie for <see cref="UnadviseSaveObserver"/>.</returns>
+        /// <returns>A cookie.</returns>
         public int AdviseSaveObserver(IAdeSaveObserver observer, ref object[] objectTypes)
         {
             return Advise(saveObservers_, observer, objectTypes, null);
-        }
-
-        /// <summary>
-        /// Unadvises a save observer.
-        /// </summary>
-        /// <param name="cookie">The cookie from <see cref="AdviseSaveObserver"/>.</param>
-        public void UnadviseSaveObserver(int cookie)
-        {
-            Unadvise(saveObservers_, cookie);
         }
 
         /// <summary>
@@ -311,7 +310,7 @@ namespace ADELib
                     Report("deleting the open-project record", e);
                 }
 
-                attachedRecord_ = ReadRecord();
+                attachedRecord_ = ReadRecord(RecordFileName);
             }
 
             After(projectObservers_, null, "AfterProjectClose", delegate(object sink)
@@ -349,29 +348,20 @@ namespace ADELib
         }
 
         /// <summary>
-        /// Changes a task's name and/or type (BeforeChange with the task as it is and as it will be, then
-        /// AfterChange, to the observers advised for tasks).
+        /// Changes a task's type (BeforeChange with the task as it is and as it will be, then AfterChange, to the
+        /// observers advised for tasks).
         /// </summary>
         /// <param name="configurationName">The configuration, or null for the first.</param>
         /// <param name="resourceName">The resource, or null for the first.</param>
         /// <param name="taskName">The task's name.</param>
-        /// <param name="newName">The new name, or null to keep it.</param>
-        /// <param name="newType">The new type, or null to keep it.</param>
+        /// <param name="newType">The new type.</param>
         /// <returns>True when changed; false when an observer cancelled.</returns>
-        public bool ModifyTask(string configurationName, string resourceName, string taskName, string newName, string newType)
+        public bool ModifyTask(string configurationName, string resourceName, string taskName, string newType)
         {
             Tasks tasks = FindResource(configurationName, resourceName).Tasks;
             Task task = tasks.Items.Named(taskName);
             Task changed = new Task(tasks);
-            changed.Set(newName ?? task.Name, newType ?? task.Type);
-            foreach (Task other in tasks.Items.Items)
-            {
-                if (other != task && string.Equals(other.Name, changed.Name, StringComparison.OrdinalIgnoreCase))
-                {
-                    throw new System.Runtime.InteropServices.COMException("An object named '" + changed.Name + "' already exists.");
-                }
-            }
-
+            changed.Set(task.Name, newType);
             if (NotifyBeforeChange(AdeObjectType.adeObjectTypeTask, task, changed))
             {
                 return false;
@@ -381,54 +371,6 @@ namespace ADELib
             tasks.Parent.Project.Changed();
             NotifyAfterChange(AdeObjectType.adeObjectTypeTask, task);
             return true;
-        }
-
-        /// <summary>
-        /// Saves the project: writes the project file, then calls OnSaveSubtree of each save observer advised
-        /// for adeObjectTypeSaveAll (with that type) or else for adeObjectTypeProject (with that type).
-        /// </summary>
-        /// <returns>True unless an observer cleared its Saved flag.</returns>
-        public bool SaveProject()
-        {
-            Project project = ActiveProject;
-            if (project == null)
-            {
-                throw new InvalidOperationException("No project is open.");
-            }
-
-            project.Refresh();
-            project.Changed();
-            bool allSaved = true;
-            foreach (Advice advice in Snapshot(saveObservers_))
-            {
-                AdeObjectType objectType;
-                if (advice.IsFor(AdeObjectType.adeObjectTypeSaveAll))
-                {
-                    objectType = AdeObjectType.adeObjectTypeSaveAll;
-                }
-                else if (advice.IsFor(AdeObjectType.adeObjectTypeProject))
-                {
-                    objectType = AdeObjectType.adeObjectTypeProject;
-                }
-                else
-                {
-                    continue;
-                }
-
-                bool saved = true;
-                try
-                {
-                    ((IAdeSaveObserver)advice.Sink).OnSaveSubtree(project, objectType, AdeConfirmRule.adeConfirmNone, ref saved);
-                }
-                catch (Exception e)
-                {
-                    Report("OnSaveSubtree", e);
-                }
-
-                allSaved = allSaved && saved;
-            }
-
-            return allSaved;
         }
 
         /// <summary>
@@ -692,7 +634,7 @@ namespace ADELib
                 return;
             }
 
-            string record = ReadRecord();
+            string record = ReadRecord(RecordFileName);
             if (record == attachedRecord_)
             {
                 return;
@@ -724,18 +666,45 @@ namespace ADELib
         }
 
         /// <summary>
-        /// The text of "multiprog.open" when it names an existing project file and a running process, else null.
+        /// Connects the add-in that a running host records in "multiprog.addin", as an embedded IDE runs its add-ins.
         /// </summary>
-        private string ReadRecord()
+        private void ConnectAddIn()
+        {
+            string record = ReadRecord(System.IO.Path.Combine(Path, "multiprog.addin"));
+            if (record == null)
+            {
+                return;
+            }
+
+            try
+            {
+                string[] lines = record.Split('\n');
+                IAdeAddIn addIn = (IAdeAddIn)Activator.CreateInstance(System.Reflection.Assembly.LoadFrom(lines[0].Trim()).GetType(lines[2].Trim(), true));
+                Array custom = new object[0];
+                addIn.OnConnection(this, AdeConnectMode.adeConnectModeStartup, addIn, ref custom);
+                addIn.OnStartupComplete(ref custom);
+                addIn_ = addIn;
+            }
+            catch (Exception e)
+            {
+                Report("connecting the add-in", e);
+            }
+        }
+
+        /// <summary>
+        /// The text of a record ("multiprog.open", "multiprog.addin") when it names an existing file and a running
+        /// process, else null.
+        /// </summary>
+        private string ReadRecord(string fileName)
         {
             try
             {
-                if (!File.Exists(RecordFileName))
+                if (!File.Exists(fileName))
                 {
                     return null;
                 }
 
-                string record = File.ReadAllText(RecordFileName);
+                string record = File.ReadAllText(fileName);
                 string[] lines = record.Split('\n');
                 int processId;
                 if (lines.Length < 2 || !File.Exists(lines[0].Trim()) || !int.TryParse(lines[1].Trim(), out processId))
@@ -854,6 +823,7 @@ namespace ADELib
         #region Private Members
 
         private Project project_;
+        private IAdeAddIn addIn_;
         private bool owner_;
         private string ownRecord_;
         private string attachedRecord_;

@@ -1,11 +1,13 @@
 // Stand-in for MULTIPROG's ADE UI framework (Ade.UIFramework), not MULTIPROG itself.
 // The frame window that hosts a component's editor (006 Startup: editorFrame_Closing). Its Closing
-// event always carries a FormClosingEventArgs, whose CloseReason tells a user's close
-// (UserClosing: the close box, or Close()) from a close that the program asks for (CloseFrame with
-// another reason, or Application.Exit: ApplicationExitCall). Mono's Form raises its own Closing
-// with plain CancelEventArgs, hence the event here.
+// event always carries a FormClosingEventArgs, whose CloseReason tells a user's close (UserClosing:
+// the close box, or Close()) from a close that the program asks for (Application.Exit:
+// ApplicationExitCall). After a user's close the frame exits the component framework (whose Terminated
+// handler ends the program), so that the component is closed by the framework. Mono's Form raises its
+// own Closing with plain CancelEventArgs, hence the event here.
 using System.ComponentModel;
 using System.Windows.Forms;
+using Ade.Components;
 
 namespace Ade.UIFramework
 {
@@ -20,29 +22,12 @@ namespace Ade.UIFramework
         public new event CancelEventHandler Closing;
 
         /// <summary>
-        /// Closes the frame for a reason other than the user's (e.g. CloseReason.ApplicationExitCall).
-        /// </summary>
-        /// <param name="reason">Why the frame closes.</param>
-        public void CloseFrame(CloseReason reason)
-        {
-            closeReason_ = reason;
-            try
-            {
-                Close();
-            }
-            finally
-            {
-                closeReason_ = CloseReason.None;
-            }
-        }
-
-        /// <summary>
-        /// Raises <see cref="Closing"/> before the form's FormClosing.
+        /// Raises <see cref="Closing"/> before the form's FormClosing; a user's close then exits the component framework.
         /// </summary>
         /// <param name="e">The form's closing data.</param>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            FormClosingEventArgs args = new FormClosingEventArgs(closeReason_ != CloseReason.None ? closeReason_ : e.CloseReason, e.Cancel);
+            FormClosingEventArgs args = new FormClosingEventArgs(e.CloseReason, e.Cancel);
             CancelEventHandler handler = Closing;
             if (handler != null)
             {
@@ -51,8 +36,10 @@ namespace Ade.UIFramework
 
             e.Cancel = args.Cancel;
             base.OnFormClosing(e);
+            if (e.CloseReason == CloseReason.UserClosing && AdeComponentFramework.Current != null)
+            {
+                AdeComponentFramework.Current.Exit();
+            }
         }
-
-        private CloseReason closeReason_ = CloseReason.None;
     }
 }

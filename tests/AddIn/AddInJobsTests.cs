@@ -55,7 +55,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
                 Assert.Null(GalroDex.RemoteServer.ProjectManager);
                 List<string> windows = HostSession.Answering(delegate
                 {
-                    Assert.True(application.ModifyTask(null, null, "Main", null, "BOGUS"));
+                    Assert.True(application.ModifyTask(null, null, "Main", "BOGUS"));
                     Assert.True(application.StartDownload(null, null));
                 }, delegate(System.Windows.Forms.Form form) { form.Close(); });
                 Assert.Empty(windows);

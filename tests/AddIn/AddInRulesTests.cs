@@ -30,10 +30,10 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             {
                 List<string> windows = HostSession.Answering(delegate
                 {
-                    Assert.True(application.ModifyTask(null, null, "Main", null, "EVENT"));
-                    Assert.True(application.ModifyTask(null, null, "Main", null, "SYSTEM"));
-                    Assert.True(application.ModifyTask(null, null, "Main", null, "DEFAULT"));
-                    Assert.False(application.ModifyTask(null, null, "Main", null, "Periodic"));
+                    Assert.True(application.ModifyTask(null, null, "Main", "EVENT"));
+                    Assert.True(application.ModifyTask(null, null, "Main", "SYSTEM"));
+                    Assert.True(application.ModifyTask(null, null, "Main", "DEFAULT"));
+                    Assert.False(application.ModifyTask(null, null, "Main", "Periodic"));
                 }, delegate(Form form) { form.Close(); });
                 Assert.Equal(new List<string> { ProjectManagerText.ErrorChange }, windows);
             }

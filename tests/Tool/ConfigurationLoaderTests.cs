@@ -27,19 +27,19 @@ namespace Ixbeza.IEC61131.Tests.Tool
         }
 
         [Fact]
-        public void LoadBuildsTheTreeWithThePartsNames()
+        public void LoadBuildsTheTreeWithThePartsAndAxesNames()
         {
             ConfigurationLoader loader;
             DeviceNode root = Load(ToolTestData.CopySet(), out loader);
 
             Assert.Empty(loader.Messages);
             Assert.IsType<ControllerNodeType>(Find(root, "MP2300S").NodeType);
-            Assert.IsType<AxisNodeType>(Find(root, "SGDV-1R6A11A").NodeType);
+            Assert.IsType<AxisNodeType>(Find(root, "AXIS1").NodeType);
             Assert.Equal(1, ((ModuleNodeType)Find(root, "LIO-01").NodeType).SlotNumber);
             Assert.Equal("EIP65533", DeviceNodeUtilities.GetUniqueId(Find(root, "Eip1")));
             Assert.Equal(1, Count(Find(root, "Mb1").Io.GetDataBlocks()));
             Assert.Equal("Fast", Find(root, "LIO-01").Io.Task);
-            Assert.Equal("Default", Find(root, "SGDV-1R6A11A").Io.Task);
+            Assert.Equal("Default", Find(root, "AXIS1").Io.Task);
         }
 
         [Fact]
@@ -73,9 +73,9 @@ namespace Ixbeza.IEC61131.Tests.Tool
             string directory = ToolTestData.CopySet();
             ConfigurationLoader loader;
             DeviceNode root = Load(directory, out loader);
-            Assert.IsType<VirtualAxisNodeType>(Find(root, "Virtual axis").NodeType);
+            Assert.IsType<VirtualAxisNodeType>(Find(root, "VAXIS26").NodeType);
             Assert.Equal(1, ((CounterNodeType)Find(root, "Counter").NodeType).SlotNumber);
-            Find(root, "SGDV-1R6A11A").GetInstanceParameter("100").SetValue(50UL);
+            Find(root, "AXIS1").GetInstanceParameter("100").SetValue(50UL);
             loader.Save(root);
 
             AxisFileReader axes = SerializationManagerFactory.GetConfigFilesReader(directory, ResourceLoad.Offline, null, false, "", true).AxisFileReader;
@@ -93,14 +93,35 @@ namespace Ixbeza.IEC61131.Tests.Tool
         }
 
         [Fact]
-        public void UnknownPartIsReportedAndLeftOut()
+        public void UnknownPartAndDriveParameterAreNamedAndLeftOut()
         {
             ConfigurationLoader loader;
             DeviceNode root = Load(ToolTestData.CopySet("UnknownPart"), out loader);
 
-            Assert.Contains("LIO-99", Assert.Single(loader.Messages));
+            Assert.Equal(2, loader.Messages.Count);
+            Assert.Contains(loader.Messages, delegate(string m) { return m.Contains("LIO-99"); });
+            Assert.Contains(loader.Messages, delegate(string m) { return m.Contains("Pn20E of AXIS1"); });
             Assert.IsType<CounterNodeType>(Assert.Single(root.FindNodesByType("ModuleNodeType")).NodeType);
-            Assert.NotNull(Find(root, "SGDV-1R6A11A"));
+            Assert.NotNull(Find(root, "AXIS1"));
+        }
+
+        [Fact]
+        public void NewIoIdsRepeatNoIdOfTheIoFile()
+        {
+            string directory = ToolTestData.CopySet("CpuLed");
+            ConfigurationLoader loader;
+            DeviceNode root = Load(directory, out loader);
+            loader.Save(root);
+
+            System.Xml.XmlDocument io = new System.Xml.XmlDocument();
+            io.Load(Path.Combine(directory, "io.xml"));
+            List<string> ids = new List<string>();
+            foreach (System.Xml.XmlNode id in io.SelectNodes("descendant::logicalInput/id"))
+            {
+                Assert.DoesNotContain(id.InnerText, ids);
+                ids.Add(id.InnerText);
+            }
+            Assert.Contains("1", ids);
         }
 
         [Fact]

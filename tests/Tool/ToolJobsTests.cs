@@ -22,11 +22,8 @@ namespace Ixbeza.IEC61131.Tests.Tool
         {
             string folder = ToolTestData.CopyProject();
             string resource = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", "Resource"))));
-            ADELib.Application host = new ADELib.Application();
-            host.OpenProject(Path.Combine(folder, "Demo.mwt"), AdeConfirmRule.adeConfirmOpenProjectIfOk);
-            try
+            WithPublishedProject(folder, delegate
             {
-                GalroDex.RemoteServer.LoadDeviceManager(host, false);
                 GalroDex.DeviceManager deviceManager = (GalroDex.DeviceManager)GalroDex.RemoteServer.ProjectManager.DeviceManager;
                 using (Process tool = StartTool())
                 {
@@ -35,12 +32,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
                     AssertEnds(tool);
                 }
                 Assert.Null(notifier_.GetValue(deviceManager));
-            }
-            finally
-            {
-                GalroDex.RemoteServer.UnloadDeviceManager();
-                host.CloseProject();
-            }
+            });
 
             Assert.Contains("<positionScale>8388.608</positionScale>", File.ReadAllText(Path.Combine(resource, Path.Combine("ConfigFiles", "userdata.xml"))));
             Assert.Contains("socomm.dll 192.168.1.1", File.ReadAllText(Path.Combine(resource, "Resource.set")));
@@ -68,11 +60,8 @@ namespace Ixbeza.IEC61131.Tests.Tool
         {
             string folder = ToolTestData.CopyProject();
             string configFiles = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", Path.Combine("Resource", "ConfigFiles")))));
-            ADELib.Application host = new ADELib.Application();
-            host.OpenProject(Path.Combine(folder, "Demo.mwt"), AdeConfirmRule.adeConfirmOpenProjectIfOk);
-            try
+            WithPublishedProject(folder, delegate
             {
-                GalroDex.RemoteServer.LoadDeviceManager(host, false);
                 using (Process tool = StartTool())
                 {
                     try
@@ -90,6 +79,60 @@ namespace Ixbeza.IEC61131.Tests.Tool
                     Assert.Contains("Unexpected Exception:", trace);
                     Assert.Contains("ModuleConfigurationUserControl.Close", trace);
                 }
+            });
+        }
+
+        [Fact]
+        public void WhatTheLoadLeftOutIsShownAndNothingIsSaved()
+        {
+            string folder = ToolTestData.CopyProject("UnknownPart");
+            string configFiles = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", Path.Combine("Resource", "ConfigFiles")))));
+            string hardware = File.ReadAllText(Path.Combine(configFiles, "hardware.xml"));
+            WithPublishedProject(folder, delegate
+            {
+                using (Process tool = StartTool())
+                {
+                    X11Windows.Close("Hardware Configuration", 60000);
+                    Assert.Equal("Configuration Not Saved", X11Windows.Close("Configuration Not Saved", 60000));
+                    AssertEnds(tool);
+                }
+            });
+
+            Assert.Equal(hardware, File.ReadAllText(Path.Combine(configFiles, "hardware.xml")));
+            Assert.DoesNotContain("<IoGroup", File.ReadAllText(Path.Combine(folder, "Demo.mwt")));
+        }
+
+        [Fact]
+        public void AProjectPickedInTheOpenDialogIsShownAndSaved()
+        {
+            string folder = ToolTestData.CopyProject();
+            using (new Ixbeza.IEC61131.Tests.AddIn.HostSession())
+            using (Process tool = StartTool())
+            {
+                Assert.NotNull(X11Windows.WaitFor("CP-Automation Tool", 60000));
+                Process.Start("xdotool", "search --sync --name \"CP-Automation Tool\" windowfocus --sync type --delay 20 \""
+                    + Path.Combine(folder, "Demo.mwt") + "\"").WaitForExit();
+                Process.Start("xdotool", "key Return").WaitForExit();
+                Assert.Equal("Hardware Configuration - Project Demo, resource Resource (Configuration)",
+                    X11Windows.Close("Hardware Configuration", 60000));
+                AssertEnds(tool);
+            }
+
+            Assert.Contains("socomm.dll 192.168.1.1", File.ReadAllText(Path.Combine(folder, "C", "Configuration", "R", "Resource", "Resource.set")));
+        }
+
+        /// <summary>
+        /// Runs an action while this process has the project open, as the stand-in MULTIPROG does, and publishes
+        /// its project manager, as the add-in does.
+        /// </summary>
+        private static void WithPublishedProject(string folder, Action run)
+        {
+            ADELib.Application host = new ADELib.Application();
+            host.OpenProject(Path.Combine(folder, "Demo.mwt"), AdeConfirmRule.adeConfirmOpenProjectIfOk);
+            try
+            {
+                GalroDex.RemoteServer.LoadDeviceManager(host, false);
+                run();
             }
             finally
             {

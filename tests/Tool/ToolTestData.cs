@@ -60,14 +60,16 @@ namespace Ixbeza.IEC61131.Tests.Tool
 
         /// <summary>
         /// Makes a stand-in MULTIPROG project "Demo" in a new scratch folder: one resource with the tasks
-        /// Default and Fast, its .set file, and the config file set "Full" in its ConfigFiles folder.
+        /// Default and Fast, its .set file and DataArea.ini, and the config file set "Full" (with the given
+        /// variant sets over it) in its ConfigFiles folder.
         /// </summary>
-        internal static string CopyProject()
+        internal static string CopyProject(params string[] variants)
         {
             string folder = Path.Combine(Path.GetTempPath(), "mwiecct-" + Guid.NewGuid().ToString("N"));
             string resource = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", "Resource"))));
             Directory.CreateDirectory(resource);
-            Directory.Move(CopySet(), Path.Combine(resource, "ConfigFiles"));
+            Directory.Move(CopySet(variants), Path.Combine(resource, "ConfigFiles"));
+            File.Copy(Path.Combine(BinDirectory, "PLC", "MP2000_Series", "MP2310iec", "COPY", "DataArea.ini"), Path.Combine(resource, "DataArea.ini"));
             File.WriteAllText(Path.Combine(resource, "Resource.set"), "[SETTINGS]\n\tCOMPORT: DLL plc\\socomm.dll 127.0.0.1\n");
             File.WriteAllText(Path.Combine(folder, "Demo.mwt"), "<Project><Hardware><Configuration name=\"Configuration\" plcType=\"MP2000_Series\">" +
                 "<Resource name=\"Resource\" processorType=\"MP2310iec\"><Task name=\"Default\" type=\"CYCLIC\" />" +

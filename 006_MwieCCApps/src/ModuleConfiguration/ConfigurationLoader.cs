@@ -52,7 +52,8 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
         }
 
         /// <summary>
-        /// What the last load found wrong (parts the database lacks).
+        /// What the last load left out (devices whose part the database lacks, drive parameters that their
+        /// axis's part lacks); a save then would lose them.
         /// </summary>
         public List<string> Messages
         {
@@ -91,6 +92,8 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
             List<IoData> axisIo = io.ReadAxisIo();
             List<IoData> allIo = new List<IoData>(cardIo);
             allIo.AddRange(axisIo);
+            KeyValuePair<ulong, ulong> led = io.ReadCpuLed();
+            allIo.Add(new IoData(led.Value, led.Key, true, 0, 0, 0));
             ControllerUtilities utilities = new ControllerUtilities(resource,
                 IoIdGeneratorFactory.GetIoIdGenerator(allIo), new DeviceIdManager());
             utilities.IdManager.SetBeginningId(reader.UserDataFileReader.ReadIoDeviceId());
@@ -102,7 +105,6 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
             SetValue(controller, ParameterNumbers.ServoNetModel, controllerData.ServoNetModel);
             SetValue(controller, ParameterNumbers.CPUModel, controllerData.CPUModel);
             ((ControllerNodeType)controller.NodeType).MachineName = reader.UserDataFileReader.ReadMachineName();
-            KeyValuePair<ulong, ulong> led = io.ReadCpuLed();
             controller.Io.AddLeds(led.Key, led.Value, controllerPart.LedEnumerator);
 
             LoadServoNet(reader, axisIo, controllerPart, utilities, controller);
@@ -141,7 +143,7 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
                 {
                     continue;
                 }
-                DeviceNode axis = AddNode(servoNetNodeId_, part, part.Name, false, "Axis", utilities, servoNet);
+                DeviceNode axis = AddNode(servoNetNodeId_, part, servo.AxisName, false, "Axis", utilities, servoNet);
                 SetValue(axis, ParameterNumbers.NodeNumber, servo.NodeNumber);
                 SetValue(axis, ParameterNumbers.NetworkNumber, servo.NetworkNumber);
                 SetValue(axis, ParameterNumbers.AmplifierModel, servo.PartNumber);
@@ -159,6 +161,11 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
                     {
                         foreach (AxisPnData pn in pns[data.AxisName])
                         {
+                            if (!part.HasProperty(pn.Pn.ToString("X3")))
+                            {
+                                messages_.Add(string.Format("Drive parameter Pn{0:X3} of {1} is not a parameter of part {2}; it is left out.",
+                                    pn.Pn, data.AxisName, part.Name));
+                            }
                             SetValue(axis, pn.Pn.ToString("X3"), pn.Val);
                         }
                     }
@@ -187,7 +194,7 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
             }
             foreach (FeedbackReceiverData data in virtualAxes)
             {
-                SetAxisData(reader, AddNode(servoNetNodeId_, virtualPart, virtualPart.Name, false, "VirtualAxis", utilities, servoNet), data);
+                SetAxisData(reader, AddNode(servoNetNodeId_, virtualPart, data.AxisName, false, "VirtualAxis", utilities, servoNet), data);
             }
         }
 

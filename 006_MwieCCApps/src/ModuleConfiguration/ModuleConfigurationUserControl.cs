@@ -140,7 +140,8 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
         /// <summary>
         /// Writes the tree into the config files and MULTIPROG and tells the add-in.
         /// </summary>
-        /// <returns>false when a device's task is not in the resource (nothing is saved then)</returns>
+        /// <returns>false when the load left something out or a device's task is not in the resource
+        /// (nothing is saved then, and the user is told why)</returns>
         private bool Save()
         {
             List<DeviceNode> controllers = rootNode_.FindNodesByType("ControllerNodeType");
@@ -149,14 +150,15 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
                 return true;
             }
             DeviceNode controller = controllers[0];
-            List<DeviceNode> invalid = facade_.ValidateTaskListForController(controller);
-            foreach (DeviceNode node in invalid)
+            List<string> reasons = new List<string>(loader_.Messages);
+            foreach (DeviceNode node in facade_.ValidateTaskListForController(controller))
             {
-                messagesList_.Items.Add(string.Format("{0}: task '{1}' is not in the resource; nothing was saved.",
-                    node.Name, node.Io.Task));
+                reasons.Add(string.Format("{0}: task '{1}' is not in the resource.", node.Name, node.Io.Task));
             }
-            if (invalid.Count > 0)
+            if (reasons.Count > 0)
             {
+                MessageBox.Show(string.Join("\n", reasons.ToArray()) + "\n\nNothing was saved.", "Configuration Not Saved",
+                    MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return false;
             }
 

@@ -24,7 +24,7 @@ namespace IEC61131Application
 
 		/// <summary>
 		/// Starts the configuration tool: exception handling, the component framework, the main control
-		/// in its editor frame (a user's close of the frame exits the framework), the message loop.
+		/// in its editor frame, the message loop.
 		/// </summary>
 		[STAThread]
 		static void Main()
@@ -47,13 +47,6 @@ namespace IEC61131Application
 			mainControl_.Dock = DockStyle.Fill;
 			editorFrame.Controls.Add(mainControl_);
 			editorFrame.Closing += new System.ComponentModel.CancelEventHandler(editorFrame_Closing);
-			editorFrame.Closing += delegate(object sender, System.ComponentModel.CancelEventArgs e)
-			{
-				if (((FormClosingEventArgs)e).CloseReason == CloseReason.UserClosing)
-				{
-					componentFramework.Exit();
-				}
-			};
 			System.Windows.Forms.Application.Run(editorFrame);
 		}
 

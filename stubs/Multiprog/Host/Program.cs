@@ -1,6 +1,7 @@
 // Stand-in for the MULTIPROG IDE host program (multiprog.exe), not MULTIPROG itself.
 // Loads an add-in by type name, connects it as MULTIPROG does (OnConnection with the add-in itself as
-// AddInInst, OnStartupComplete; at the end OnBeginShutdown, OnDisconnection), then plays the IDE through
+// AddInInst, OnStartupComplete; at the end OnBeginShutdown, OnDisconnection) and records it in
+// "multiprog.addin" beside ADELib.dll for an embedded IDE (ADELib.Application), then plays the IDE through
 // ADELib's host methods, one typed command per line on stdin:
 //   new <folder> <processorType> [plcType]  make <folder>/<name>.mwt with one configuration and resource
 //                                           of an installed processor type (the plc type defaults to the
@@ -59,6 +60,7 @@ namespace Multiprog.Host
             Array custom = new object[0];
             addIn_.OnConnection(application_, AdeConnectMode.adeConnectModeStartup, addIn_, ref custom);
             addIn_.OnStartupComplete(ref custom);
+            File.WriteAllText(AddInRecord, Path.GetFullPath(arguments[0]) + "\n" + System.Diagnostics.Process.GetCurrentProcess().Id + "\n" + arguments[1] + "\n");
             Console.WriteLine("add-in " + arguments[1] + " connected; toolbar commands: " + string.Join(" ", application_.GetCommandIds()));
 
             marshal_ = new Control();
@@ -125,7 +127,7 @@ namespace Multiprog.Host
                         Console.WriteLine(application_.DeleteTask(null, null, word[1]) ? "task deleted" : "task delete cancelled");
                         break;
                     case "settask":
-                        Console.WriteLine(application_.ModifyTask(null, null, word[1], null, word[2]) ? "task changed" : "task change refused");
+                        Console.WriteLine(application_.ModifyTask(null, null, word[1], word[2]) ? "task changed" : "task change refused");
                         break;
                     case "addgroup":
                         Resource().IoGroups.Create(word[1], AdeIoGroupAccessType.adeIgatInput, 2, "", null, word[2] == "-" ? "" : word[2], -1, "",
@@ -171,6 +173,7 @@ namespace Multiprog.Host
                         Array custom = new object[0];
                         addIn_.OnBeginShutdown(ref custom);
                         addIn_.OnDisconnection(AdeDisconnectMode.adeDisconnectModeHostShutdown, ref custom);
+                        File.Delete(AddInRecord);
                         Console.WriteLine("shut down; toolbar commands left: " + application_.GetCommandIds().Length);
                         Environment.Exit(0);
                         break;
@@ -233,6 +236,14 @@ namespace Multiprog.Host
                               + "\" /></Libraries><Hardware><Configuration name=\"Configuration\" plcType=\"" + plcType
                               + "\"><Resource name=\"Resource\" processorType=\"" + processorType + "\" /></Configuration></Hardware></Project>\n");
             return file;
+        }
+
+        /// <summary>
+        /// Where the host records its add-in for an embedded IDE (see ADELib.Application): beside ADELib.dll.
+        /// </summary>
+        private static string AddInRecord
+        {
+            get { return Path.Combine(application_.Path, "multiprog.addin"); }
         }
 
         private static Resource Resource()
