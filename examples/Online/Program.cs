@@ -200,27 +200,32 @@ namespace Ixbeza.IEC61131.Examples.Online
             pn.WriteParam(new PnParameter(256, 2, 55), "Axis1", false);
             pn.ReadAllDrivePnsToRamdisk(new List<string> { "Axis1" });
             string pnFile = Path.Combine(dir_, "Axis1DrivePn.xml");
-            ccm.GetDrivePnXmlFiles(pnFile, "Axis1DrivePn.xml", pn.DrivePnMappedPath);
-            Print("PN 256 after write 55", PnValue(pnFile, 256));
-            ccm.PutDrivePnXmlFiles(pnFile, Locations.Controller.DriveParamFilesLocation);
+            Print("PN 256 after write 55", DownloadPn(ccm, pnFile, pn.DrivePnMappedPath));
+            if (File.Exists(pnFile))
+                ccm.PutDrivePnXmlFiles(pnFile, Locations.Controller.DriveParamFilesLocation);
 
             string archive = Path.Combine(dir_, "archive.zip");
             ccm.CreateProjectArchive(archive);
             Print("archive", new FileInfo(archive).Length + " bytes");
             ccm.CleanDrivePnXmlDirectory(Locations.Controller.DriveParamFilesLocation);
-            File.Delete(pnFile);
-            ccm.GetDrivePnXmlFiles(pnFile, "Axis1DrivePn.xml", Locations.Controller.DriveParamFilesLocation);
-            Print("driveParam after clean", File.Exists(pnFile));
+            Print("PN 256 after clean", DownloadPn(ccm, pnFile, Locations.Controller.DriveParamFilesLocation));
             ccm.InstallProjectArchive(archive);
-            ccm.GetDrivePnXmlFiles(pnFile, "Axis1DrivePn.xml", Locations.Controller.DriveParamFilesLocation);
-            Print("PN 256 after install", PnValue(pnFile, 256));
+            Print("PN 256 after install", DownloadPn(ccm, pnFile, Locations.Controller.DriveParamFilesLocation));
         }
 
-        static string PnValue(string file, int pn)
+        /// <summary>
+        /// Downloads Axis1's drive PN file afresh (an earlier run's file is deleted first) and returns PN 256 from it,
+        /// or "no file" where the controller has none: firmware 1.0.x makes no PN file.
+        /// </summary>
+        static string DownloadPn(ControllerCommunicationManager ccm, string pnFile, string location)
         {
+            File.Delete(pnFile);
+            ccm.GetDrivePnXmlFiles(pnFile, "Axis1DrivePn.xml", location);
+            if (!File.Exists(pnFile))
+                return "no file";
             var doc = new XmlDocument();
-            doc.Load(file);
-            return doc.SelectSingleNode("//param[pn='" + pn + "']/value").InnerText;
+            doc.Load(pnFile);
+            return doc.SelectSingleNode("//param[pn='256']/value").InnerText;
         }
     }
 }

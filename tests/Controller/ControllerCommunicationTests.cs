@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -187,6 +188,33 @@ namespace Ixbeza.IEC61131.Tests.Controller
             var doc = new XmlDocument();
             doc.Load(file);
             return doc.SelectSingleNode("//param[pn='" + pn + "']/value").InnerText;
+        }
+    }
+
+    /// <summary>The online example, run as a program from a removed temporary folder against a stand-in of firmware 1.0.0.0, which makes no drive PN file.</summary>
+    public class OnlineExampleTests
+    {
+        [Fact]
+        public void RunsThroughOnFirmware100AndPrintsThatThereIsNoPnFile()
+        {
+            Program.Start(new Device { Version = "1.0.0.0" }, "127.0.0.4");
+            string dir = Path.Combine(Path.GetTempPath(), "online-example");
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
+            var info = new ProcessStartInfo("mono", "online-example.exe 127.0.0.4")
+            {
+                WorkingDirectory = Path.GetDirectoryName(typeof(OnlineExampleTests).Assembly.Location),
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process example = Process.Start(info))
+            {
+                string output = example.StandardOutput.ReadToEnd();
+                Assert.True(example.WaitForExit(60000));
+                Assert.Equal(0, example.ExitCode);
+                Assert.Matches("PN 256 after write 55 +no file", output);
+            }
         }
     }
 }
