@@ -1,5 +1,6 @@
 // Stand-in for SQL Server Compact (System.Data.SqlServerCe), which is not served here.
 // It hands on to SQLite through Mono.Data.Sqlite; only the members the code calls exist.
+// This file: SqlCeConnection, made from a connection string, with its State, Open and Close.
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -13,7 +14,7 @@ namespace System.Data.SqlServerCe
     /// opened as a SQLite database; keys that SQLite lacks (Password, Persist Security Info, ...) are
     /// dropped. Several readers may be open on one connection at a time.
     /// </summary>
-    public sealed class SqlCeConnection : IDisposable
+    public sealed class SqlCeConnection
     {
         #region Constructors
 
@@ -30,22 +31,6 @@ namespace System.Data.SqlServerCe
         #endregion
 
         #region Public Properties
-
-        /// <summary>
-        /// Gets or sets the connection string; it can be set only while the connection is closed.
-        /// </summary>
-        public string ConnectionString
-        {
-            get { return connectionString_; }
-            set
-            {
-                if (State != ConnectionState.Closed)
-                {
-                    throw new InvalidOperationException("The ConnectionString property cannot be set while the connection is open.");
-                }
-                connectionString_ = value ?? "";
-            }
-        }
 
         /// <summary>
         /// Gets the connection state: Open or Closed.
@@ -66,10 +51,6 @@ namespace System.Data.SqlServerCe
         /// <exception cref="SqlCeException">The file is missing or is no database.</exception>
         public void Open()
         {
-            if (disposed_)
-            {
-                throw new ObjectDisposedException("SqlCeConnection");
-            }
             if (connection_ != null)
             {
                 throw new InvalidOperationException("The connection is already Open (state=Open).");
@@ -131,15 +112,6 @@ namespace System.Data.SqlServerCe
             {
                 connection_ = null;
             }
-        }
-
-        /// <summary>
-        /// Closes the connection and releases it.
-        /// </summary>
-        public void Dispose()
-        {
-            Close();
-            disposed_ = true;
         }
 
         #endregion
@@ -260,7 +232,6 @@ namespace System.Data.SqlServerCe
         private string connectionString_;
         private SqliteConnection connection_;
         private List<SqlCeDataReader> openReaders_ = new List<SqlCeDataReader>();
-        private bool disposed_;
 
         #endregion
     }

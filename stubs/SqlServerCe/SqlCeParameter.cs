@@ -1,5 +1,6 @@
 // Stand-in for SQL Server Compact (System.Data.SqlServerCe), which is not served here.
 // It hands on to SQLite through Mono.Data.Sqlite; only the members the code calls exist.
+// This file: SqlCeParameter, made from a name, a type and a size, with its ParameterName (read only) and Value.
 using System;
 using System.Globalization;
 
@@ -28,12 +29,11 @@ namespace System.Data.SqlServerCe
         /// </summary>
         /// <param name="name">The name as the SQL text spells it, e.g. "@partNum".</param>
         /// <param name="dataType">The SQL Server type of the value.</param>
-        /// <param name="size">The maximum size of the value (characters for text types).</param>
+        /// <param name="size">The maximum size of the value (characters for text types); SQLite does not need it.</param>
         public SqlCeParameter(string name, SqlDbType dataType, int size)
         {
             parameterName_ = name ?? "";
             sqlDbType_ = dataType;
-            size_ = size;
             value_ = null;
         }
 
@@ -42,37 +42,11 @@ namespace System.Data.SqlServerCe
         #region Public Properties
 
         /// <summary>
-        /// Gets or sets the parameter name.
+        /// Gets the parameter name.
         /// </summary>
         public string ParameterName
         {
             get { return parameterName_; }
-            set { parameterName_ = value ?? ""; }
-        }
-
-        /// <summary>
-        /// Gets or sets the SQL Server type of the value.
-        /// </summary>
-        public SqlDbType SqlDbType
-        {
-            get { return sqlDbType_; }
-            set { sqlDbType_ = value; }
-        }
-
-        /// <summary>
-        /// Gets or sets the maximum size of the value.
-        /// </summary>
-        public int Size
-        {
-            get { return size_; }
-            set
-            {
-                if (value < 0)
-                {
-                    throw new ArgumentException("Invalid parameter Size value '" + value + "'. The value must be greater than or equal to 0.");
-                }
-                size_ = value;
-            }
         }
 
         /// <summary>
@@ -150,7 +124,6 @@ namespace System.Data.SqlServerCe
 
         private string parameterName_;
         private SqlDbType sqlDbType_;
-        private int size_;
         private object value_;
 
         #endregion
