@@ -174,7 +174,6 @@ namespace Ixbeza.IEC61131.Stubs.Controller
                     return null;
                 case "Diagnostics.getTotalMemorySize": return "<getTotalMemorySizeReply>" + E("totalMemory", TotalMemory) + "</getTotalMemorySizeReply>";
                 case "Diagnostics.getBytesFree": return "<getBytesFreeReply>" + E("bytesFree", BytesFree) + "</getBytesFreeReply>";
-                case "Diagnostics.getMaxBlockSize": return "<getMaxBlockSizeReply>" + E("maxBlockSize", BytesFree / 2) + "</getMaxBlockSizeReply>";
                 case "Diagnostics.getFSTotalMemory": return "<getFSTotalMemoryReply>" + E("totalMemory", FlashSize) + "</getFSTotalMemoryReply>";
                 case "Diagnostics.getFSBytesFree": return "<getFSBytesFreeReply>" + E("bytesFree", FlashSize - StoredBytes) + "</getFSBytesFreeReply>";
                 case "TimeOfDayClock.getDate": return "<getDateReply><date>" + E("year", Now.Year) + E("month", Now.Month) + E("day", Now.Day) + "</date></getDateReply>";
