@@ -1,4 +1,5 @@
-// Stands in for the motion controller (a device, not rebuilt here): its state, and the RMI services that answer from it.
+// Stands in for the motion controller (a device, not rebuilt here): its state (firmware and function library versions,
+// axes, IO, alarms, files, clock), and the RMI services that answer from it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -36,6 +37,18 @@ namespace Ixbeza.IEC61131.Stubs.Controller
         public const string InUse = "One or more axes are in use by another group";
 
         public string Version = "1.1.3.0";
+
+        /// <summary>The version of the function library, which the served fbLib/PLCopenPlus.xml gives.</summary>
+        public string Library
+        {
+            get { return library_; }
+            set
+            {
+                library_ = value;
+                Put("fbLib/PLCopenPlus.xml", "<library><name>PLCopenPlus</name><version>" + value + "</version></library>");
+            }
+        }
+
         public readonly Dictionary<string, AxisState> Axes = new Dictionary<string, AxisState>();
         public readonly Dictionary<ulong, ulong> Digital = new Dictionary<ulong, ulong> { { 1, 0 }, { 2, 0 } };
         public readonly Dictionary<ulong, double> Analog = new Dictionary<ulong, double> { { 3, 0 }, { 4, 0 } };
@@ -47,6 +60,7 @@ namespace Ixbeza.IEC61131.Stubs.Controller
         public readonly Dictionary<string, string>[] Ip = { new Dictionary<string, string>(), new Dictionary<string, string>() };
         public readonly List<Session> Sessions = new List<Session>();
         TimeSpan clockOffset_;
+        string library_;
         string currentDir_ = "startup";
         ulong nextSeg_ = 1, nextLog_ = 1;
 
@@ -64,7 +78,7 @@ namespace Ixbeza.IEC61131.Stubs.Controller
             {
                 ip["IPAddress"] = "127.0.0.1"; ip["SubnetMask"] = "255.0.0.0"; ip["Hostname"] = "controller"; ip["Gateway"] = "0.0.0.0";
             }
-            Put("fbLib/PLCopenPlus.xml", "<library><name>PLCopenPlus</name><version>2.1.0</version></library>");
+            Library = "2.1.0";
             string axes = string.Concat(Axes.Keys.Select(a => "<axis><name>" + a + "</name></axis>"));
             Put("configfiles/disco/hardware.xml", "<controllerConfig><hardware>" + axes + "</hardware></controllerConfig>");
             Put("configfiles/disco/axis.xml", "<controllerConfig><axisList>" + axes + "</axisList></controllerConfig>");

@@ -1,4 +1,5 @@
-// Stands in for the motion controller (a device, not rebuilt here): listens for RMI on TCP 4040 and HTTP on port 80.
+// Stands in for the motion controller (a device, not rebuilt here): starts a device of the given firmware and function
+// library versions, listening for RMI on TCP 4040 and HTTP on port 80.
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -36,15 +37,15 @@ namespace Ixbeza.IEC61131.Stubs.Controller
             return device;
         }
 
-        /// <summary>controller [version=1.1.3.0] [address=127.0.0.1] [rmi=4040] [http=80]</summary>
+        /// <summary>controller [version=1.1.3.0] [library=2.1.0] [address=127.0.0.1] [rmi=4040] [http=80]</summary>
         public static void Main(string[] args)
         {
             Func<string, string, string> arg = (name, fallback) =>
                 Array.Find(args, a => a.StartsWith(name + "=")) is string a ? a.Substring(name.Length + 1) : fallback;
-            var device = new Device { Version = arg("version", "1.1.3.0") };
+            var device = new Device { Version = arg("version", "1.1.3.0"), Library = arg("library", "2.1.0") };
             string address = arg("address", "127.0.0.1");
             Start(device, address, int.Parse(arg("rmi", "4040")), int.Parse(arg("http", "80")));
-            Console.WriteLine("controller {0} listening on {1} (RMI {2}, HTTP {3})", device.Version, address, arg("rmi", "4040"), arg("http", "80"));
+            Console.WriteLine("controller {0}, library {1}, listening on {2} (RMI {3}, HTTP {4})", device.Version, device.Library, address, arg("rmi", "4040"), arg("http", "80"));
             Thread.Sleep(Timeout.Infinite);
         }
     }
