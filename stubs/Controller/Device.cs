@@ -1,4 +1,4 @@
-// Stands in for the motion controller (a device, not rebuilt here): its state (firmware and function library versions,
+// Stands in for the motion controller (a device, not rebuilt here): its state (firmware model and version, function library version,
 // axes, IO, alarms, files, clock), and the RMI services that answer from it.
 using System;
 using System.Collections.Generic;
@@ -49,6 +49,18 @@ namespace Ixbeza.IEC61131.Stubs.Controller
             }
         }
 
+        /// <summary>The firmware model, which the served configfiles/disco/hardware.xml gives with the firmware version (set it after Version).</summary>
+        public string Model
+        {
+            get { return model_; }
+            set
+            {
+                model_ = value;
+                Put("configfiles/disco/hardware.xml", "<controllerConfig><hardware><controller><firmware><model>" + value + "</model><version>" + Version
+                    + "</version></firmware></controller>" + string.Concat(Axes.Keys.Select(a => "<axis><name>" + a + "</name></axis>")) + "</hardware></controllerConfig>");
+            }
+        }
+
         public readonly Dictionary<string, AxisState> Axes = new Dictionary<string, AxisState>();
         public readonly Dictionary<ulong, ulong> Digital = new Dictionary<ulong, ulong> { { 1, 0 }, { 2, 0 } };
         public readonly Dictionary<ulong, double> Analog = new Dictionary<ulong, double> { { 3, 0 }, { 4, 0 } };
@@ -60,7 +72,7 @@ namespace Ixbeza.IEC61131.Stubs.Controller
         public readonly Dictionary<string, string>[] Ip = { new Dictionary<string, string>(), new Dictionary<string, string>() };
         public readonly List<Session> Sessions = new List<Session>();
         TimeSpan clockOffset_;
-        string library_;
+        string library_, model_;
         string currentDir_ = "startup";
         ulong nextSeg_ = 1, nextLog_ = 1;
 
@@ -79,8 +91,8 @@ namespace Ixbeza.IEC61131.Stubs.Controller
                 ip["IPAddress"] = "127.0.0.1"; ip["SubnetMask"] = "255.0.0.0"; ip["Hostname"] = "controller"; ip["Gateway"] = "0.0.0.0";
             }
             Library = "2.1.0";
+            Model = "MP2300Siec";
             string axes = string.Concat(Axes.Keys.Select(a => "<axis><name>" + a + "</name></axis>"));
-            Put("configfiles/disco/hardware.xml", "<controllerConfig><hardware>" + axes + "</hardware></controllerConfig>");
             Put("configfiles/disco/axis.xml", "<controllerConfig><axisList>" + axes + "</axisList></controllerConfig>");
             Put("configfiles/disco/io.xml", "<controllerConfig><ioList>" + string.Concat(Digital.Keys.Concat(Analog.Keys).Select(id => "<io><id>" + id + "</id></io>")) + "</ioList></controllerConfig>");
         }

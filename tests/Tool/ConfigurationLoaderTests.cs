@@ -34,12 +34,12 @@ namespace Ixbeza.IEC61131.Tests.Tool
 
             Assert.Empty(loader.Messages);
             Assert.IsType<ControllerNodeType>(Find(root, "MP2300S").NodeType);
-            Assert.IsType<AxisNodeType>(Find(root, "AXIS1").NodeType);
+            Assert.IsType<AxisNodeType>(Find(root, "Lift").NodeType);
             Assert.Equal(1, ((ModuleNodeType)Find(root, "LIO-01").NodeType).SlotNumber);
             Assert.Equal("EIP65533", DeviceNodeUtilities.GetUniqueId(Find(root, "Eip1")));
             Assert.Equal(1, Count(Find(root, "Mb1").Io.GetDataBlocks()));
             Assert.Equal("Fast", Find(root, "LIO-01").Io.Task);
-            Assert.Equal("Default", Find(root, "AXIS1").Io.Task);
+            Assert.Equal("Default", Find(root, "Lift").Io.Task);
         }
 
         [Fact]
@@ -58,7 +58,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
             Assert.Equal("2.0", reader.ServoNetFileReader.ReadMLinkCommCycle());
             Assert.Equal(3, reader.ServoNetFileReader.ReadMaxRetries());
             Assert.Equal(8388.608, reader.AxisFileReader.ReadServos()[0].PositionScale);
-            Assert.Equal(-1000, reader.AxisFileReader.ReadSoftLimits()["AXIS1"][0].Min);
+            Assert.Equal(-1000, reader.AxisFileReader.ReadSoftLimits()["Lift"][0].Min);
             Assert.Equal(8388.608, reader.UserDataFileReader.ReadUserUnitData()[1].PositionScale);
             Assert.Equal(2, reader.UserDataFileReader.ReadUserUnitData()[1].OutputRatio);
             Assert.Equal("192.168.1.20", reader.IoFileReader.ReadEipNodes()[0].IpAddress.ToString());
@@ -75,7 +75,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
             DeviceNode root = Load(directory, out loader);
             Assert.IsType<VirtualAxisNodeType>(Find(root, "VAXIS26").NodeType);
             Assert.Equal(1, ((CounterNodeType)Find(root, "Counter").NodeType).SlotNumber);
-            Find(root, "AXIS1").GetInstanceParameter("100").SetValue(50UL);
+            Find(root, "Lift").GetInstanceParameter("100").SetValue(50UL);
             loader.Save(root);
 
             AxisFileReader axes = SerializationManagerFactory.GetConfigFilesReader(directory, ResourceLoad.Offline, null, false, "", true).AxisFileReader;
@@ -87,7 +87,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
             Assert.Equal("ENC21", counter.AxisName);
             Assert.Equal(2.5, counter.PositionScale);
             Assert.Equal(4096u, counter.EncoderResolution);
-            List<AxisPnData> pns = axes.ReadPns()["AXIS1"];
+            List<AxisPnData> pns = axes.ReadPns()["Lift"];
             Assert.Equal(1ul, pns.Find(delegate(AxisPnData p) { return p.Pn == 0; }).Val);
             Assert.Equal(50ul, pns.Find(delegate(AxisPnData p) { return p.Pn == 0x100; }).Val);
         }
@@ -100,9 +100,9 @@ namespace Ixbeza.IEC61131.Tests.Tool
 
             Assert.Equal(2, loader.Messages.Count);
             Assert.Contains(loader.Messages, delegate(string m) { return m.Contains("LIO-99"); });
-            Assert.Contains(loader.Messages, delegate(string m) { return m.Contains("Pn20E of AXIS1"); });
+            Assert.Contains(loader.Messages, delegate(string m) { return m.Contains("Pn20E of Lift"); });
             Assert.IsType<CounterNodeType>(Assert.Single(root.FindNodesByType("ModuleNodeType")).NodeType);
-            Assert.NotNull(Find(root, "AXIS1"));
+            Assert.NotNull(Find(root, "Lift"));
         }
 
         [Fact]

@@ -143,7 +143,8 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
                 {
                     continue;
                 }
-                DeviceNode axis = AddNode(servoNetNodeId_, part, servo.AxisName, false, "Axis", utilities, servoNet);
+                FeedbackReceiverData data = servos.Find(delegate(FeedbackReceiverData d) { return d.NodeNumber == servo.NodeNumber; });
+                DeviceNode axis = AddNode(servoNetNodeId_, part, data != null ? data.AxisName : servo.AxisName, false, "Axis", utilities, servoNet);
                 SetValue(axis, ParameterNumbers.NodeNumber, servo.NodeNumber);
                 SetValue(axis, ParameterNumbers.NetworkNumber, servo.NetworkNumber);
                 SetValue(axis, ParameterNumbers.AmplifierModel, servo.PartNumber);
@@ -151,7 +152,6 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
                 SetValue(axis, ParameterNumbers.MotorPartNumber, servo.Motor);
                 SetValue(axis, ParameterNumbers.AxisName, servo.AxisName);
 
-                FeedbackReceiverData data = servos.Find(delegate(FeedbackReceiverData d) { return d.NodeNumber == servo.NodeNumber; });
                 if (data != null)
                 {
                     SetAxisData(reader, axis, data);
