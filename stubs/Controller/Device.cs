@@ -57,8 +57,14 @@ namespace Ixbeza.IEC61131.Stubs.Controller
             {
                 model_ = value;
                 Put("configfiles/disco/hardware.xml", "<controllerConfig><hardware><controller><firmware><model>" + value + "</model><version>" + Version
-                    + "</version></firmware></controller>" + string.Concat(Axes.Keys.Select(a => "<axis><name>" + a + "</name></axis>")) + "</hardware></controllerConfig>");
+                    + "</version></firmware></controller>" + AxisList + "</hardware></controllerConfig>");
             }
+        }
+
+        /// <summary>The axes as the disco files list them.</summary>
+        string AxisList
+        {
+            get { return string.Concat(Axes.Keys.Select(a => "<axis><name>" + a + "</name></axis>")); }
         }
 
         public readonly Dictionary<string, AxisState> Axes = new Dictionary<string, AxisState>();
@@ -92,8 +98,7 @@ namespace Ixbeza.IEC61131.Stubs.Controller
             }
             Library = "2.1.0";
             Model = "MP2300Siec";
-            string axes = string.Concat(Axes.Keys.Select(a => "<axis><name>" + a + "</name></axis>"));
-            Put("configfiles/disco/axis.xml", "<controllerConfig><axisList>" + axes + "</axisList></controllerConfig>");
+            Put("configfiles/disco/axis.xml", "<controllerConfig><axisList>" + AxisList + "</axisList></controllerConfig>");
             Put("configfiles/disco/io.xml", "<controllerConfig><ioList>" + string.Concat(Digital.Keys.Concat(Analog.Keys).Select(id => "<io><id>" + id + "</id></io>")) + "</ioList></controllerConfig>");
         }
 

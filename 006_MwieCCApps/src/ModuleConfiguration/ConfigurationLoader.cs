@@ -161,12 +161,16 @@ namespace Ixbeza.IEC61131.ModuleConfiguration
                     {
                         foreach (AxisPnData pn in pns[data.AxisName])
                         {
-                            if (!part.HasProperty(pn.Pn.ToString("X3")))
+                            string propNum = pn.Pn.ToString("X3");
+                            if (part.HasProperty(propNum))
                             {
-                                messages_.Add(string.Format("Drive parameter Pn{0:X3} of {1} is not a parameter of part {2}; it is left out.",
-                                    pn.Pn, data.AxisName, part.Name));
+                                SetValue(axis, propNum, pn.Val);
                             }
-                            SetValue(axis, pn.Pn.ToString("X3"), pn.Val);
+                            else
+                            {
+                                messages_.Add(string.Format("Drive parameter Pn{0} of {1} is not a parameter of part {2}; it is left out.",
+                                    propNum, data.AxisName, part.Name));
+                            }
                         }
                     }
                 }

@@ -204,9 +204,10 @@ namespace Multiprog.Host
             string dataArea = null;
             foreach (string plcFolder in Directory.GetDirectories(plc))
             {
-                if (dataArea == null && File.Exists(Path.Combine(plcFolder, processorType, "COPY", "DataArea.ini")))
+                string installed = Path.Combine(plcFolder, processorType, "COPY", "DataArea.ini");
+                if (dataArea == null && File.Exists(installed))
                 {
-                    dataArea = Path.Combine(plcFolder, processorType, "COPY", "DataArea.ini");
+                    dataArea = installed;
                     plcType = plcType ?? Path.GetFileName(plcFolder);
                 }
             }
