@@ -36,7 +36,7 @@ namespace Ixbeza.IEC61131.Stubs.Controller
         public static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         public const string InUse = "One or more axes are in use by another group";
 
-        public string Version = "1.1.3.0";
+        public string Version = "1.1.3.4";
 
         /// <summary>The version of the function library, which the served fbLib/PLCopenPlus.xml gives.</summary>
         public string Library

@@ -58,7 +58,7 @@ namespace Ixbeza.IEC61131.Tests.Controller
         [Fact]
         public void ConnectAndIdentify()
         {
-            Assert.Equal("1.1.3.0", Rmi.GetFirmwareVersion().ToString());
+            Assert.Equal("1.1.3.4", Rmi.GetFirmwareVersion().ToString());
             Assert.IsType<OnlinePnManagerAllReadWrite>(Rmi.GetPnManager());
             ControllerSystemManager system = Rmi.GetControllerSystemManager();
             Assert.Equal("2.1.0", system.GetSystemInfo().LibraryVersion);
