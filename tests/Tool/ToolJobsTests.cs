@@ -110,7 +110,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
             using (Process tool = StartTool())
             {
                 Assert.NotNull(X11Windows.WaitFor("CP-Automation Tool", 60000));
-                Process.Start("xdotool", "search --sync --name \"CP-Automation Tool\" windowfocus --sync type --delay 20 \""
+                Process.Start("xdotool", "search --sync --onlyvisible --name \"CP-Automation Tool\" windowfocus --sync type --delay 20 \""
                     + Path.Combine(folder, "Demo.mwt") + "\"").WaitForExit();
                 Process.Start("xdotool", "key Return").WaitForExit();
                 Assert.Equal("Hardware Configuration - Project Demo, resource Resource (Configuration)",
