@@ -42,7 +42,10 @@ namespace Ixbeza.IEC61131.Stubs.Controller
         {
             Func<string, string, string> arg = (name, fallback) =>
                 Array.Find(args, a => a.StartsWith(name + "=")) is string a ? a.Substring(name.Length + 1) : fallback;
-            var device = new Device { Version = arg("version", "1.1.3.4"), Library = arg("library", "2.1.0"), Model = arg("model", "MP2300Siec") };
+            var device = new Device();
+            device.Version = arg("version", device.Version);
+            device.Library = arg("library", device.Library);
+            device.Model = arg("model", device.Model);
             string address = arg("address", "127.0.0.1");
             Start(device, address, int.Parse(arg("rmi", "4040")), int.Parse(arg("http", "80")));
             Console.WriteLine("controller {0} {1}, library {2}, listening on {3} (RMI {4}, HTTP {5})", device.Model, device.Version, device.Library, address, arg("rmi", "4040"), arg("http", "80"));
