@@ -7,9 +7,9 @@ namespace Ixbeza.IEC61131.Automation
     internal static class AutomationInfoStrings
     {
         /// <summary>
-        /// EtherNet/IP configuration assembly type, as the network model names it.
+        /// EtherNet/IP input assembly type, as the network model names it.
         /// </summary>
-        internal const string Config = "Config";
+        internal const string Input = "Input";
 
         /// <summary>
         /// EtherNet/IP output assembly type, as the network model names it.

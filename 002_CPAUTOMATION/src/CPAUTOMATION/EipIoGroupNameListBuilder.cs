@@ -18,7 +18,8 @@ namespace Ixbeza.IEC61131.Automation
 
             while (instances.MoveNext())
             {
-                if (instances.Current.AssemblyType.Equals(AutomationInfoStrings.Config))
+                if (instances.Current.AssemblyType.Equals(AutomationInfoStrings.Input) ||
+                    instances.Current.AssemblyType.Equals(AutomationInfoStrings.Output))
                 {
                     found_in = true;
                 }

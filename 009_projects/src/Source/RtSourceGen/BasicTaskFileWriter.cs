@@ -218,7 +218,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
         switch (node.NodePart.DeviceType)
         {
           case "EIPDevice":
-            if (node.Io.InputAssembly != null)
+            if (node.Io.InputAssembly != null || node.Io.OutputAssembly != null)
             {
               groups.Add("i" + node.Io.EipIoGroup);
             }
