@@ -50,7 +50,7 @@ namespace Ixbeza.IEC61131.Automation
                     return v.Group.Name;
                 }
             }
-            return variableName;
+            return null;
         }
 
         public override List<string> GetList()
