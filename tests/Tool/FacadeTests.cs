@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ADELib;
 using Ixbeza.IEC61131.Automation;
 using Ixbeza.IEC61131.IdeUtil;
@@ -30,6 +31,51 @@ namespace Ixbeza.IEC61131.Tests.Tool
                 facade.CreateAllMultiprogVariables(root.FindNodesByType("ControllerNodeType")[0], new List<string>());
                 facade.Dispose(true);
                 AssertRanges(host.ActiveProject.Hardware.Configurations.Item(1).Resources.Item(1));
+            }
+            finally
+            {
+                host.CloseProject();
+            }
+        }
+
+        [Fact]
+        public void VariablesMadeAgainForAnIoGroupThatIsKeptLieInIt()
+        {
+            string folder = ToolTestData.CopyProject();
+            string configFiles = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", Path.Combine("Resource", "ConfigFiles")))));
+            ADELib.Application host = new ADELib.Application();
+            host.OpenProject(Path.Combine(folder, "Demo.mwt"), AdeConfirmRule.adeConfirmOpenProjectIfOk);
+            try
+            {
+                SqlCompactDBConnectionManager database = ToolTestData.Connect();
+                MultiprogCommunicationFacade facade = new MultiprogCommunicationFacade(database);
+                DeviceNode controller = new ConfigurationLoader(database.Connection).Load(new TestResource(configFiles), "Demo", false, "Default").FindNodesByType("ControllerNodeType")[0];
+                facade.CreateAllMultiprogVariables(controller, new List<string>());
+                Resource resource = host.ActiveProject.Hardware.Configurations.Item(1).Resources.Item(1);
+                VariableGroup moduleGroup = null;
+                foreach (VariableGroup group in resource.Variables.Groups)
+                {
+                    if (group.Name.Contains("<LIO-01>"))
+                    {
+                        moduleGroup = group;
+                    }
+                }
+                moduleGroup.Delete();
+                facade.CreateAllMultiprogVariables(controller, new List<string>());
+                facade.Dispose(true);
+
+                int variables = 0;
+                foreach (Variable variable in resource.Variables)
+                {
+                    if (variable.Group.Name.Contains("<LIO-01>"))
+                    {
+                        int address = Convert.ToInt32(variable.IecAddress.Substring(3).Split('.')[0]);
+                        string own = variable.IecAddress.StartsWith("%I") ? "IMO1" : "OMO1";
+                        Assert.True(resource.IoGroups.Cast<IoGroup>().Any(delegate(IoGroup g) { return g.Name == own && g.StartAddress <= address && address < g.StartAddress + g.Length; }), variable.IecAddress);
+                        variables++;
+                    }
+                }
+                Assert.True(variables > 0);
             }
             finally
             {

@@ -422,7 +422,7 @@ namespace Ixbeza.IEC61131.Automation
                     //create a variable group with starting address
                     if (1 == ret)
                     {
-                        ioGroupNameList.Add(ioGroupName, "1");
+                        ioGroupNameList.Add(ioGroupName, GetStartingAddress(ioGroupName));
                     }
                     //if return = 3 then ioGroup exists but has to be updated
                     else if (3 == ret)
@@ -430,7 +430,7 @@ namespace Ixbeza.IEC61131.Automation
                         //update ioGroup
                         ioGroupsManager_.UpdateIoGroup(ioGroupName, ioGroupData, proConOsItem, 
                                                                           deviceNode.Io.Task, invalidAddress, description);
-                        ioGroupNameList.Add(ioGroupName, "1");
+                        ioGroupNameList.Add(ioGroupName, GetStartingAddress(ioGroupName));
                     }
                     //if return = 0 then either ioGroup doesn't exist or not part
                     //of the task, need to create, populate variables.
@@ -950,6 +950,7 @@ namespace Ixbeza.IEC61131.Automation
         public bool CreateAllMultiprogVariables(DeviceNode node, List<string> removedStatusVariables)
         {
             bool retVal = false;
+            bool failed = false;
 
             if (GetReferences())
             {
@@ -962,10 +963,19 @@ namespace Ixbeza.IEC61131.Automation
                     }
                     catch(Exception)
                     {
-                        retVal = false;
+                        failed = true;
                     }
                 }
-                RemoveUnneededVariables(removedStatusVariables);
+                if (failed)
+                {
+                    retVal = false;
+                    createdIOGroupsList_.Clear();
+                    createdGroupsDeviceList_.Clear();
+                }
+                else
+                {
+                    RemoveUnneededVariables(removedStatusVariables);
+                }
 
             }
             ReleaseReferences();
@@ -1196,6 +1206,7 @@ namespace Ixbeza.IEC61131.Automation
             MultiprogIoTypeData ioGroupData;
             foreach (string serverBlock in serverBlocks)
             {
+                writeStart = 1;
                 switch (serverBlock)
                 {
                     case "coils":
