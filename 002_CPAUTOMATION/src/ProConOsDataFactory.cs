@@ -28,7 +28,7 @@ namespace Ixbeza.IEC61131.Automation
 
             if (iter.MoveNext())
             {
-                startId = (int)iter.Current.Id;
+                startId = int.MaxValue;
 
                 do
                 {
@@ -161,7 +161,7 @@ namespace Ixbeza.IEC61131.Automation
                         }
                     }
 
-                    if (!datalList.Contains(data))
+                    if (data != null && !datalList.Contains(data))
                     {
                         datalList.Add(data);
                     }

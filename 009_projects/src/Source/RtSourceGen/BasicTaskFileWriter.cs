@@ -261,7 +261,6 @@ namespace Ixbeza.IEC61131.MelneNoProject
             IEnumerator<DeviceIoBlock> blockEnumerator = node.Io.GetIOBlocks();
             if (node.Io.HasIo() && blockEnumerator.MoveNext())
             {
-              ulong lastId = blockEnumerator.Current.Id;
               do
               {
                 string ioGroup;
@@ -275,9 +274,15 @@ namespace Ixbeza.IEC61131.MelneNoProject
                 }
                 if (blockEnumerator.Current.IoDescription.Analog)
                {
-                 if (lastId > blockEnumerator.Current.Id)
+                 ulong lastId = ulong.MaxValue;
+                 IEnumerator<DeviceIoBlock> analogBlocks = node.Io.GetIOBlocks();
+                 while (analogBlocks.MoveNext())
                  {
-                    lastId = blockEnumerator.Current.Id;
+                   if (analogBlocks.Current.IoDescription.Analog && analogBlocks.Current.IsInput == blockEnumerator.Current.IsInput &&
+                       analogBlocks.Current.Id < lastId)
+                   {
+                     lastId = analogBlocks.Current.Id;
+                   }
                  }
                  ioGroup = ioGroup + "A" + lastId.ToString();
                }
