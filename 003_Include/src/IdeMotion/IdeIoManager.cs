@@ -51,6 +51,7 @@ namespace Ixbeza.IEC61131.IdeMotion
         private Dictionary<UInt64, double> currentAnalogOutputValueHash_ = new Dictionary<UInt64, double>();
         Thread analogThread_;
         Semaphore analogThreadSemaphore_;
+        private readonly object analogHashLock_ = new object();
 
         public OnlineIdeIoManager()
         {
@@ -299,9 +300,12 @@ namespace Ixbeza.IEC61131.IdeMotion
             try
             {
                 double val = rmiManager_.Controller.AnalogOutput.ReadAnalogOutput(id);
-                if (currentAnalogOutputValueHash_.ContainsKey(id))
+                lock (analogHashLock_)
                 {
-                    currentAnalogOutputValueHash_[id] = val;
+                    if (currentAnalogOutputValueHash_.ContainsKey(id))
+                    {
+                        currentAnalogOutputValueHash_[id] = val;
+                    }
                 }
                 return val;
             }
@@ -345,11 +349,13 @@ namespace Ixbeza.IEC61131.IdeMotion
         }
         public override Dictionary<UInt64, double> GetAnalogInputHash()
         {
-            return currentAnalogInputValueHash_;
+            lock (analogHashLock_)
+                return new Dictionary<UInt64, double>(currentAnalogInputValueHash_);
         }
         public override Dictionary<UInt64, double> GetAnalogOutputHash()
         {
-            return currentAnalogOutputValueHash_;
+            lock (analogHashLock_)
+                return new Dictionary<UInt64, double>(currentAnalogOutputValueHash_);
         }
         protected void ReleaseAnalogThreadSemaphore()
         {
@@ -364,22 +370,27 @@ namespace Ixbeza.IEC61131.IdeMotion
             try
             {
                 IODescriptor[] IOs = rmiManager_.Controller.IOManager.GetIOList();
-                currentAnalogInputValueHash_.Clear();
-                currentAnalogOutputValueHash_.Clear();
+                lock (analogHashLock_)
+                {
+                    currentAnalogInputValueHash_.Clear();
+                    currentAnalogOutputValueHash_.Clear();
+                }
 
                 foreach (IODescriptor Io in IOs)
                 {
                     switch (Io.type)
                     {
                         case ControllerIoType.AnalogOutput:
-                            currentAnalogOutputValueHash_.Add(Io.id, 0);
+                            lock (analogHashLock_) currentAnalogOutputValueHash_.Add(Io.id, 0);
                             rmiManager_.Controller.AnalogOutput.AddAnalogOutputEventHandler(OnAnalogOutputStateChanged, Io.id);
-                            currentAnalogOutputValueHash_[Io.id] = rmiManager_.Controller.AnalogOutput.ReadAnalogOutput(Io.id);
+                            double outVal = rmiManager_.Controller.AnalogOutput.ReadAnalogOutput(Io.id);
+                            lock (analogHashLock_) currentAnalogOutputValueHash_[Io.id] = outVal;
                             break;
                         case ControllerIoType.AnalogInput:
-                            currentAnalogInputValueHash_.Add(Io.id, 0);
+                            lock (analogHashLock_) currentAnalogInputValueHash_.Add(Io.id, 0);
                             rmiManager_.Controller.AnalogInput.AddAnalogInputEventHandler(OnAnalogInputStateChanged, Io.id);
-                            currentAnalogInputValueHash_[Io.id] = rmiManager_.Controller.AnalogInput.ReadAnalogInput(Io.id);
+                            double inVal = rmiManager_.Controller.AnalogInput.ReadAnalogInput(Io.id);
+                            lock (analogHashLock_) currentAnalogInputValueHash_[Io.id] = inVal;
                             break;
                         default:
                             break;
@@ -392,6 +403,7 @@ namespace Ixbeza.IEC61131.IdeMotion
                 ReleaseAnalogThreadSemaphore();
                 return;
             }
+            lock (analogHashLock_)
             if (currentAnalogInputValueHash_.Count == 0 && currentAnalogOutputValueHash_.Count == 0)
             {
                 return;
@@ -431,12 +443,12 @@ namespace Ixbeza.IEC61131.IdeMotion
 
         protected void OnAnalogInputStateChanged(Ixbeza.IEC61131.RMI.Modules.AnalogInputEvent evt)
         {            
-            currentAnalogInputValueHash_[evt.id] = evt.val;            
+            lock (analogHashLock_) currentAnalogInputValueHash_[evt.id] = evt.val;
         }
 
         protected void OnAnalogOutputStateChanged(Ixbeza.IEC61131.RMI.Modules.AnalogOutputEvent evt)
         {            
-            currentAnalogOutputValueHash_[evt.id] = evt.val;            
+            lock (analogHashLock_) currentAnalogOutputValueHash_[evt.id] = evt.val;
         }
         public override void SubscribeToLedEvents(UInt64 id, UInt64 mask)
         {
