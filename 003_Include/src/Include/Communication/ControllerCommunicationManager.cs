@@ -438,6 +438,10 @@ namespace Ixbeza.IEC61131.IdeMotion.Communication
             try
             {
                 string[] strIPComponents = ipAddress.Split('.');
+                if (strIPComponents.Length != byteArray.Length)
+                {
+                    throw new FormatException("IP address must have four components");
+                }
 
                 for (int i = 0; i < strIPComponents.Length; i++)
                 {
@@ -445,9 +449,9 @@ namespace Ixbeza.IEC61131.IdeMotion.Communication
                 }
                 return byteArray;
             }
-            catch   
+            catch (Exception e)
             {
-                return byteArray;
+                throw new FormatException("Invalid IP address: " + ipAddress, e);
             }
         }
 
