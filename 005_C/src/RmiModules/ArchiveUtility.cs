@@ -82,7 +82,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
 				long length = response.ContentLength;
 				try
 				{
-					while (length-- > 0)
+					while (length-- != 0)
 					{
 						sByte = binaryReader.ReadByte();
 						fstream.WriteByte(sByte);

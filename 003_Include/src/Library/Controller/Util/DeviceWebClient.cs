@@ -86,7 +86,7 @@ namespace Ixbeza.IEC61131.IdeMotion.Communication
 				//Looping through stream, reading bytes and writing in file
 				try
 				{
-					while (length > 0)
+					while (length != 0)
 					{
 						byteVal = br.ReadByte();
 						createStream.WriteByte(byteVal);
@@ -94,12 +94,17 @@ namespace Ixbeza.IEC61131.IdeMotion.Communication
 					}
 
 				} 
-				catch
+				catch (EndOfStreamException)
 				{
+					if (length >= 0)
+						throw;
 				}
-				createStream.Flush();
-				createStream.Close();
-				br.Close();
+				finally
+				{
+					createStream.Flush();
+					createStream.Close();
+					br.Close();
+				}
 			}
 			
 			responseStream.Close();
@@ -126,6 +131,8 @@ namespace Ixbeza.IEC61131.IdeMotion.Communication
 				} 
 				catch
 				{
+					fs.Close();
+					throw;
 				}
 				requestStream.Flush();
 				requestStream.Close();
@@ -133,7 +140,7 @@ namespace Ixbeza.IEC61131.IdeMotion.Communication
 
 				try
 				{
-					request.GetResponse();
+					request.GetResponse().Close();
 				}
 				catch (WebException)
 				{
