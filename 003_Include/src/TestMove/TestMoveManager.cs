@@ -63,6 +63,7 @@ namespace Ixbeza.IEC61131.IdeMotion.TestMove
         }
         public override bool StopMove(string axisName)
         {
+            bool aborted = true;
             IAxisState axisState = rmiManager_.GetAxisManager().GetAxisStateMachine(axisName);
             
             try
@@ -73,6 +74,7 @@ namespace Ixbeza.IEC61131.IdeMotion.TestMove
             }
             catch
             {
+                aborted = false;
             }
             try
             {
@@ -83,7 +85,7 @@ namespace Ixbeza.IEC61131.IdeMotion.TestMove
             {
                 rmiManager_.GetAxisManager().GetAxisStateMachine(axisName).MotionState.ClearMoves();
             }
-            return true;
+            return aborted;
         }
         
         private void OnAxisStateChange(object sender, AxisStateChangedEventArgs e)
