@@ -66,8 +66,10 @@ namespace Ixbeza.IEC61131.Tests.Controller
             Assert.InRange((system.GetSystemInfo().ControllerDateTime - new DateTime(2031, 5, 6, 7, 8, 9)).TotalSeconds, 0, 2);
             TcpIpSettings ip = system.ReadTcpIpSettings();
             ip.HostName = "cell7";
+            ip.Address = IPAddress.Parse("192.168.1.1");
             system.ChangeAddressOnController(ip);
             Assert.Equal("cell7", system.ReadTcpIpSettings().HostName);
+            Assert.Equal("192.168.1.254", system.ReadTcpIpSettings().DefaultGateway.ToString());
             Assert.Equal("I am alive.", Rmi.Controller.SystemManager.Ping());
             Assert.Throws<SocketException>(() => new ControllerCommunicationManager().Initialize(IPAddress.Parse("127.0.0.2")));
         }

@@ -198,7 +198,14 @@ namespace Ixbeza.IEC61131.IdeUtil
 
 		private void GenerateGateway()
 		{
-			this.DefaultGateway = IpAddressUtilities.And(this.Address, this.SubnetMask);
+			byte[] gateway = IpAddressUtilities.And(this.Address, this.SubnetMask).GetAddressBytes();
+			gateway[3] |= 1;
+			if(new IPAddress(gateway).Equals(this.Address))
+			{
+				// the first host is the controller itself (as the default 192.168.1.1 is): take the last host
+				gateway[3] = (byte)((this.Address.GetAddressBytes()[3] | ~this.SubnetMask.GetAddressBytes()[3]) - 1);
+			}
+			this.DefaultGateway = new IPAddress(gateway);
 		}
 
 		public override bool Equals(object obj)
