@@ -29,7 +29,7 @@ namespace Ixbeza.IEC61131.IdeUtil
                     if (line.Contains(IdeConstants.File.PlcOpenPlusXml.GeneralName))
                     {
                         lineElements = line.Split(delimiter);
-                        if (highestVersion.CompareTo(lineElements[libraryVersionIndex].ToString()) < 0)
+                        if (CompareVersions(highestVersion, lineElements[libraryVersionIndex].ToString()) < 0)
                         {
                             highestVersion = lineElements[libraryVersionIndex];
                             libPath = lineElements[libraryPathIndex];
@@ -46,6 +46,24 @@ namespace Ixbeza.IEC61131.IdeUtil
             {
                 return "";
             }
+        }
+
+        private static int CompareVersions(string left, string right)
+        {
+            string[] leftParts = left.Split('.');
+            string[] rightParts = right.Split('.');
+            int count = Math.Min(leftParts.Length, rightParts.Length);
+            for (int i = 0; i < count; i++)
+            {
+                int leftNumber, rightNumber, result;
+                if (int.TryParse(leftParts[i], out leftNumber) && int.TryParse(rightParts[i], out rightNumber))
+                    result = leftNumber.CompareTo(rightNumber);
+                else
+                    result = leftParts[i].CompareTo(rightParts[i]);
+                if (result != 0)
+                    return result;
+            }
+            return leftParts.Length.CompareTo(rightParts.Length);
         }
     }
 }
