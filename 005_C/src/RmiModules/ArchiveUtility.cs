@@ -66,7 +66,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
 			}
 			catch
 			{
-				return null;
+				throw;
 			}
 		}
 		
@@ -163,13 +163,13 @@ namespace Ixbeza.IEC61131.RMI.Modules
 
 				return result;
 			}
-			catch (System.Net.WebException e)
+			catch (System.Net.WebException)
 			{
-				return e.Message;
+				throw;
 			}
-			catch (System.Exception e)
+			catch (System.Exception)
 			{
-				return e.Message;
+				throw;
 			}
 
 		}
@@ -215,13 +215,13 @@ namespace Ixbeza.IEC61131.RMI.Modules
 
 				return result;
 			}
-			catch (System.Net.WebException e)
+			catch (System.Net.WebException)
 			{
-				return e.Message;
+				throw;
 			}
-			catch (System.Exception e)
+			catch (System.Exception)
 			{
-				return e.Message;
+				throw;
 			}
 
 		}
