@@ -130,7 +130,7 @@ namespace GalroDex
                 defaultFilePath = GetDefaultDefaultFilesPath();
             }
 
-            File.Copy(defaultFilePath + slash_ + file, location + slash_ + file);
+            File.Copy(defaultFilePath + slash_ + file, location + slash_ + file, true);
         }
 
         /// <summary>
