@@ -215,6 +215,8 @@ namespace GalroDex
                 AfterAddNewTasks(this, new NewTasksEventArgs(newTaskList_, configurationName_, resourceName_));
             }
 
+            newTaskList_ = null;
+
             RemoteServer.ProjectManager.GetDeviceManager().SetModifiedTaskList();
         }
 
