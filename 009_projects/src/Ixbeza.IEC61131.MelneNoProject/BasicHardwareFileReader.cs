@@ -33,8 +33,8 @@ namespace Ixbeza.IEC61131.MelneNoProject
         {
             XmlNode xmlNode, version;
             XmlNode cpu = xmlDocument_.SelectSingleNode( "descendant::cpu" );
-            xmlNode = cpu.SelectSingleNode( "servoNet" );
-            version = xmlNode.SelectSingleNode("model");
+            xmlNode = cpu != null ? cpu.SelectSingleNode( "servoNet" ) : null;
+            version = xmlNode != null ? xmlNode.SelectSingleNode("model") : null;
             List<MLinkIoData> ioNodes = new List<MLinkIoData>();
 
             if (version != null)
@@ -64,8 +64,8 @@ namespace Ixbeza.IEC61131.MelneNoProject
             // Servo Node Entries
             XmlNode xmlNode, version;
             XmlNode cpu = xmlDocument_.SelectSingleNode( "descendant::cpu" );
-            xmlNode = cpu.SelectSingleNode( "servoNet" ); // version node
-            version = xmlNode.SelectSingleNode("model");
+            xmlNode = cpu != null ? cpu.SelectSingleNode( "servoNet" ) : null; // version node
+            version = xmlNode != null ? xmlNode.SelectSingleNode("model") : null;
 
             List<HardwareServoData> servoList = new List<HardwareServoData>();
 
@@ -100,7 +100,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
                 controller = controllers.Item( controllers.Count - 1 );
             }
 
-            XmlNodeList embedNode = controller.SelectNodes("card");
+            XmlNodeList embedNode = controller != null ? controller.SelectNodes("card") : null;
             List<CardData> embeddedList = new List<CardData>();
 
             if (embedNode != null)
