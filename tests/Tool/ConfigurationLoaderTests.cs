@@ -68,6 +68,30 @@ namespace Ixbeza.IEC61131.Tests.Tool
         }
 
         [Fact]
+        public void DecimalsKeepTheirPointOnACommaDecimalMachine()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                string directory = ToolTestData.CopySet();
+                ConfigurationLoader loader;
+                DeviceNode root = Load(directory, out loader);
+                loader.Save(root);
+
+                ConfigFilesReader reader = SerializationManagerFactory.GetConfigFilesReader(directory, ResourceLoad.Offline, null, false, "", true);
+                Assert.Equal(8388.608, reader.AxisFileReader.ReadServos()[0].PositionScale);
+                Assert.Equal(2.5, reader.AxisFileReader.ReadCounters()[1].PositionScale);
+                Assert.Equal(8388.608, reader.UserDataFileReader.ReadUserUnitData()[1].PositionScale);
+                Assert.Contains("<posScale>8388.608</posScale>", File.ReadAllText(Path.Combine(directory, "axis.xml")));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void VirtualAxisCounterAndDrivePnsAreKept()
         {
             string directory = ToolTestData.CopySet();

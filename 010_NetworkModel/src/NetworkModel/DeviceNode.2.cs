@@ -407,7 +407,7 @@ namespace Ixbeza.IEC61131.NetworkModel {
 		}
 		public string GetInstanceParameterAsString(string propNum) {
 			try {
-				return GetInstanceParameter(part_[propNum]).ParameterValue.ToString();
+				return Convert.ToString(GetInstanceParameter(part_[propNum]).ParameterValue, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch {
 				return null;

@@ -368,7 +368,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
                     .InnerText = deviceNode.GetInstanceParameterAsString(ParameterNumbers.NodeNumber);
 
                 IFeedbackReceiver ifeed = (IFeedbackReceiver)deviceNode.NodeType;
-                AppendPositionScaleData(xmlAxisNode, ifeed.PositionScale.ToString());
+                AppendPositionScaleData(xmlAxisNode, ifeed.PositionScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                 return xmlAxisNode;
             }

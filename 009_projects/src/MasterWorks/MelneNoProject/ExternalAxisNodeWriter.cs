@@ -18,7 +18,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
                 XmlNode xmlAxisNode = CreateAxisListEntry("axis", deviceNode);
 
                 IFeedbackReceiver ifeed = (IFeedbackReceiver)deviceNode.NodeType;
-                AppendPositionScaleData(xmlAxisNode, ifeed.PositionScale.ToString());
+                AppendPositionScaleData(xmlAxisNode, ifeed.PositionScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 AppendExtEncoderData(xmlAxisNode, ((ModuleNodeType)deviceNode.NodeType).SlotNumber);
 
                 return xmlAxisNode;

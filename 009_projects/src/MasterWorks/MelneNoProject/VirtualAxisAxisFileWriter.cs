@@ -85,7 +85,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
 
 
                 IFeedbackReceiver ifeed = (IFeedbackReceiver)deviceNode.NodeType;
-                AppendPositionScaleData(xmlAxisNode, ifeed.PositionScale.ToString());
+                AppendPositionScaleData(xmlAxisNode, ifeed.PositionScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                 AppendSoftLimits(xmlAxisNode, deviceNode);
                 AddWrapRange(deviceNode, xmlAxisNode);

@@ -92,12 +92,12 @@ namespace Ixbeza.IEC61131.MelneNoProject
             mavTimeConst = 0.0;
             mavEnabled = false;
 
-            posScale = Convert.ToDouble(axisNode.SelectSingleNode("driveConversion/posScale").InnerText);
+            posScale = Convert.ToDouble(axisNode.SelectSingleNode("driveConversion/posScale").InnerText, System.Globalization.CultureInfo.InvariantCulture);
             XmlNode timeConstNode = axisNode.SelectSingleNode("filterList/filter/movingAverageFilter/timeConstant");
             if (timeConstNode != null)
             {
                 mavEnabled = true;
-                mavTimeConst = Convert.ToDouble(timeConstNode.InnerText);
+                mavTimeConst = Convert.ToDouble(timeConstNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 
@@ -132,7 +132,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
                 string encoderNumber = extAxisNode.SelectSingleNode("number").InnerText;
                 string axisName = extAxisNode.SelectSingleNode("name").InnerText;
 
-                double encoderPosScale = Convert.ToDouble(extAxisNode.SelectSingleNode("driveConversion/posScale").InnerText);
+                double encoderPosScale = Convert.ToDouble(extAxisNode.SelectSingleNode("driveConversion/posScale").InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 UInt32 encoderResolution = Convert.ToUInt32(extAxisNode.SelectSingleNode("lioExtEncoder/resolution").InnerText);
                 int portNumber = Convert.ToInt32(extAxisNode.SelectSingleNode("lioExtEncoder/unit").InnerText) + COUNTER_OFFSET;
                 
@@ -163,8 +163,8 @@ namespace Ixbeza.IEC61131.MelneNoProject
 
                     XmlNode asymmetricSoftLimitsNode = axisNode.SelectSingleNode("softLimits/pos/asymmetric");
                     bool enableSoftLimits = false;
-                    double lowerPosLimit = Convert.ToDouble(asymmetricSoftLimitsNode.SelectSingleNode("min").InnerText);
-                    double upperPosLimit = Convert.ToDouble(asymmetricSoftLimitsNode.SelectSingleNode("max").InnerText);
+                    double lowerPosLimit = Convert.ToDouble(asymmetricSoftLimitsNode.SelectSingleNode("min").InnerText, System.Globalization.CultureInfo.InvariantCulture);
+                    double upperPosLimit = Convert.ToDouble(asymmetricSoftLimitsNode.SelectSingleNode("max").InnerText, System.Globalization.CultureInfo.InvariantCulture);
                     softLimits.Add(new AxisSoftLimits(enableSoftLimits, lowerPosLimit, upperPosLimit));
 
                     hash.Add(axisName, softLimits);
