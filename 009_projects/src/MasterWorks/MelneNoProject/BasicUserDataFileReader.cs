@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.Net;
+using System.Globalization;
 
 using Ixbeza.IEC61131.IdeUtil;
 using Ixbeza.IEC61131.NetworkModel;
@@ -203,27 +204,27 @@ namespace Ixbeza.IEC61131.MelneNoProject
                     node = axisNode.SelectSingleNode("feedConstant");
                     if (node != null)
                     {
-                        feedConstant = Convert.ToDouble(node.InnerText);
+                        feedConstant = Convert.ToDouble(node.InnerText, CultureInfo.InvariantCulture);
                     }
                     node = axisNode.SelectSingleNode("inputRatio");
                     if (node != null)
                     {
-                        inputRatio = Convert.ToDouble(node.InnerText);
+                        inputRatio = Convert.ToDouble(node.InnerText, CultureInfo.InvariantCulture);
                     }
                     node = axisNode.SelectSingleNode("outputRatio");
                     if (node != null)
                     {
-                        outputRatio = Convert.ToDouble(node.InnerText);
+                        outputRatio = Convert.ToDouble(node.InnerText, CultureInfo.InvariantCulture);
                     }
                     node = axisNode.SelectSingleNode("positionScale");
                     if (node != null)
                     {
-                        positionScale = Convert.ToDouble(node.InnerText);
+                        positionScale = Convert.ToDouble(node.InnerText, CultureInfo.InvariantCulture);
                     }
                     node = axisNode.SelectSingleNode("machineCycle");
                     if (node != null)
                     {
-                        cycle = Convert.ToDouble(node.InnerText);
+                        cycle = Convert.ToDouble(node.InnerText, CultureInfo.InvariantCulture);
                     }
 
                     node = axisNode.SelectSingleNode("userUnits");

@@ -175,7 +175,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
         /// <returns></returns>
         private double GetFeedConstant(XmlNode node)
         {
-            return Convert.ToDouble(node.SelectSingleNode("feedConstant").InnerText);
+            return Convert.ToDouble(node.SelectSingleNode("feedConstant").InnerText, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -184,16 +184,16 @@ namespace Ixbeza.IEC61131.MelneNoProject
                 axisN.InnerText = localNode.GetInstanceParameterAsString(ParameterNumbers.AxisNumber);
 
                 axisN = axis.AppendChild(xmlDocument_.CreateNode(XmlNodeType.Element, "feedConstant", ""));
-                axisN.InnerText = localNode.GetInstanceParameter(ParameterNumbers.FeedConstant).ParameterValue.ToString();
+                axisN.InnerText = Convert.ToString(localNode.GetInstanceParameter(ParameterNumbers.FeedConstant).ParameterValue, System.Globalization.CultureInfo.InvariantCulture);
 
                 axisN = axis.AppendChild(xmlDocument_.CreateNode(XmlNodeType.Element, "machineCycle", ""));
-                axisN.InnerText = localNode.GetInstanceParameter(ParameterNumbers.MachineCycle).ParameterValue.ToString();
+                axisN.InnerText = Convert.ToString(localNode.GetInstanceParameter(ParameterNumbers.MachineCycle).ParameterValue, System.Globalization.CultureInfo.InvariantCulture);
 
                 axisN = axis.AppendChild(xmlDocument_.CreateNode(XmlNodeType.Element, "inputRatio", ""));
-                axisN.InnerText = localNode.GetInstanceParameter(ParameterNumbers.InputRatio).ParameterValue.ToString();
+                axisN.InnerText = Convert.ToString(localNode.GetInstanceParameter(ParameterNumbers.InputRatio).ParameterValue, System.Globalization.CultureInfo.InvariantCulture);
 
                 axisN = axis.AppendChild(xmlDocument_.CreateNode(XmlNodeType.Element, "outputRatio", ""));
-                axisN.InnerText = localNode.GetInstanceParameter(ParameterNumbers.OutputRatio).ParameterValue.ToString();
+                axisN.InnerText = Convert.ToString(localNode.GetInstanceParameter(ParameterNumbers.OutputRatio).ParameterValue, System.Globalization.CultureInfo.InvariantCulture);
 
                 axisN = axis.AppendChild(xmlDocument_.CreateNode(XmlNodeType.Element, "userUnits", ""));
                 axisN.InnerText = localNode.GetInstanceParameter(ParameterNumbers.UserUnits).ProjectValue.GetValue().ToString();
@@ -202,7 +202,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
                 axisN.InnerText = localNode.GetInstanceParameter(localNode.NodePart[ParameterNumbers.LoadType]).ProjectValue.GetValue().ToString();
 
                 axisN = axis.AppendChild(xmlDocument_.CreateNode(XmlNodeType.Element, "positionScale", ""));
-                axisN.InnerText = fbNode.PositionScale.ToString();
+                axisN.InnerText = fbNode.PositionScale.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 
