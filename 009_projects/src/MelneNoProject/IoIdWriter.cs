@@ -60,12 +60,14 @@ public class IoIdWriter : IIoIdWriter
         {
             // Delete an existent IoManager node with with it's child nodes
             XmlNode node2 = node1.ParentNode;
+            // Get a reference to the new io manager node from the disco document
+            XmlNode discoNode = discoDocument_.SelectSingleNode("descendant::ioManager");
+            if (discoNode == null)
+                return;
             node1.ParentNode.RemoveChild(node1);
 
-            // Get a reference to the new io manager node from the disco document
-            node1 = discoDocument_.SelectSingleNode("descendant::ioManager");
             // Import the new node into the IO document
-            node1 = ioDocument.ImportNode(node1, true);
+            node1 = ioDocument.ImportNode(discoNode, true);
 
             node2 = ioDocument.SelectSingleNode("descendant::io");
             if (node2.FirstChild != null)
