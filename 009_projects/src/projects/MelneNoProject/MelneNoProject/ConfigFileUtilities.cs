@@ -110,7 +110,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
                     model = model.Trim();
                 }
             }
-            XmlNode firmwareNode = controller_node.SelectSingleNode("firmware");
+            XmlNode firmwareNode = controller_node == null ? null : controller_node.SelectSingleNode("firmware");
             if (firmwareNode != null)
             {
                 firmwareVersion = firmwareNode.SelectSingleNode("version").InnerText;
@@ -120,7 +120,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
                 }
                 firmwareModel = HardwareUtilities.GetControllerFirmwareModel(firmwareNode);
             }
-            XmlNode servoNet_node = controller_node.SelectSingleNode("cpu/servoNet");
+            XmlNode servoNet_node = controller_node == null ? null : controller_node.SelectSingleNode("cpu/servoNet");
             if (servoNet_node != null)
             {
                 servoNetModel = servoNet_node.SelectSingleNode("model").InnerText;
@@ -129,7 +129,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
                     servoNetModel = servoNetModel.Trim();
                 }
             }
-            XmlNode cpu_node = controller_node.SelectSingleNode("cpu");
+            XmlNode cpu_node = controller_node == null ? null : controller_node.SelectSingleNode("cpu");
             if (cpu_node != null)
             {
                 cpuModel = cpu_node.SelectSingleNode("model").InnerText;
