@@ -626,6 +626,20 @@ namespace Ixbeza.IEC61131.NetworkModel
                         equals = false;
                     }
                 }
+                foreach (ModbusServerBlock block in o.ModbusServerBlocks)
+                {
+                    if (!modbusServerBlocks_.Contains(block))
+                    {
+                        equals = false;
+                    }
+                }
+                foreach (int block in o.ServerAssemblyInstances)
+                {
+                    if (!serverInstances_.Contains(block))
+                    {
+                        equals = false;
+                    }
+                }
                 IEnumerator<DeviceIoBlock> dioIter = o.GetIOBlocks();
                 while (dioIter.MoveNext())
                 {
@@ -646,6 +660,30 @@ namespace Ixbeza.IEC61131.NetworkModel
                 while (ledIter.MoveNext())
                 {
                     if (ledHash_ == null || !ledHash_.ContainsValue(ledIter.Current))
+                    {
+                        equals = false;
+                    }
+                }
+                IEnumerator<DeviceIoBlock> ownDioIter = GetIOBlocks();
+                while (ownDioIter.MoveNext())
+                {
+                    if (o.ioHash_ == null || !o.ioHash_.ContainsValue(ownDioIter.Current))
+                    {
+                        equals = false;
+                    }
+                }
+                IEnumerator<ModbusDataBlock> ownModbusIter = GetDataBlocks();
+                while (ownModbusIter.MoveNext())
+                {
+                    if (o.dataBlockHash_ == null || !o.dataBlockHash_.ContainsValue(ownModbusIter.Current))
+                    {
+                        equals = false;
+                    }
+                }
+                IEnumerator<DeviceLed> ownLedIter = GetLeds();
+                while (ownLedIter.MoveNext())
+                {
+                    if (o.ledHash_ == null || !o.ledHash_.ContainsValue(ownLedIter.Current))
                     {
                         equals = false;
                     }
