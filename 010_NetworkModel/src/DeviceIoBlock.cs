@@ -52,7 +52,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 			highestPosition_ = 0;
 			while (posIterator.MoveNext())
 			{
-				value = (UInt64)(0x1 << (int)(posIterator.Current.Position));
+				value = (UInt64)0x1 << (int)(posIterator.Current.Position);
 				if (highestPosition_ < value)
 				{
 					highestPosition_ = value;
