@@ -81,7 +81,7 @@ namespace Ixbeza.IEC61131.NetworkModel
         }
         public override int GetHashCode()
         {
-            return 29 + base.GetHashCode() + 17 * (id_.GetHashCode() +
+            return 29 + 17 * (id_.GetHashCode() +
                 led_.GetHashCode());
         }
     }
