@@ -98,6 +98,10 @@ namespace Ixbeza.IEC61131.NetworkModel
                         retVal = new ParameterDependentParameterChoiceCollection(node.GetInstanceParameter(parameterfactory.GetParameter(node.NodePart.PartNumber, reader.GetString(2))));
                     }
                 }
+                else
+                {
+                    retVal = new IndependentParameterChoiceCollection();
+                }
 
                 do
                 {
