@@ -108,6 +108,9 @@ namespace Ixbeza.IEC61131.NetworkModel {
                 return false;
             }
             Digit comparedInstance = (Digit)obj;
+            if (choiceHash_.Count != comparedInstance.choiceHash_.Count) {
+                return false;
+            }
             foreach (KeyValuePair<string, IDigitChoice> choice in choiceHash_) {
                 IDigitChoice compareChoice = comparedInstance.GetChoice(choice.Key);
                 if (!choice.Value.Equals(compareChoice)) {
