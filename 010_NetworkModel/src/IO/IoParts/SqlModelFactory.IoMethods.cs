@@ -277,7 +277,7 @@ namespace Ixbeza.IEC61131.NetworkModel
             int blockIndex = 0;
             do
             {
-                if (numOfIOPoints > pointsPerWord)
+                if (pointsPerWord > 0 && numOfIOPoints > pointsPerWord)
                 {
                     pointsInBlock = pointsPerWord;
                     numOfIOPoints -= pointsPerWord;
