@@ -69,7 +69,7 @@ namespace Ixbeza.IEC61131.NetworkModel {
 				ComponentDeviceNode other = (ComponentDeviceNode) obj;
 				IEnumerator<DeviceNode> children = other.GetChildNodes();
 				while (children.MoveNext()) {
-					if(FindNode(other) == null){
+					if(FindChildNode(children.Current) == null){
 						deepEqualsVisited_ = false;
 						return false;
 					}
@@ -77,6 +77,15 @@ namespace Ixbeza.IEC61131.NetworkModel {
 			}
 			deepEqualsVisited_ = false;
 			return result;
+        }
+        private DeviceNode FindChildNode(DeviceNode searchNode) {
+            foreach (DeviceNode node in this.components_) {
+                DeviceNode foundNode = node.FindNode(searchNode);
+                if (foundNode != null) {
+                    return foundNode;
+                }
+            }
+            return null;
         }
         public override void RemoveChildNode(DeviceNode node){
 			if (this.components_ != null) {
