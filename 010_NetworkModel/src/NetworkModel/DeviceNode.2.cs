@@ -356,7 +356,7 @@ namespace Ixbeza.IEC61131.NetworkModel {
                 }
                 if (instanceParameterHash_ != null) {
                     foreach (KeyValuePair<IParameter, IDeviceInstanceParameter> instanceParameterPair in instanceParameterHash_) {
-                        if (!other.GetInstanceParameter(instanceParameterPair.Key).Equals(instanceParameterPair.Value)) {
+                        if (!object.Equals(other.GetInstanceParameter(instanceParameterPair.Key), instanceParameterPair.Value)) {
                             return false;
                         }
                     }
