@@ -62,7 +62,7 @@ namespace Ixbeza.IEC61131.NetworkModel {
 			return digit_.Equals(other.Digit) && value_.Equals(other.DigitValue);
 		}
 		public override int GetHashCode() {
-			return base.GetHashCode();
+			return (digit_ == null ? 0 : digit_.GetHashCode()) ^ value_.GetHashCode();
 		}
 	}
 }

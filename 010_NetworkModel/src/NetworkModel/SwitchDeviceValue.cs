@@ -113,7 +113,7 @@ namespace Ixbeza.IEC61131.NetworkModel {
             }
         }
 		public override int GetHashCode() {
-			return 29 + 17 * (requiredMask_.GetHashCode() + digits_.GetHashCode());
+			return 29 + 17 * requiredMask_.GetHashCode();
 		}
 
 	}

@@ -121,7 +121,7 @@ namespace Ixbeza.IEC61131.NetworkModel {
         }
 
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return 29 + 17 * (digitId_.GetHashCode() + startBit_.GetHashCode());
         }
     }
 }
