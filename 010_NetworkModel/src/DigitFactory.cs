@@ -100,6 +100,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 
                 do
 				{
+					choiceName = "";
 					if (!dataReader_.IsDBNull(2))
 					{
                         digitVal = dataReader_.GetInt32(2);

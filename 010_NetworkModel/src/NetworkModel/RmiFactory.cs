@@ -103,6 +103,13 @@ namespace Ixbeza.IEC61131.NetworkModel
 
             while (rs.Read())
             {
+                paramIndex = 0;
+                paramName = "";
+                dataType = "";
+                paramSize = 0;
+                value = "";
+                valueFieldName = "";
+
                 if (!rs.IsDBNull(0))
                 {
                     paramIndex = rs.GetInt32(0);

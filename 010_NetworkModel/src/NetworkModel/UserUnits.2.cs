@@ -50,6 +50,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 
             while(rs.Read())
             {     
+                displayText = "";
                 if(!rs.IsDBNull(0))
                 {
                     rs.GetValue(0);

@@ -155,6 +155,8 @@ namespace Ixbeza.IEC61131.NetworkModel
                                     mapInputDiscretes = isCurrentBlockInput = reader.GetBoolean(8);
                                     do
                                     {
+                                        varName = "";
+                                        varDesc = "";
                                         if (!reader.IsDBNull(7))
                                         {
                                             inputPositioned = reader.GetInt32(7);

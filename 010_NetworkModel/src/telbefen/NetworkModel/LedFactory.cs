@@ -102,6 +102,7 @@ namespace Ixbeza.IEC61131.NetworkModel
                 col = 0;
                 do
                 {
+                    desc = "";
                     if (!reader.IsDBNull(1))
                     {
                         name = reader.GetString(1);

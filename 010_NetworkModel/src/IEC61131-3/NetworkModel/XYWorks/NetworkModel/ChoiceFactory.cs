@@ -112,6 +112,7 @@ namespace Ixbeza.IEC61131.NetworkModel
                      * reader[3] is ControlValue
                      * reader[4] is DisplayText
                      */
+                    displayText = "";
                     if (!reader.IsDBNull(0))
                         valueIndex = reader.GetInt32(0);
                     if (!reader.IsDBNull(1))
