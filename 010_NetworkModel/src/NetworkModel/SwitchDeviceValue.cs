@@ -36,9 +36,9 @@ namespace Ixbeza.IEC61131.NetworkModel {
 		public void SetValue(object val) {
             if (val is string) {
                 string valHexString = (string) val;
-                SetFromAxisValue(UInt64.Parse(valHexString, NumberStyles.HexNumber));
+                WriteValue(UInt64.Parse(valHexString, NumberStyles.HexNumber));
             } else {
-                SetFromAxisValue(Convert.ToUInt64(val));
+                WriteValue(Convert.ToUInt64(val));
             }
             if (valueChanged_ != null) {
                 valueChanged_(this, new ParameterValueSetEventArgs(false));
