@@ -53,12 +53,22 @@ namespace Ixbeza.IEC61131.RMI.Util
 			bytesRead = startOfMessage = 0;
 
 			IPHostEntry hostEntry = Dns.GetHostEntry( server );
+			SocketException lastError = null;
 			foreach( IPAddress hostAddress in hostEntry.AddressList )
 			{
 				IPEndPoint endPoint = new IPEndPoint( hostAddress, port );
 
 				Socket newSocket = new Socket( endPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp );
-				newSocket.Connect( endPoint );
+				try
+				{
+					newSocket.Connect( endPoint );
+				}
+				catch( SocketException ex )
+				{
+					lastError = ex;
+					newSocket.Close();
+					continue;
+				}
 
 				if( newSocket.Connected ) 
 				{
@@ -72,6 +82,10 @@ namespace Ixbeza.IEC61131.RMI.Util
 
 					break;
 				}
+			}
+			if( socket_ == null && lastError != null )
+			{
+				throw lastError;
 			}
 		}
 
