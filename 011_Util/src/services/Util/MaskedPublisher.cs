@@ -209,7 +209,7 @@ namespace Ixbeza.IEC61131.RMI.Util
         /// </param>
         public void Publish(E evt, M mask)
         {
-            foreach(KeyValuePair < M, Subscriber < E > .EventOccurred > entry in subscriptionMap_)
+            foreach(KeyValuePair < M, Subscriber < E > .EventOccurred > entry in new List<KeyValuePair<M, Subscriber<E>.EventOccurred>>(subscriptionMap_))
             {
                 if (entry.Value != null && maskComposer_.Overlaps(mask,entry.Key))
                 {
