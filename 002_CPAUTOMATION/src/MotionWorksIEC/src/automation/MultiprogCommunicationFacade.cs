@@ -420,12 +420,12 @@ namespace Ixbeza.IEC61131.Automation
 
                     //if return = 1 then ioGroup has correct name )
                     //create a variable group with starting address
-                    if (1 == ret)
+                    if (MultiprogIoGroupFound.Found == ret)
                     {
                         ioGroupNameList.Add(ioGroupName, GetStartingAddress(ioGroupName));
                     }
                     //if return = 3 then ioGroup exists but has to be updated
-                    else if (3 == ret)
+                    else if (MultiprogIoGroupFound.FoundUpdateNeeded == ret)
                     {
                         //update ioGroup
                         ioGroupsManager_.UpdateIoGroup(ioGroupName, ioGroupData, proConOsItem, 
@@ -437,7 +437,7 @@ namespace Ixbeza.IEC61131.Automation
                     else
                     {
                         //delete the improper IOgroup if it already exists
-                        if (2 == ret)
+                        if (MultiprogIoGroupFound.FoundNameOnly == ret)
                         {
                             ioGroupsManager_.RemoveIoGroup(ioGroupName);
                         }
@@ -491,13 +491,13 @@ namespace Ixbeza.IEC61131.Automation
             Int32 ret = ioGroupsManager_.FindIoGroup(ioGroupName, description, ioGroupData.ByteCountToCheck, deviceNode.Io.Task);
             //if return = 1 then ioGroup has correct name then
             //build the address range of the existing group
-            if (1 == ret)
+            if (MultiprogIoGroupFound.Found == ret)
             {
                 finalIoGroupName = BuildAddressRange(ioGroupName, groupAccessType, length);
             }
             else
             {
-                if (2 == ret)
+                if (MultiprogIoGroupFound.FoundNameOnly == ret)
                 {
                     //delete the improper IOgroup if it already exists
                     ioGroupsManager_.RemoveIoGroup(ioGroupName);
@@ -508,7 +508,7 @@ namespace Ixbeza.IEC61131.Automation
                     
                 data[0].SetParameterOne(parameterOne);
 
-                if (3 == ret)
+                if (MultiprogIoGroupFound.FoundUpdateNeeded == ret)
                 {
                     //update ioGroup
                     ioGroupsManager_.UpdateIoGroup(ioGroupName, ioGroupData, data[0],
@@ -1107,7 +1107,7 @@ namespace Ixbeza.IEC61131.Automation
                     ioGroupData.ByteCountToCheck, deviceNode.Io.Task);
 
                 // Match exists
-                if (1 == returnCode)
+                if (MultiprogIoGroupFound.Found == returnCode)
                 {
                     startAddress = ioGroupsManager_.GetStartAddress(finalIoGroupName);
                     length = ioGroupsManager_.GetLength(finalIoGroupName);
@@ -1117,7 +1117,7 @@ namespace Ixbeza.IEC61131.Automation
                     updatedIoGroup = true;
 
                     // Delete the improper IO group if it already exists
-                    if (2 == returnCode)
+                    if (MultiprogIoGroupFound.FoundNameOnly == returnCode)
                     {
                         ioGroupsManager_.RemoveIoGroup(finalIoGroupName);
                         updatedIoGroup = false;
@@ -1126,7 +1126,7 @@ namespace Ixbeza.IEC61131.Automation
                     IoGroup ioGroup = null;
 
                     // This IO group has been changed, update it
-                    if (3 == returnCode)
+                    if (MultiprogIoGroupFound.FoundUpdateNeeded == returnCode)
                     {
                         ioGroup = ioGroupsManager_.UpdateIoGroup(finalIoGroupName, ioGroupData,
                             ProConOsDataFactory.GetEipServerData(serverInstance),
@@ -1314,13 +1314,13 @@ namespace Ixbeza.IEC61131.Automation
                     quantity, deviceNode.Io.Task);
 
                 // Match exists
-                if (1 == returnCode)
+                if (MultiprogIoGroupFound.Found == returnCode)
                 {
                     startingAddress = ioGroupsManager_.GetStartAddress(finalIoGroupName);
                     length = ioGroupsManager_.GetLength(finalIoGroupName);
                 }
                 // Update
-                else if (3 == returnCode)
+                else if (MultiprogIoGroupFound.FoundUpdateNeeded == returnCode)
                 {
                     var ioGroup = ioGroupsManager_.UpdateIoGroup(finalIoGroupName, ioGroupData,
                         ProConOsDataFactory.GetModbusServerData(numBitsToWrite, writeStart,
@@ -1334,7 +1334,7 @@ namespace Ixbeza.IEC61131.Automation
                     updatedIoGroup = true;
 
                     //delete the improper IOgroup if it already exists
-                    if (2 == returnCode)
+                    if (MultiprogIoGroupFound.FoundNameOnly == returnCode)
                     {
                         ioGroupsManager_.RemoveIoGroup(finalIoGroupName);
                         updatedIoGroup = false;
