@@ -89,7 +89,7 @@ namespace Ixbeza.IEC61131.Automation
         public static List<ProConOsData> GetData(DeviceNode deviceNode,
                                                  bool isInput)
         {
-            List<ProConOsData> datalList = new List<ProConOsData>();
+            List<ProConOsData> dataList = new List<ProConOsData>();
             ProConOsData data;
             int ioSelection = isInput ? 1 : 2;
             string uniqueId = DeviceNodeUtilities.GetUniqueId(deviceNode);
@@ -115,13 +115,13 @@ namespace Ixbeza.IEC61131.Automation
                     data = GetModuleDigitalDataHelper(deviceNode, isInput, uniqueId, ioSelection);
                     if (data != null)
                     {
-                        datalList.Add(data);
+                        dataList.Add(data);
                     }
 
                     data = GetAnalogDataHelper(deviceNode, isInput, uniqueId, ioSelection);
                     if (data != null)
                     {
-                        datalList.Add(data);
+                        dataList.Add(data);
                     }
                     break;
 
@@ -130,9 +130,9 @@ namespace Ixbeza.IEC61131.Automation
                         int nodeNumber = Convert.ToInt32(deviceNode.GetInstanceParameter(ParameterNumbers.NodeNumber).ParameterValue);
                         data = new ProConOsData(ProConOsIoDriverNames.ServoNet, uniqueId, ioSelection, 0, nodeNumber);
 
-                        if (!datalList.Contains(data))
+                        if (!dataList.Contains(data))
                         {
-                            datalList.Add(data);
+                            dataList.Add(data);
                         }
                     }
                     break;
@@ -141,7 +141,7 @@ namespace Ixbeza.IEC61131.Automation
                     data = GetAnalogDataHelper(deviceNode, isInput, uniqueId, ioSelection);
                     if(data != null)
                     {
-                        datalList.Add(data);
+                        dataList.Add(data);
                     }
 
                     int nodeNumber2 = Convert.ToInt32(deviceNode.GetInstanceParameterAsString(ParameterNumbers.NodeNumber));
@@ -161,9 +161,9 @@ namespace Ixbeza.IEC61131.Automation
                         }
                     }
 
-                    if (data != null && !datalList.Contains(data))
+                    if (data != null && !dataList.Contains(data))
                     {
-                        datalList.Add(data);
+                        dataList.Add(data);
                     }
                     break;
 
@@ -172,21 +172,21 @@ namespace Ixbeza.IEC61131.Automation
                         data = new ProConOsData(ProConOsIoDriverNames.EthernetIPClient,
                                                                         uniqueId,
                                                                         (int)deviceNode.Io.NetworkIo.Id);
-                        if (!datalList.Contains(data))
+                        if (!dataList.Contains(data))
                         {
-                            datalList.Add(data);
+                            dataList.Add(data);
                         }
                         break;
                     }
                 case "ModBusTCP":
                     data = new ProConOsData(ProConOsIoDriverNames.ModbusClient, uniqueId, Convert.ToInt32((deviceNode.Io.NetworkIo.Id)));
-                    if (!datalList.Contains(data))
+                    if (!dataList.Contains(data))
                     {
-                        datalList.Add(data);
+                        dataList.Add(data);
                     }
                     break;
             }
-            return datalList;
+            return dataList;
         }
 
         /// <summary>
@@ -205,15 +205,15 @@ namespace Ixbeza.IEC61131.Automation
         /// <summary>
         /// Retrieves a ProConOs Data reference for an Modbus Server
         /// </summary>
-        /// <param name="p1Id">The driver number</param>
+        /// <param name="driverNumber">The driver number</param>
         /// <param name="offset">The start offset</param>
         /// <param name="size">The size</param>
         /// <returns>The data reference.</returns>
-        public static ProConOsData GetModbusServerData(int p1Id, int offset , int size)
+        public static ProConOsData GetModbusServerData(int driverNumber, int offset , int size)
         {
-            string driveriNum = "MOD" + p1Id.ToString();
+            string uniqueId = "MOD" + driverNumber.ToString();
 
-            return new ProConOsData(ProConOsIoDriverNames.ModbusServer, driveriNum, p1Id, offset, size);
+            return new ProConOsData(ProConOsIoDriverNames.ModbusServer, uniqueId, driverNumber, offset, size);
         }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 				return false;
 			}
 
-			bool iseq = true;
+			bool isEqual = true;
 
 			if (obj.GetType().Equals(this.GetType()))
 			{
@@ -138,7 +138,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 				}
 				else
 				{
-					iseq &= ipAddress_.Equals(cmp.IpAddress);
+					isEqual &= ipAddress_.Equals(cmp.IpAddress);
 				}
 
 				if (statusVariable_ == null)
@@ -150,7 +150,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 				}
 				else
 				{
-					iseq &= statusVariable_.Equals(cmp.StatusVariable);
+					isEqual &= statusVariable_.Equals(cmp.StatusVariable);
 				}
 
 				if (value_ == null)
@@ -162,7 +162,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 				}
 				else
 				{
-					iseq &= value_.Equals(cmp.StatusVariableValue);
+					isEqual &= value_.Equals(cmp.StatusVariableValue);
 				}
 
 				if (comment_ == null)
@@ -174,13 +174,13 @@ namespace Ixbeza.IEC61131.NetworkModel
 				}
 				else
 				{
-					iseq &= comment_.Equals(cmp.Comment);
+					isEqual &= comment_.Equals(cmp.Comment);
 				}
 
-				iseq &= (id_.Equals(cmp.Id)) &&
+				isEqual &= (id_.Equals(cmp.Id)) &&
 						(modbusUpdateRate_.Equals(cmp.ModbusUpdateRate));
 
-				return iseq;
+				return isEqual;
 			}
 
 			return false;

@@ -62,12 +62,12 @@ namespace Ixbeza.IEC61131.NetworkModel
 
         public override int GetHashCode()
         {
-            int hashOfMacine = 0;
+            int machineNameHash = 0;
             if (machineName_ != null)
             {
-                hashOfMacine = 17 *machineName_.GetHashCode();
+                machineNameHash = 17 *machineName_.GetHashCode();
             }
-            return 29 + hashOfMacine + base.GetHashCode();
+            return 29 + machineNameHash + base.GetHashCode();
         }
         #endregion
     }

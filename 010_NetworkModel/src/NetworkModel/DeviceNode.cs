@@ -428,9 +428,9 @@ namespace Ixbeza.IEC61131.NetworkModel {
 		}
 		public abstract ProductVersion GetMinimumRequiredFirmware();
 		protected virtual UnsupportedDeviceNode GetUnsupportedNode(ProductVersion actualVersion){
-            UnsupportedDeviceNode nodeVersionWorkBench = this.NodeType.GetUnsupportedNode(actualVersion);
-            if(nodeVersionWorkBench != null){
-				return nodeVersionWorkBench;
+            UnsupportedDeviceNode unsupportedNode = this.NodeType.GetUnsupportedNode(actualVersion);
+            if(unsupportedNode != null){
+				return unsupportedNode;
 			}
 
             if (this.part_ != null && this.part_.MinFirmwareRequired.CompareTo(actualVersion) > 0){

@@ -465,9 +465,9 @@ namespace Ixbeza.IEC61131.RMI.Util
 				eventTypeDictionary_.TryGetValue( eventNode.Name, out eventType );
 				if( eventType == null )
 					throw new Exception( "Unknown message: " + envelope.Body.FirstChild.Name );
-				XmlSerializer uut = new XmlSerializer( eventType );
+				XmlSerializer serializer = new XmlSerializer( eventType );
 				// Deserialize the event.
-				theEvent = uut.Deserialize( eventReader );
+				theEvent = serializer.Deserialize( eventReader );
 			}
 			//Find the event handler and deliver the event to them.
 			Connection.EventOccurred handler = null;

@@ -14,7 +14,7 @@ namespace Ixbeza.IEC61131.IdeMotion
         {
             if (firmware == null) return new NullIdeRmiManager();
 
-            OnlineIdeRmiManager imp = new OnlineIdeRmiManager();
+            OnlineIdeRmiManager rmiManager = new OnlineIdeRmiManager();
 
             TuningManager tuningManager = null;
             TestMoveManager testMoveManager = null;
@@ -115,66 +115,66 @@ namespace Ixbeza.IEC61131.IdeMotion
             {
                 testMoveManager = new NullTestMoveManager();
             }
-            testMoveManager.SetRmiManager(imp);
-            imp.SetTestMoveManager(testMoveManager);
+            testMoveManager.SetRmiManager(rmiManager);
+            rmiManager.SetTestMoveManager(testMoveManager);
 
             if (tuningManager == null)
             {
                 tuningManager = new NullTuningManager();
             }
-            tuningManager.SetRmiManager(imp);
-            imp.SetTuningManager(tuningManager);
+            tuningManager.SetRmiManager(rmiManager);
+            rmiManager.SetTuningManager(tuningManager);
 
             if (servoNetManager == null)
             {
                 servoNetManager = new NullServoNetManager();
             }
-            servoNetManager.SetRmiManager(imp);
-            imp.SetServoNetManager(servoNetManager);
+            servoNetManager.SetRmiManager(rmiManager);
+            rmiManager.SetServoNetManager(servoNetManager);
 
             if (axisManager == null)
             {
                 axisManager = new NullIdeAxisManager();
             }
-            axisManager.SetRmiManager(imp);
-            imp.SetAxisManager(axisManager);
+            axisManager.SetRmiManager(rmiManager);
+            rmiManager.SetAxisManager(axisManager);
 
             if (alarmManager == null)
             {
                 alarmManager = new NullIdeAlarmManager();
             }
-            alarmManager.SetRmiManager(imp);
-            imp.SetAlarmManager(alarmManager);
+            alarmManager.SetRmiManager(rmiManager);
+            rmiManager.SetAlarmManager(alarmManager);
 
             if (ioManager == null)
             {
                 ioManager = new NullIdeIoManager();
             }
-            ioManager.SetRmiManager(imp);
-            imp.SetIoManager(ioManager);
+            ioManager.SetRmiManager(rmiManager);
+            rmiManager.SetIoManager(ioManager);
 
             if (systemManager == null)
             {
                 systemManager = new NullControllerSystemManager();
             }
-            systemManager.SetRmiManager(imp);
-            imp.SetSystemManager(systemManager);
+            systemManager.SetRmiManager(rmiManager);
+            rmiManager.SetSystemManager(systemManager);
 
             if (pnManager == null)
             {
                 pnManager = new NullPnManager();
             }
-            pnManager.SetRmiManager(imp);
-            imp.SetPnManager(pnManager);
+            pnManager.SetRmiManager(rmiManager);
+            rmiManager.SetPnManager(pnManager);
 
             if (configFilesManager == null)
             {
                 configFilesManager = new NullConfigFilesManager();
             }
-            configFilesManager.SetRmiManager(imp);
-            imp.SetConfigFilesManager(configFilesManager);
+            configFilesManager.SetRmiManager(rmiManager);
+            rmiManager.SetConfigFilesManager(configFilesManager);
 
-            return imp;
+            return rmiManager;
         }
     }
 }

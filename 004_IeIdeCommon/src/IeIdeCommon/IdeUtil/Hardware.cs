@@ -75,11 +75,11 @@ namespace Ixbeza.IEC61131.IdeUtil
         public static bool DataAreaOutOfRange(ADELib.Resource resource)
         {
             
-            string golden = @"{0}\" + IdeConstants.File.Processor.DataAreaIni;
-            string acutal = String.Format(golden, resource.Path);
+            string actual = @"{0}\" + IdeConstants.File.Processor.DataAreaIni;
+            string actualFile = String.Format(actual, resource.Path);
 
-            DataAreaSettings actualRetain = HardwareUtilities.GetDataAreaSettings(acutal, true, true);
-            DataAreaSettings actualNonRetain = HardwareUtilities.GetDataAreaSettings(acutal, true, false);
+            DataAreaSettings actualRetain = HardwareUtilities.GetDataAreaSettings(actualFile, true, true);
+            DataAreaSettings actualNonRetain = HardwareUtilities.GetDataAreaSettings(actualFile, true, false);
 
             string reference = @"{0}\{1}\" + IdeConstants.File.Processor.LimitsRef;
             string referenceFile = String.Format(reference, ((ADELib._Application)resource.Application).Path, ProjectOptionTypes.Processor.GetProcessorFileDirectory(resource.ProcessorType));

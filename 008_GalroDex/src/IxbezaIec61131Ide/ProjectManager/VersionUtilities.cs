@@ -256,12 +256,12 @@ namespace GalroDex
             //Collect the hardware configuration version from the UserData.xml file
             try
             {
-                StringBuilder crumb2 = new StringBuilder();
-                crumb2.Append(sb.ToString());
-                crumb2.Append("ConfigFiles\\" + Ixbeza.IEC61131.IdeUtil.ConfigFilesConstants.UserDataXml);
+                StringBuilder userDataPath = new StringBuilder();
+                userDataPath.Append(sb.ToString());
+                userDataPath.Append("ConfigFiles\\" + Ixbeza.IEC61131.IdeUtil.ConfigFilesConstants.UserDataXml);
 
                 XmlDocument userDataXml = new XmlDocument();
-                LoadXmlDocument(userDataXml, crumb2.ToString());
+                LoadXmlDocument(userDataXml, userDataPath.ToString());
 
                 hwVer = ProductVersionFactory.GetProductVersion(userDataXml.SelectSingleNode("descendant::versions/actualFirmware").InnerText.Trim());
             }

@@ -105,7 +105,7 @@ namespace Ixbeza.IEC61131.NetworkModel
                 Int32 numberOfAnalogInputs = 0;
                 Int32 numberOfAnalogOutputs = 0;
 
-                bool isBlockMappedortMapped = false;
+                bool mapAllBits = false;
             #endregion
 
             #region Read Rows
@@ -122,7 +122,7 @@ namespace Ixbeza.IEC61131.NetworkModel
                     }
                     if(!reader.IsDBNull(14))
                     {
-                        isBlockMappedortMapped = reader.GetBoolean(14);
+                        mapAllBits = reader.GetBoolean(14);
                     }
                 #endregion
 
@@ -196,7 +196,7 @@ namespace Ixbeza.IEC61131.NetworkModel
                                         false,//Boolean analog,
                                         isCurrentBlockInput,//Boolean input,
                                         GetMask(variablePositions,//List<VariablePosition> variablePositions, 
-                                            isBlockMappedortMapped,//Boolean mapAllbits, 
+                                            mapAllBits,//Boolean mapAllbits, 
                                             isCurrentBlockInput, //Boolean input,
                                             numberOfAnalogInputs, //Int32 inputsPerWord, 
                                             numberOfAnalogOutputs),//Int32 outputsPerWord

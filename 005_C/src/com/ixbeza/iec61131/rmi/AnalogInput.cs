@@ -76,8 +76,8 @@ namespace Ixbeza.IEC61131.RMI.Modules
         {
             if (evt.evt is AnalogInputEvent)
             {
-                AnalogInputEvent anain_event = (AnalogInputEvent)evt.evt;
-                publisher_.Publish(anain_event, anain_event.id);
+                AnalogInputEvent analogInputEvent = (AnalogInputEvent)evt.evt;
+                publisher_.Publish(analogInputEvent, analogInputEvent.id);
             }
         }
 
