@@ -12,7 +12,7 @@ using Xunit;
 namespace Ixbeza.IEC61131.Tests.AddIn
 {
     /// <summary>
-    /// The add-in's jobs (issue 3), each run through the add-in as the stand-in MULTIPROG host joins it.
+    /// The add-in's jobs, each run through the add-in as the stand-in MULTIPROG host joins it.
     /// </summary>
     public class AddInJobsTests
     {
@@ -20,7 +20,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
             + "<partNum>CARD-1</partNum><partName>Card1</partName><ioGroup>iMO1</ioGroup></device></task></tasks>";
 
         [Fact]
-        public void Job1_ConnectRegistersAndShutdownUnregisters()
+        public void ConnectRegistersAndShutdownUnregisters()
         {
             string folder = HostSession.NewFolder();
             string file = Path.Combine(folder, "Demo.mwt");
@@ -67,7 +67,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
         }
 
         [Fact]
-        public void Job2_OpenCopiesTheDefaultSetAndPublishesTheProjectManagerUntilClose()
+        public void OpenCopiesTheDefaultSetAndPublishesTheProjectManagerUntilClose()
         {
             string folder = HostSession.NewFolder();
             using (HostSession host = new HostSession())
@@ -86,7 +86,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
         }
 
         [Fact]
-        public void Job3_ToolbarCommandStartsTheToolOrNamesTheUnknownProcessor()
+        public void ToolbarCommandStartsTheToolOrNamesTheUnknownProcessor()
         {
             string tool = HostSession.NewFolder();
             string started = Path.Combine(tool, "started.txt");
@@ -136,7 +136,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
         }
 
         [Fact]
-        public void Job4_TaskChangesAreCheckedAndDevicesOfADeletedTaskMove()
+        public void TaskChangesAreCheckedAndDevicesOfADeletedTaskMove()
         {
             string folder = HostSession.NewFolder();
             Directory.CreateDirectory(HostSession.ConfigFiles(folder));
@@ -172,7 +172,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
         }
 
         [Fact]
-        public void Job5_ANewTaskNamedInTheDialogIsInsertedAfterTheDelete()
+        public void ANewTaskNamedInTheDialogIsInsertedAfterTheDelete()
         {
             string folder = HostSession.NewFolder();
             Directory.CreateDirectory(HostSession.ConfigFiles(folder));
@@ -196,7 +196,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
         }
 
         [Fact]
-        public void Job6_ADownloadToAControllerOfAnotherModelOrLibraryIsCancelled()
+        public void ADownloadToAControllerOfAnotherModelOrLibraryIsCancelled()
         {
             string model = "MP2310iec";
             string library = "3.0.0";
@@ -253,7 +253,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
         }
 
         [Fact]
-        public void Job7_ARemoteClientReadsTheProjectAndUpdatesItsTypesFromTheConfigFiles()
+        public void ARemoteClientReadsTheProjectAndUpdatesItsTypesFromTheConfigFiles()
         {
             string folder = HostSession.NewFolder();
             using (HostSession host = new HostSession())
@@ -279,7 +279,7 @@ namespace Ixbeza.IEC61131.Tests.AddIn
         }
 
         [Fact]
-        public void Job8_OpenUpgradesADataAreaPastTheProcessorsLimitsOnly()
+        public void OpenUpgradesADataAreaPastTheProcessorsLimitsOnly()
         {
             string folder = HostSession.NewFolder();
             string resource = Path.Combine(folder, "C", "Configuration", "R", "Resource");

@@ -9,7 +9,7 @@ using Xunit;
 namespace Ixbeza.IEC61131.Tests.Tool
 {
     /// <summary>
-    /// The tool's loader: config files to device tree and back (issue 5, jobs 1 to 3 without MULTIPROG).
+    /// The tool's loader: config files to device tree and back, without MULTIPROG.
     /// </summary>
     public class ConfigurationLoaderTests
     {

@@ -10,7 +10,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
 {
     /// <summary>
     /// The configuration tool bin/mwiecct.exe, started as its own process next to the stand-in MULTIPROG
-    /// and the add-in's project manager, which this test process plays (issue 4 jobs 1 to 4, issue 5 jobs 1 and 2).
+    /// and the add-in's project manager, which this test process plays.
     /// The tool's windows are closed as by a user's click on their close box.
     /// </summary>
     public class ToolJobsTests
