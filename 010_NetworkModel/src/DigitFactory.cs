@@ -50,7 +50,7 @@ namespace Ixbeza.IEC61131.NetworkModel
             dataReader_ = getDigitCommand_.ExecuteReader();
 
             int digitVal = -1;
-            short defaultVal = (short)255;
+            short defaultVal = 255;
             string choiceName ="";
 
             String digitName = "";

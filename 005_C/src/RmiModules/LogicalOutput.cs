@@ -172,7 +172,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
       {
          connection_ = c;
          connection_.AddEventHandler(typeof(OutputEvent), OutputEventOccurred);
-         publisher_ = new CompositeMaskedPublisher<OutputEvent,ulong,ulong>(composer_, (ulong)0);
+         publisher_ = new CompositeMaskedPublisher<OutputEvent,ulong,ulong>(composer_, 0);
          publisher_.CompositeMaskChanged += delegate(object source, CompositeMaskedPublisher<OutputEvent,ulong,ulong>.CompositeMaskedEvent evt)
          {
             if (evt.oldMask != 0)
@@ -210,7 +210,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
       {
          public ulong Compose(ulong m1, ulong m2) {return m1|m2;}
          public bool Equals(ulong m1, ulong m2) {return m1 == m2;}
-         public bool Overlaps(ulong m1, ulong m2) {return ((m1 & m2) != (ulong)0);}
+         public bool Overlaps(ulong m1, ulong m2) {return ((m1 & m2) != 0);}
       };
       protected MaskComposer composer_ = new MaskComposer();
    }

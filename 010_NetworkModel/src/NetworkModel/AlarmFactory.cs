@@ -65,7 +65,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 
         public static IInstanceAlarm GetInstanceAlarm(int alarmCode, String alarmSource)
         {
-            return GetInstanceAlarm("" + String.Format("{0:X8}", alarmCode), alarmSource, "");
+            return GetInstanceAlarm(String.Format("{0:X8}", alarmCode), alarmSource, "");
         }
     }
 }

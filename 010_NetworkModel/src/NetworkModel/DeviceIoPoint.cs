@@ -54,7 +54,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 		public override int GetHashCode()
 		{
-            return (int)(29 + 17 * (displayPosition_.GetHashCode() + input_.GetHashCode() + mask_.GetHashCode() + position_.GetHashCode()));
+            return 29 + 17 * (displayPosition_.GetHashCode() + input_.GetHashCode() + mask_.GetHashCode() + position_.GetHashCode());
 		}
 	}
 }

@@ -50,10 +50,10 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 		public override int GetHashCode()
 		{
-			return (int)(29 + 
+			return 29 + 
 				(rackNumber_.GetHashCode() * 17) +
 				(slotNumber_.GetHashCode() * 17) + 
-				base.GetHashCode());
+				base.GetHashCode();
 		}
 	}
 }

@@ -55,10 +55,10 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 		public override int GetHashCode()
 		{
-			return (int)(29 + 
+			return 29 + 
 				(networkType_.GetHashCode() * 17) +
 				networkNumber_.GetHashCode()*17 + 
-				base.GetHashCode());
+				base.GetHashCode();
 		}
 
 

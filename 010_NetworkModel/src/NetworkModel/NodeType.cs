@@ -61,9 +61,9 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 		public override int GetHashCode()
 		{
-			return (int)(29 + 
+			return 29 + 
                         (node_.GetHashCode() * 17) +
-				typeName_.GetHashCode()*17 );
+				typeName_.GetHashCode()*17;
 		}
 	}
 }

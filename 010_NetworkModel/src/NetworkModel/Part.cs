@@ -169,7 +169,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 		public override int GetHashCode()
 		{
-			return (int)partNumber_.GetHashCode();
+			return partNumber_.GetHashCode();
 		}
 
 		public override string ToString()

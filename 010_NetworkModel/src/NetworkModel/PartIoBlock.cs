@@ -111,11 +111,11 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 		public override int GetHashCode()
 		{
-			return (int)(29 + 
+			return 29 + 
 				(17 * partNumber_.GetHashCode()) +
 				(17 * analog_.GetHashCode()) +
 				(17 * input_.GetHashCode()) +
-				wordIndex_.GetHashCode() );
+				wordIndex_.GetHashCode();
 		}
 
 		public string PartNumber

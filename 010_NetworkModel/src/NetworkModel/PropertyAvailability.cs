@@ -59,7 +59,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 
         public override int GetHashCode()
         {
-            return (int)(29 + (17 * visible_.GetHashCode()) + (17 * enabled_.GetHashCode()) + (17 * deviceProperty_.GetHashCode()));
+            return 29 + (17 * visible_.GetHashCode()) + (17 * enabled_.GetHashCode()) + (17 * deviceProperty_.GetHashCode());
         }
 	}
 }

@@ -102,7 +102,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 		public override int GetHashCode()
 		{
-			return (int)(29 + (17 * mlinkCommCycle_.GetHashCode()) + (17 * maxRetries_.GetHashCode()) + base.GetHashCode());
+			return 29 + (17 * mlinkCommCycle_.GetHashCode()) + (17 * maxRetries_.GetHashCode()) + base.GetHashCode();
 		}
     }
 }

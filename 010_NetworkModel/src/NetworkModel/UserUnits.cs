@@ -159,7 +159,7 @@ namespace Ixbeza.IEC61131.NetworkModel
                 // If the conversion factor is less than 1 and you have to adjust your number, round it.  (Ex. 50.0324 * 0.001 = 0.050)
                 if (conversionFactor_ < 1)
                 {
-                    val = Convert.ToDouble(Math.Round((val * conversionFactor_), resolution_) / conversionFactor_);
+                    val = Math.Round((val * conversionFactor_), resolution_) / conversionFactor_;
                 }
                 sVal = (val * conversionFactor_).ToString();
             }

@@ -97,7 +97,7 @@ namespace Ixbeza.IEC61131.IdeMotion
 			info.circular = false;
 			info.startTrigger = "Move Start";
 			info.endTrigger = "Buffer full";
-			info.nRecords = (ulong)10000;
+			info.nRecords = 10000;
 			info.period = 0.01;
 			LogItem[] items = new LogItem[1];
 			items[0] = new LogItem();

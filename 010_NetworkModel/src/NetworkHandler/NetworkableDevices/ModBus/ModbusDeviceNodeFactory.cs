@@ -147,21 +147,21 @@ namespace Ixbeza.IEC61131.NetworkModel
             switch (code)
             {
                 case 1:
-                        return new ModbusFunctionCode(1, "coils", (UInt16)2000, true);
+                        return new ModbusFunctionCode(1, "coils", 2000, true);
                 case 2:
-                        return new ModbusFunctionCode(2, "inputs", (UInt16)2000, true);
+                        return new ModbusFunctionCode(2, "inputs", 2000, true);
                 case 3:
-                        return new ModbusFunctionCode(3, "registers", (UInt16)125, true);
+                        return new ModbusFunctionCode(3, "registers", 125, true);
                 case 4:
                         return new ModbusFunctionCode(4, "inputRegisters",
-                            (UInt16)125, true);
+                            125, true);
                 case 5:
-                        return new ModbusFunctionCode(5, "coils", (UInt16)1, false);
+                        return new ModbusFunctionCode(5, "coils", 1, false);
                 case 6:
-                         return new ModbusFunctionCode(6, "registers", (UInt16)1, false);
+                         return new ModbusFunctionCode(6, "registers", 1, false);
                 case 16:
-                        return new ModbusFunctionCode(16, "registers", (UInt16)2,
-                            (UInt16)100, false);
+                        return new ModbusFunctionCode(16, "registers", 2,
+                            100, false);
                 default:
                     throw new NotSupportedException("Function Code not Supported");
             }
@@ -187,34 +187,34 @@ namespace Ixbeza.IEC61131.NetworkModel
                 case "coils":
                     if (input)
                     {
-                        return new ModbusFunctionCode(1, "coils", (UInt16)2000, input);
+                        return new ModbusFunctionCode(1, "coils", 2000, input);
                     }
                     else
                     {
-                        return new ModbusFunctionCode(5, "coils", (UInt16)1, input);
+                        return new ModbusFunctionCode(5, "coils", 1, input);
                     }
                  case "inputs":
                     if (input)
                     {
-                        return new ModbusFunctionCode(2, "inputs", (UInt16)2000, input);
+                        return new ModbusFunctionCode(2, "inputs", 2000, input);
                     }
                     throw new ArgumentException("This combination is not possible." +
                         "  A function code cannot be both inputs and output");
                 case "registers":
                     if (input)
                     {
-                        return new ModbusFunctionCode(3, "registers", (UInt16)125, input);
+                        return new ModbusFunctionCode(3, "registers", 125, input);
                     }
                     else if (size == 1)
                     {
-                        return new ModbusFunctionCode(6, "registers", (UInt16)1, input);
+                        return new ModbusFunctionCode(6, "registers", 1, input);
                     }
-                     return new ModbusFunctionCode(16, "registers", (UInt16)2,
-                         (UInt16)100, input);
+                     return new ModbusFunctionCode(16, "registers", 2,
+                         100, input);
                 case "inputRegisters":
                     if (input)
                     {
-                        return new ModbusFunctionCode(4, "inputRegisters", (UInt16)125, input);
+                        return new ModbusFunctionCode(4, "inputRegisters", 125, input);
                     }
                     throw new ArgumentException("This combination is not possible." +
                         "  A function code cannot be both inputRegisters and output");
