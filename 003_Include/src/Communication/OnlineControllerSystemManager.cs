@@ -43,14 +43,13 @@ namespace Ixbeza.IEC61131.IdeMotion.Communication
             try
             {
                 if (rmiManager_ == null) return null;
-                ControllerSystemInfo info = new ControllerSystemInfo(
+                return new ControllerSystemInfo(
                     rmiManager_.Controller.TimeOfDayClock.GetDate(), rmiManager_.Controller.TimeOfDayClock.GetTime(), 
                     rmiManager_.Controller.SystemManager.GetVersion(),
                     rmiManager_.Controller.Diagnostics.GetTotalMemorySize(), rmiManager_.Controller.Diagnostics.GetBytesFree(),
                     rmiManager_.Controller.Diagnostics.GetFSTotalMemory("/flash"), rmiManager_.Controller.Diagnostics.GetFSBytesFree("/flash"),
                     GetLibraryVersion()
                     );
-                return info;
             }
             catch(IndexOutOfRangeException)
             {

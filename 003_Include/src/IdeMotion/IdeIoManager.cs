@@ -243,8 +243,7 @@ namespace Ixbeza.IEC61131.IdeMotion
         {
             try
             {
-                ulong val = rmiManager_.Controller.LogicalInput.Read(id);
-                return val;
+                return rmiManager_.Controller.LogicalInput.Read(id);
             }
             catch (Exception)
             {
@@ -286,8 +285,7 @@ namespace Ixbeza.IEC61131.IdeMotion
         {
             try
             {
-                double val = rmiManager_.Controller.AnalogInput.ReadAnalogInput(id);
-                return val;
+                return rmiManager_.Controller.AnalogInput.ReadAnalogInput(id);
             }
             catch
             {

@@ -29,8 +29,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
 			settings.XmlResolver = null;
 			using (XmlReader reader = XmlReader.Create(uri, settings))
 				alarmHistoryDoc.Load(reader);
-			XmlNodeList alarmRecords = alarmHistoryDoc.SelectNodes(ALARM_RECORD_XPATH_);
-			return alarmRecords;
+			return alarmHistoryDoc.SelectNodes(ALARM_RECORD_XPATH_);
 		}
 		
 		protected AlarmRecord DeserializeAlarmRecord(XmlNode alarmRecord)

@@ -60,9 +60,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
 				Stream stream = request.GetRequestStream();
 				stream.Write(bytes, 0, bytes.Length);
 				
-				HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-				
-				return response;
+				return (HttpWebResponse)request.GetResponse();
 			}
 			catch
 			{
@@ -159,9 +157,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
 				
 				StreamReader rdr = new StreamReader( webRes.GetResponseStream());
 
-				string result = rdr.ReadToEnd();
-
-				return result;
+				return rdr.ReadToEnd();
 			}
 			catch (System.Net.WebException)
 			{
@@ -211,9 +207,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
 				
 				StreamReader rdr = new StreamReader( webRes.GetResponseStream());
 
-				string result = rdr.ReadToEnd();
-
-				return result;
+				return rdr.ReadToEnd();
 			}
 			catch (System.Net.WebException)
 			{

@@ -204,8 +204,7 @@ namespace Ixbeza.IEC61131.RMI.Util
 			iEnd += sXmlEndTag.Length;
 			startOfMessage += Encoding.UTF8.GetByteCount( message.Substring( 0, iEnd ) );
 
-			string msg = message.Substring( iStart, iEnd - iStart );
-			return msg;
+			return message.Substring( iStart, iEnd - iStart );
 		}
 
 		protected bool CheckEndOfBuffer() 

@@ -185,8 +185,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
         protected string ExtractFileName(string filePath)
         {
             int pos = filePath.LastIndexOfAny(new[] { '\\', '/' });
-            string fileName = filePath.Substring(pos + 1);
-            return fileName;
+            return filePath.Substring(pos + 1);
         }
 
 

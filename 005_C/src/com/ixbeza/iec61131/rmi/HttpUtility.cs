@@ -60,8 +60,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
         /// </summary>
         protected string CreateBoundaryPostDataString()
         {
-            string s = boundary_ + CRLF_;
-            return s;
+            return boundary_ + CRLF_;
         }
 
         /// <summary>

@@ -50,9 +50,7 @@ namespace Ixbeza.IEC61131.RMI.Modules
                 {
                     HttpWebResponse response = (HttpWebResponse)r.GetResponse();
                     StreamReader sr = new StreamReader(response.GetResponseStream());
-                    string data = sr.ReadToEnd();
-
-                    return data;
+                    return sr.ReadToEnd();
                 }
                 return "";
             }
