@@ -130,13 +130,10 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 			AxisNodeType node = (AxisNodeType)obj;
 
-			bool ret_val = (machineAxisNumber_.Equals(node.MachineAxisNumber)) &&
+			return (machineAxisNumber_.Equals(node.MachineAxisNumber)) &&
 						   (positionScale_.Equals(node.PositionScale)) &&
 						   (axisName_.Equals(node.AxisName)) &&
 						   base.Equals(obj);
-
-
-			return ret_val;
 		}
 
 		public override int GetHashCode()

@@ -120,16 +120,13 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 			ModbusDataBlock mdb = (ModbusDataBlock)obj;
 
-			bool ret_val = (ioGroup_.Equals(mdb.IoGroup)) &&
+			return (ioGroup_.Equals(mdb.IoGroup)) &&
 						   (startingAddress_.Equals(mdb.StartingAddress)) &&
 						   (numberOfItems_.Equals(mdb.NumberOfItems)) &&
 						   (unit_.Equals(mdb.Unit)) &&
 						   (functionCode_.Equals(mdb.FunctionCode)) &&
 						   (comment_.Equals(mdb.Comment)) &&
 						   (id_.Equals(mdb.Id));
-
-
-			return ret_val;
 		}
 
 		public override int GetHashCode()

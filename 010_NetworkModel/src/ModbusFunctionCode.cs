@@ -87,13 +87,11 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 			ModbusFunctionCode tmp = (ModbusFunctionCode)obj;
 
-			bool ret_val = (code_.Equals(tmp.Code)) &&
+			return (code_.Equals(tmp.Code)) &&
 						   (input_.Equals(tmp.Input)) &&
 						   (firmwareName_.Equals(tmp.FirmwareName)) &&
 						   (minItems_.Equals(tmp.MinItems)) &&
 						   (maxItems_.Equals(tmp.MaxItems));
-
-			return ret_val;
 		}
 
 		public override int GetHashCode()

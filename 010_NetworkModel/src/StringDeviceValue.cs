@@ -99,9 +99,7 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 			StringDeviceValue sdv = (StringDeviceValue)obj;
 
-			bool ret_val = new string(value_).Equals(new string(sdv.value_));
-
-			return ret_val;
+			return new string(value_).Equals(new string(sdv.value_));
 		}
 
 		public override int GetHashCode()

@@ -43,11 +43,9 @@ namespace Ixbeza.IEC61131.NetworkModel
 
 			TcpNetworkDeviceNodeType nodeType = (TcpNetworkDeviceNodeType)obj;
 
-			bool ret_val = (id_.Equals(nodeType.Id)) &&
+			return (id_.Equals(nodeType.Id)) &&
 						   (isServer_.Equals(nodeType.IsServer)) &&
 						   base.Equals(obj);
-
-			return ret_val;
 		}
 
 		public override int GetHashCode()

@@ -55,8 +55,7 @@ namespace Ixbeza.IEC61131.IdeUtil
 
             public static string GetProcessorFileDirectory(string processorType)
             {
-                string retVal = "PLC\\" + GetPlcType(processorType) + "\\" + processorType;
-                return retVal;
+                return "PLC\\" + GetPlcType(processorType) + "\\" + processorType;
             }
         }
 

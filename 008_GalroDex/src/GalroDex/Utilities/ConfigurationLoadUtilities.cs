@@ -99,12 +99,11 @@ namespace GalroDex
         /// <returns>A string collection of file names.</returns>
         public static string[] GetDefaultFileList()
         {
-            string[] fileList = new string[] {
+            return new string[] {
                 ConfigFilesConstants.AxisXml
                 , ConfigFilesConstants.HardwareXml
                 , ConfigFilesConstants.IoXml
                 , ConfigFilesConstants.ServoNetXml };
-            return fileList;
         }
 
         /// <summary>

@@ -120,8 +120,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
 
         protected override bool HasServerBlocks(DeviceNode node)
         {
-            bool serverNode = node.Io.ModbusServerBlocks.Count > 0;
-            return serverNode;
+            return node.Io.ModbusServerBlocks.Count > 0;
         }
 
         protected override XmlNode GetModbusNode()

@@ -11,9 +11,8 @@ namespace Ixbeza.IEC61131.NetworkModel
 
         public IDeviceInstanceParameter GetParameter(IParameter parameter, DeviceNode node)
         {
-            IDeviceInstanceParameter instanceParameter = new DeviceInstanceParameter(parameter, 
+            return new DeviceInstanceParameter(parameter, 
                 node, unitFactory_.GetUserUnits(parameter.UnitType));
-            return instanceParameter;
         }
     }
 }

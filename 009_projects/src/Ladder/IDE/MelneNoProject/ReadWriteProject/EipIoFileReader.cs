@@ -310,8 +310,7 @@ namespace Ixbeza.IEC61131.MelneNoProject
                 }
             }
 
-            EipIoData devNode = new EipIoData(id, address, statusVariable, comment, ideGroup, name, input, output, config);
-            return devNode;
+            return new EipIoData(id, address, statusVariable, comment, ideGroup, name, input, output, config);
         }
     }
 }
