@@ -26,6 +26,14 @@ namespace Ixbeza.IEC61131.Tests.Tool
 
         private const string libX11_ = "libX11.so.6";
 
+        private delegate int XErrorHandler(IntPtr display, IntPtr errorEvent);
+
+        // A window can go away between listing it and reading its title; Xlib's default handler would end the process.
+        private static readonly XErrorHandler ignoreErrors_ = delegate { return 0; };
+
+        [DllImport(libX11_)]
+        private static extern IntPtr XSetErrorHandler(XErrorHandler handler);
+
         [DllImport(libX11_)]
         private static extern IntPtr XOpenDisplay(IntPtr name);
 
@@ -70,6 +78,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
 
         private static string Visit(string titlePart, int timeoutMilliseconds, bool close)
         {
+            XSetErrorHandler(ignoreErrors_);
             IntPtr display = XOpenDisplay(IntPtr.Zero);
             try
             {
