@@ -19,39 +19,20 @@ namespace Ixbeza.IEC61131.Tests.Tool
         [Fact]
         public void IoGroupsTakeAdjoiningRangesAndVariablesLieInThem()
         {
-            string folder = ToolTestData.CopyProject();
-            string configFiles = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", Path.Combine("Resource", "ConfigFiles")))));
-            ADELib.Application host = new ADELib.Application();
-            host.OpenProject(Path.Combine(folder, "Demo.mwt"), AdeConfirmRule.adeConfirmOpenProjectIfOk);
-            try
+            WithLoadedProject(delegate(MultiprogCommunicationFacade facade, DeviceNode controller, Resource resource)
             {
-                SqlCompactDBConnectionManager database = ToolTestData.Connect();
-                MultiprogCommunicationFacade facade = new MultiprogCommunicationFacade(database);
-                DeviceNode root = new ConfigurationLoader(database.Connection).Load(new TestResource(configFiles), "Demo", false, "Default");
-                facade.CreateAllMultiprogVariables(root.FindNodesByType("ControllerNodeType")[0], new List<string>());
+                facade.CreateAllMultiprogVariables(controller, new List<string>());
                 facade.Dispose(true);
-                AssertRanges(host.ActiveProject.Hardware.Configurations.Item(1).Resources.Item(1));
-            }
-            finally
-            {
-                host.CloseProject();
-            }
+                AssertRanges(resource);
+            });
         }
 
         [Fact]
         public void VariablesMadeAgainForAnIoGroupThatIsKeptLieInIt()
         {
-            string folder = ToolTestData.CopyProject();
-            string configFiles = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", Path.Combine("Resource", "ConfigFiles")))));
-            ADELib.Application host = new ADELib.Application();
-            host.OpenProject(Path.Combine(folder, "Demo.mwt"), AdeConfirmRule.adeConfirmOpenProjectIfOk);
-            try
+            WithLoadedProject(delegate(MultiprogCommunicationFacade facade, DeviceNode controller, Resource resource)
             {
-                SqlCompactDBConnectionManager database = ToolTestData.Connect();
-                MultiprogCommunicationFacade facade = new MultiprogCommunicationFacade(database);
-                DeviceNode controller = new ConfigurationLoader(database.Connection).Load(new TestResource(configFiles), "Demo", false, "Default").FindNodesByType("ControllerNodeType")[0];
                 facade.CreateAllMultiprogVariables(controller, new List<string>());
-                Resource resource = host.ActiveProject.Hardware.Configurations.Item(1).Resources.Item(1);
                 VariableGroup moduleGroup = null;
                 foreach (VariableGroup group in resource.Variables.Groups)
                 {
@@ -69,18 +50,42 @@ namespace Ixbeza.IEC61131.Tests.Tool
                 {
                     if (variable.Group.Name.Contains("<LIO-01>"))
                     {
-                        int address = Convert.ToInt32(variable.IecAddress.Substring(3).Split('.')[0]);
+                        int address = Address(variable);
                         string own = variable.IecAddress.StartsWith("%I") ? "IMO1" : "OMO1";
                         Assert.True(resource.IoGroups.Cast<IoGroup>().Any(delegate(IoGroup g) { return g.Name == own && g.StartAddress <= address && address < g.StartAddress + g.Length; }), variable.IecAddress);
                         variables++;
                     }
                 }
                 Assert.True(variables > 0);
+            });
+        }
+
+        /// <summary>
+        /// Opens a copy of the demo project in the stand-in MULTIPROG, loads its config files into the tool's device tree
+        /// and runs the test with the facade, the tree's controller and the project's resource.
+        /// </summary>
+        private static void WithLoadedProject(Action<MultiprogCommunicationFacade, DeviceNode, Resource> run)
+        {
+            string folder = ToolTestData.CopyProject();
+            string configFiles = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", Path.Combine("Resource", "ConfigFiles")))));
+            ADELib.Application host = new ADELib.Application();
+            host.OpenProject(Path.Combine(folder, "Demo.mwt"), AdeConfirmRule.adeConfirmOpenProjectIfOk);
+            try
+            {
+                SqlCompactDBConnectionManager database = ToolTestData.Connect();
+                MultiprogCommunicationFacade facade = new MultiprogCommunicationFacade(database);
+                DeviceNode root = new ConfigurationLoader(database.Connection).Load(new TestResource(configFiles), "Demo", false, "Default");
+                run(facade, root.FindNodesByType("ControllerNodeType")[0], host.ActiveProject.Hardware.Configurations.Item(1).Resources.Item(1));
             }
             finally
             {
                 host.CloseProject();
             }
+        }
+
+        private static int Address(Variable variable)
+        {
+            return Convert.ToInt32(variable.IecAddress.Substring(3).Split('.')[0]);
         }
 
         private static void AssertRanges(Resource resource)
@@ -96,7 +101,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
             int variables = 0;
             foreach (Variable variable in resource.Variables)
             {
-                int address = Convert.ToInt32(variable.IecAddress.Substring(3).Split('.')[0]);
+                int address = Address(variable);
                 List<IoGroup> groups = variable.IecAddress.StartsWith("%I") ? inputs : outputs;
                 Assert.True(groups.Exists(delegate(IoGroup g) { return g.StartAddress <= address && address < g.StartAddress + g.Length; }), variable.IecAddress);
                 variables++;
