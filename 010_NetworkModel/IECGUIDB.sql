@@ -12,7 +12,7 @@
 --
 -- Conventions the readers rely on:
 --   * Text columns compare without regard to case (COLLATE NOCASE), as SQL Server Compact does.
---   * Language rows are 'en'. SwitchDigitLang and SwitchDigitChoiceLang are read without a language filter: one language only.
+--   * Language rows are 'en'; every *Lang table is read for the caller's language.
 --   * Properties.CtrlType is a ControlType name (ComboBox, Form, Textbox, IpAddressUserControl, NotSpecified).
 --   * Properties.DataType is byte, double or char (DeviceValueFactory); "int" is not used (ComboSelectionDeviceValue
 --     cannot take its own default). A property with a SwitchId is a switch: its DefaultValue is hex.
@@ -83,12 +83,12 @@ CREATE TABLE PropertyValuesLang (PropNum NVARCHAR(50) COLLATE NOCASE, PossibleVa
 CREATE TABLE SwitchDigit (SwitchId INT, DigitId INT CHECK (DigitId BETWEEN 0 AND 3), StartBit INT, DigLength INT,
   ReqReadUserLvl INT NOT NULL DEFAULT 0, ReqWriteUserLvl INT NOT NULL DEFAULT 0, PRIMARY KEY (SwitchId, DigitId));
 CREATE TABLE SwitchDigitLang (SwitchId INT, DigitId INT, LanguageCode NVARCHAR(10) COLLATE NOCASE, DigitName NVARCHAR(100) COLLATE NOCASE,
-  DigitDesc NVARCHAR(255) COLLATE NOCASE, PRIMARY KEY (SwitchId, DigitId),
+  DigitDesc NVARCHAR(255) COLLATE NOCASE, PRIMARY KEY (SwitchId, DigitId, LanguageCode),
   FOREIGN KEY (SwitchId, DigitId) REFERENCES SwitchDigit(SwitchId, DigitId));
 CREATE TABLE SwitchDigitChoice (SwitchId INT, DigitId INT, ChoiceIndex INT, DigitValue SMALLINT, PRIMARY KEY (SwitchId, DigitId, ChoiceIndex),
   FOREIGN KEY (SwitchId, DigitId) REFERENCES SwitchDigit(SwitchId, DigitId));
 CREATE TABLE SwitchDigitChoiceLang (SwitchId INT, DigitId INT, ChoiceIndex INT, LanguageCode NVARCHAR(10) COLLATE NOCASE,
-  DisplayText NVARCHAR(100) COLLATE NOCASE, PRIMARY KEY (SwitchId, DigitId, ChoiceIndex),
+  DisplayText NVARCHAR(100) COLLATE NOCASE, PRIMARY KEY (SwitchId, DigitId, ChoiceIndex, LanguageCode),
   FOREIGN KEY (SwitchId, DigitId, ChoiceIndex) REFERENCES SwitchDigitChoice(SwitchId, DigitId, ChoiceIndex));
 
 -- RMI metadata (RmiFactory)

@@ -164,15 +164,18 @@ namespace Ixbeza.IEC61131.NetworkModel
                 FROM SwitchDigit 
                 LEFT JOIN SwitchDigitLang ON SwitchDigit.SwitchId = SwitchDigitLang.SwitchId 
                     AND SwitchDigit.DigitId = SwitchDigitLang.DigitId 
+                    AND SwitchDigitLang.LanguageCode = @languageCode
                 LEFT JOIN SwitchDigitChoice ON SwitchDigit.SwitchId = SwitchDigitChoice.SwitchId 
                     AND SwitchDigit.DigitId = SwitchDigitChoice.DigitId 
                 LEFT JOIN SwitchDigitChoiceLang ON SwitchDigitChoice.SwitchId = SwitchDigitChoiceLang.SwitchId
                     AND SwitchDigitChoice.DigitId = SwitchDigitChoiceLang.DigitId
                     AND SwitchDigitChoice.ChoiceIndex = SwitchDigitChoiceLang.ChoiceIndex
+                    AND SwitchDigitChoiceLang.LanguageCode = @languageCode
                 WHERE SwitchDigit.SwitchId = @switchId AND SwitchDigit.DigitId = @digitId";
 
             command.Parameters.Add("@switchId", System.Data.SqlDbType.Int);
             command.Parameters.Add("@digitId", System.Data.SqlDbType.Int);
+            command.Parameters.Add("@languageCode", System.Data.SqlDbType.NVarChar, 50).Value = languageCode_ ?? "";
             command.Prepare();
 
             return command;

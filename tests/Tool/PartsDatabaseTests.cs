@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Data.SqlServerCe;
+using System.IO;
+using Ixbeza.IEC61131.IdeUtil;
 using Ixbeza.IEC61131.NetworkModel;
 using Xunit;
 
@@ -61,6 +65,28 @@ namespace Ixbeza.IEC61131.Tests.Tool
             IPart module = parts.GetPart("LIO-01");
             Assert.Equal(2, Count(module.IoBlockEnumerator));
             Assert.Equal(16, module.Io.InBlockSize);
+        }
+
+        [Fact]
+        public void SwitchDigitsAreReadInTheAskedLanguageOnly()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "mwiecct-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(ToolTestData.BinDirectory, "IECGUIDB.sdf"), Path.Combine(folder, "IECGUIDB.sdf"));
+            SqlCompactDBConnectionManager database = new SqlCompactDBConnectionManager(folder);
+            database.Connect();
+            SqlCeCommand german = new SqlCeCommand();
+            german.Connection = database.Connection;
+            german.CommandText = "INSERT INTO SwitchDigitLang VALUES (1, 0, 'de', 'Drehrichtung', '')";
+            german.ExecuteScalar();
+            german.CommandText = "INSERT INTO SwitchDigitChoiceLang VALUES (1, 0, 0, 'de', 'Links vorwärts'), (1, 0, 1, 'de', 'Rechts vorwärts')";
+            german.ExecuteScalar();
+
+            IEnumerator<IDigit> digits = new PartFactory(database.Connection, "en").GetPart("SGDV-1R6A11A")["000"].MechatrolinkSwitch.GetEnumerator();
+            Assert.True(digits.MoveNext());
+            Assert.Equal("Direction selection", digits.Current.Name);
+            Assert.Equal(new string[] { "CCW is forward", "CW is forward" },
+                digits.Current.Choices.ConvertAll(delegate(IDigitChoice choice) { return choice.DisplayText; }));
         }
 
         private static int Count<T>(IEnumerator<T> enumerator)

@@ -133,10 +133,10 @@ namespace Ixbeza.IEC61131.RMI.Util
                 {
                     oldMask = maskPublisher.CompositeMask;
                 }            
-            }
 
-            maskPublisher.Subscribe(evtDelegate, mask);
-            newMask = maskPublisher.CompositeMask;
+                maskPublisher.Subscribe(evtDelegate, mask);
+                newMask = maskPublisher.CompositeMask;
+            }
 
             if (!maskComposer_.Equals(oldMask, newMask) && compositeMaskChanged != null)
             {

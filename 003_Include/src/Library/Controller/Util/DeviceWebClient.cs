@@ -142,8 +142,12 @@ namespace Ixbeza.IEC61131.IdeMotion.Communication
 				{
 					request.GetResponse().Close();
 				}
-				catch (WebException)
+				catch (WebException e)
 				{
+					if (e.Status == WebExceptionStatus.ProtocolError)
+					{
+						throw;
+					}
 				}
 		}
 

@@ -46,9 +46,9 @@ namespace Ixbeza.IEC61131.RMI.Modules
                 r.ContentType = "";
                 r.KeepAlive = true;
 
+                HttpWebResponse response = (HttpWebResponse)r.GetResponse();
                 if (r.HaveResponse)
                 {
-                    HttpWebResponse response = (HttpWebResponse)r.GetResponse();
                     StreamReader sr = new StreamReader(response.GetResponseStream());
                     return sr.ReadToEnd();
                 }
