@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Data.SqlServerCe;
 using System.IO;
@@ -70,11 +69,9 @@ namespace Ixbeza.IEC61131.Tests.Tool
         [Fact]
         public void SwitchDigitsAreReadInTheAskedLanguageOnly()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "mwiecct-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
+            string folder = ToolTestData.ScratchFolder();
             File.Copy(Path.Combine(ToolTestData.BinDirectory, "IECGUIDB.sdf"), Path.Combine(folder, "IECGUIDB.sdf"));
-            SqlCompactDBConnectionManager database = new SqlCompactDBConnectionManager(folder);
-            database.Connect();
+            SqlCompactDBConnectionManager database = ToolTestData.Connect(folder);
             SqlCeCommand german = new SqlCeCommand();
             german.Connection = database.Connection;
             german.CommandText = "INSERT INTO SwitchDigitLang VALUES (1, 0, 'de', 'Drehrichtung', '')";

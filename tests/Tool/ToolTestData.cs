@@ -48,8 +48,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
         internal static string CopySet(params string[] variants)
         {
             string data = Path.Combine(Path.Combine(Path.Combine(BinDirectory, ".."), "tests"), Path.Combine("data", "Tool"));
-            string target = Path.Combine(Path.GetTempPath(), "mwiecct-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(target);
+            string target = ScratchFolder();
             CopyFiles(Path.Combine(data, "Full"), target);
             foreach (string set in variants)
             {
@@ -65,7 +64,7 @@ namespace Ixbeza.IEC61131.Tests.Tool
         /// </summary>
         internal static string CopyProject(params string[] variants)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "mwiecct-" + Guid.NewGuid().ToString("N"));
+            string folder = ScratchFolder();
             string resource = Path.Combine(folder, Path.Combine("C", Path.Combine("Configuration", Path.Combine("R", "Resource"))));
             Directory.CreateDirectory(resource);
             Directory.Move(CopySet(variants), Path.Combine(resource, "ConfigFiles"));
@@ -86,11 +85,27 @@ namespace Ixbeza.IEC61131.Tests.Tool
         }
 
         /// <summary>
-        /// Opens the parts database.
+        /// Makes a new, empty scratch folder.
+        /// </summary>
+        internal static string ScratchFolder()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mwiecct-" + Guid.NewGuid().ToString("N"))).FullName;
+        }
+
+        /// <summary>
+        /// Opens the parts database of the build.
         /// </summary>
         internal static SqlCompactDBConnectionManager Connect()
         {
-            SqlCompactDBConnectionManager manager = new SqlCompactDBConnectionManager(BinDirectory);
+            return Connect(BinDirectory);
+        }
+
+        /// <summary>
+        /// Opens the parts database (IECGUIDB.sdf) in the given folder.
+        /// </summary>
+        internal static SqlCompactDBConnectionManager Connect(string directory)
+        {
+            SqlCompactDBConnectionManager manager = new SqlCompactDBConnectionManager(directory);
             manager.Connect();
             return manager;
         }
